@@ -1,0 +1,158 @@
+using System;
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+public class AdMob : MonoBehaviour
+{
+    public static bool IsActive;
+
+    public bool showOnAwake;
+    public bool autoGameOver;
+
+    public int gameOversToShow = 1;
+    public ShopItem noAds;
+
+    [SerializeField]
+    private int _matchesToShowAd = 5;
+
+    private int gameOverCounter = 0;
+
+    static string _adsKey = "ADS_KEY";
+
+    private InterstitialAd _interstitial;
+    private RewardBasedVideoAd _rewardBasedVideoAd;
+
+    private void Awake()
+    {
+        ZPlayerPrefs.Initialize("ZPLAYERPREFS_PASSWORD", SystemInfo.deviceUniqueIdentifier);
+
+        SetDefaultActivityState();
+        IsActive = !noAds.HasReceipt && GetAdsActivityState();
+    }
+
+    private void DeprecateSoundWhenShowingAd()
+    {
+        bool currentSoundState = AudioManager.share.IsBGMusicOn;
+
+
+        _interstitial.OnAdLoaded += (sender, e) =>
+        {
+            UISoundHandler.ChangeSoundState(false);
+            Debug.Log("Sound is On: Muting...");
+        };
+   
+        _interstitial.OnAdClosed += (sender, e) =>
+        {
+            if (!currentSoundState) return;
+
+            UISoundHandler.ChangeSoundState(true);
+            Debug.Log("Enabling sound...");
+        };
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        RequestInterstitial();
+        RequestRewardBasedVideo();
+
+        if (showOnAwake)
+        {
+            _interstitial.OnAdLoaded += (sender, e) =>
+            {
+                if (!noAds.HasReceipt)
+                {
+                    _interstitial.Show();
+                }
+            };
+        }
+
+        if (autoGameOver)
+        {
+            GameManager.OnShowAd += ShowAd;
+
+            GameManager.Instance.OnShowAdMobRewarded += ShowRewardBasedVideo;
+        }
+    }
+    private bool EnoughMatches()
+    {
+        return MatchesCounter.MatchesCount >= _matchesToShowAd;
+    }
+   
+    public void ShowAd()
+    {
+        DeprecateSoundWhenShowingAd();
+
+        bool showAd = GetAdsActivityState() && !noAds.HasReceipt;
+       
+        if (EnoughMatches() && showAd && gameOversToShow > 0)
+        {
+            if (++gameOverCounter % gameOversToShow == 0 && _interstitial.IsLoaded())
+            {
+                _interstitial.Show();
+                Debug.Log("Showing ad...");
+            }
+        }
+    }
+    private void RequestInterstitial()
+    {
+        string adUnitId = "ADMOB_INTERSTITIAL_AD_UNIT_ID";
+
+        _interstitial = new InterstitialAd(adUnitId);
+
+        _interstitial.OnAdClosed += (sender, e) =>
+        {
+            _interstitial.Destroy();
+            RequestInterstitial();
+        };
+
+        AdRequest request = new AdRequest.Builder().Build();
+
+        _interstitial.LoadAd(request);
+    }
+
+    private void RequestRewardBasedVideo()
+    {
+        string adUnitId = "ADMOB_REWARDED_VIDEO_AD_UNIT_ID";
+
+        _rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+        _rewardBasedVideoAd.OnAdClosed += OnSuccess;
+
+        AdRequest request = new AdRequest.Builder().Build();
+
+        _rewardBasedVideoAd.LoadAd(request, adUnitId);
+    }
+
+    private void OnSuccess(object sender, EventArgs e)
+    {
+        GameManager.Instance.RestartMatch(WatchAdReason.MatchRestart);
+    }
+
+    public void ShowRewardBasedVideo()
+    {
+        if (_rewardBasedVideoAd.IsLoaded())
+        {
+            _rewardBasedVideoAd.Show();
+        }
+    }
+
+    static bool GetAdsActivityState()
+    {
+        return ZPlayerPrefs.GetInt(_adsKey) == 0;
+    }
+
+    public static void SetAdsActivityState(int stateIndex)
+    {
+        ZPlayerPrefs.SetInt(_adsKey, stateIndex);
+        ZPlayerPrefs.Save();
+    }
+
+    static void SetDefaultActivityState()
+    {
+        if (ZPlayerPrefs.HasKey(_adsKey))
+            return;
+
+        ZPlayerPrefs.SetInt(_adsKey, 0);
+        ZPlayerPrefs.Save();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.A_Flick_Football.Script.AdsAndPurchasing
+{
+    class Shop
+    {
+    }
+}

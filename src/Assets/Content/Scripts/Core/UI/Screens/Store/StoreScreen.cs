@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Assets.Content.Scripts.Core.UI.AnimationsHolder;
+
+namespace Assets.Content.Scripts.Core.UI.Screens.Store
+{
+    public class StoreScreen : MonoBehaviour, IScreen
+    {
+        [SerializeField]
+        private UIController _uiController;
+
+        public void Initialize() {}
+
+        public void Close()
+        {
+            _uiController.CloseScreen();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds the labels and team rows drawn for one group on screen.
+/// </summary>
+public class GroupView : MonoBehaviour
+{
+    [SerializeField] private Text _groupLabel;
+    [SerializeField] private Text _currentGroupMatchNumber;
+
+    /// <summary>
+    /// The default size follows CupParameters.TeamsInGroup, but an array set in the Inspector
+    /// replaces it.
+    /// </summary>
+    [SerializeField] private TeamInGroupView[] _teamsInGroup = new TeamInGroupView[CupParameters.TeamsInGroup];
+
+    public TeamInGroupView[] TeamsInGroup
+    {
+        get { return _teamsInGroup; }
+    }
+
+    public Text CurrentGroupMatchNumber
+    {
+        get { return _currentGroupMatchNumber; }
+    }
+
+    public Text GroupLabel
+    {
+        get { return _groupLabel; }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Scene wrapper around a TeamModel. Ordering uses the model's comparison.
+/// </summary>
+public class Team : MonoBehaviour, IComparable<Team>
+{
+    [SerializeField] private TeamModel _model;
+
+    public static readonly int MaxLevel = 3;
+
+    public TeamModel Model
+    {
+        get { return _model; }
+    }
+
+    /// <summary>
+    /// Throws if other is null.
+    /// </summary>
+    public int CompareTo(Team other)
+    {
+        return Model.CompareTo(other.Model);
+    }
+
+    public override bool Equals(object o)
+    {
+        if (o == null)
+        {
+            return false;
+        }
+
+        var x = o as Team;
+
+        if (x == null)
+        {
+            return false;
+        }
+        // Two teams are equal when they share the same model instance.
+        return (object)_model == (object)x.Model;
+    }
+
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            // This mixes in the base object hash, so two equal teams can still give different
+            // hashes.
+            return (base.GetHashCode()*397) ^ (_model != null ? _model.GetHashCode() : 0);
+        }
+    }
+
+    /// <summary>
+    /// Clears the table stats and the group index, ready for a new cup.
+    /// </summary>
+    public void ResetData()
+    {
+        Model.Matches = 0;
+        Model.Points = 0;
+        Model.Won = 0;
+        Model.Lose = 0;
+        Model.Draw = 0;
+        Model.Group = 0;
+    }
+}

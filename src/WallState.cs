@@ -1,0 +1,79 @@
+using UnityEngine;
+
+/// <summary>
+/// State for a wall player that plays the wall sequence and a reaction when hit.
+/// </summary>
+public class WallState : ISoccerPlayerState
+{
+    private Animator _animator;
+
+    private string _wallStateTrigger = "WallStateMachine";
+    private string _spatInFaceTrigger = "WallStateSpatInFace";
+
+    #region ISoccerPlayerState
+
+    /// <summary>
+    /// Does not cache the animator, so the trigger calls have no animator to use.
+    /// </summary>
+    public void InitializeState(GameObject gameObject)
+    {
+    }
+
+    public void DisableState()
+    {
+    }
+
+    public void UpdateAnimation()
+    {
+        RunAnimationSequence();
+    }
+
+    public void UpdatePosition()
+    {
+    }
+
+    /// <summary>
+    /// Called only when the owning SoccerPlayer has its collider flag set.
+    /// </summary>
+    public void OnCollision()
+    {
+        RunOnCollisionAnimation();
+    }
+    #endregion
+
+    #region UserInterfaceMethods
+
+    private void RunAnimationSequence()
+    {
+        _animator.SetTrigger(_wallStateTrigger);
+    }
+
+    private void RunOnCollisionAnimation()
+    {
+        _animator.SetTrigger(_spatInFaceTrigger);
+    }
+
+    #endregion
+
+    #region PrivateMethods
+
+    private void CacheComponents(GameObject gameObject)
+    {
+        _animator = gameObject.GetComponent<Animator>();
+    }
+
+    #endregion
+
+    #region EventsInteraction
+
+    private void SignForEvents()
+    {
+        
+    }
+
+    private void UnSignForEvents()
+    {
+        
+    }
+    #endregion
+}
