@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Content.Scripts.Game.HelpAndStrategy;
-using Assets.Content.Scripts.Game.HelpAndStrategy.TutorialHelpers;
 using Assets.Content.Scripts.System;
-using DataManaging;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -881,7 +878,7 @@ public class Cup : MonoBehaviour, ICompetition
     {
     }
 
-    private static void UpdateTeamInGroupView(TeamInGroupView teamView, TeamModel teamModel, int position)
+    private static void UpdateTeamInGroupView(TeamInLeageTableView teamView, TeamModel teamModel, int position)
     {
     }
 

@@ -13,9 +13,9 @@ public class GroupView : MonoBehaviour
     /// The default size follows CupParameters.TeamsInGroup, but an array set in the Inspector
     /// replaces it.
     /// </summary>
-    [SerializeField] private TeamInGroupView[] _teamsInGroup = new TeamInGroupView[CupParameters.TeamsInGroup];
+    [SerializeField] private TeamInLeageTableView[] _teamsInGroup = new TeamInLeageTableView[CupParameters.TeamsInGroup];
 
-    public TeamInGroupView[] TeamsInGroup
+    public TeamInLeageTableView[] TeamsInGroup
     {
         get { return _teamsInGroup; }
     }

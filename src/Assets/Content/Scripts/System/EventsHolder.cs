@@ -1,5 +1,4 @@
 using Assets.Content.Scripts.Core;
-using Assets.Content.Scripts.Core.Game;
 using Assets.Content.Scripts.Core.Pawn;
 using Assets.Content.Scripts.System.ServerProvider;
 using System;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Content.Scripts.Core.UI.AnimationsHolder;
 using System.Linq;
 using Assets.Content.Scripts.Core.UI.Screens;
 using System;

@@ -6,6 +6,7 @@ using Assets.Content.Scripts.Core.UI.Common.ScrollBarIndicator;
 using Assets.Content.Scripts.Core.UI.Common.Toggles;
 using Assets.Content.Scripts.System;
 using Assets.Content.Scripts.System.ServerProvider;
+using ServerRequest = Assets.Content.Scripts.System.ServerProvider.ServerRequest;
 using Assets.Content.Scripts.System.ServerProvider.SQLite;
 using UnityEngine;
 
@@ -26,7 +27,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.HallOfFame
         [Space]
         [SerializeField] private Transform _panelsParentTransform;
         [Space]
-        [SerializeField] private ScrollBarIndicator _scrollBarIndicator;
+        [SerializeField] private Common.ScrollBarIndicator.ScrollBarIndicator _scrollBarIndicator;
         [Space]
         [SerializeField] private TabTogglesGroup _tabTogglesGroup;
         [Space]

@@ -61,7 +61,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Rating
         [SerializeField] private Color[] _ratingHighlightColors;
 
         [Space]
-        [SerializeField] private ScrollBarIndicator _scrollBarIndicator;
+        [SerializeField] private Common.ScrollBarIndicator.ScrollBarIndicator _scrollBarIndicator;
 
         #endregion
 
@@ -239,7 +239,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Rating
             // assumes their difference fits in an int.
             _teamsInfo.Sort((c1, c2) => c2.Ranking - c1.Ranking);
 
-            UpdateTeamRatingTable(_teamsInfo, Cup.Instance.UserTeamModel);
+            UpdateTeamRatingTable(_teamsInfo, global::Cup.Instance.UserTeamModel);
         }
 
         private void InitializeMatchesData()

@@ -1,4 +1,3 @@
-using Assets.Content.Scripts.Core.Match.Teams;
 using Assets.Content.Scripts.System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Content.Scripts.Core.UI.AnimationsHolder;
 
 namespace Assets.Content.Scripts.Core.UI.Screens.Store
 {

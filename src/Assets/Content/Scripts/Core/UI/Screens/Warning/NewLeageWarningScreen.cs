@@ -20,11 +20,11 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Warning
         [SerializeField]
         private RatingBarView _ratingBarView;
 
-        private Cup _cup;
+        private global::Cup _cup;
 
         public void Initialize()
         {
-            _cup = Cup.Instance;
+            _cup = global::Cup.Instance;
             UpdateCurrentStageInfo();
             UpdateCurrentMatchView();
         }

@@ -69,17 +69,17 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.CupSelection
 
         #region ResultIccons
 
-        private Sprite GetResultIcon(TournamentResult tournamentResult)
+        private Sprite GetResultIcon(global::TournamentResult tournamentResult)
         {
             switch (tournamentResult)
             {
-                case TournamentResult.Gold:
+                case global::TournamentResult.Gold:
                     return _goldResultIcon;
 
-                case TournamentResult.Silver:
+                case global::TournamentResult.Silver:
                     return _silverResultIcon;
 
-                case TournamentResult.None:
+                case global::TournamentResult.None:
                     return _noneResultIcon;
 
                 default:

@@ -77,7 +77,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.GroupStage
             // one, so teams must already be in ranking order.
             for (var i = 0; i < _cup.CupFeatures.TeamsInGroupCount; i++)
             {
-                TeamInGroupView teamView = _groupView.TeamsInGroup[i];
+                TeamInLeageTableView teamView = _groupView.TeamsInGroup[i];
                 TeamModel teamModel = _cup.UserTeamGroup.Teams[i];
 
                 // Only the user's team is highlighted; other rows are unhighlighted only if
@@ -106,7 +106,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.GroupStage
             UpdateChangeTeamFunctionAvailability(_cup.UserTeamModel);
         }
 
-        private static void UpdateTeamInGroupView(TeamInGroupView teamView, TeamModel teamModel, int position)
+        private static void UpdateTeamInGroupView(TeamInLeageTableView teamView, TeamModel teamModel, int position)
         {
             teamView.SetDraws(teamModel.Draw);
             teamView.SetIcon(ApplicationController.Instance.ContentProvider.GetTeamIcon(teamModel.TeamType));

@@ -25,11 +25,11 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Matches.NextMatch
         [SerializeField] private string _commonMatchTitle = "NEXT MATCH";
         [SerializeField] private string _finalMatchTitle = "FINAL";
 
-        private Cup _cup;
+        private global::Cup _cup;
 
         public void Initialize()
         {
-            _cup = Cup.Instance;
+            _cup = global::Cup.Instance;
 
             UpdateCurrentUserMatchView();
 
