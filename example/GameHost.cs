@@ -1,0 +1,246 @@
+// The host's part (what Unity's scenes and prefabs would hold): builds the first scene's prefabs in
+// code, builds the menu and match scenes when they load, prints the screen and dispatches clicks.
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using Assets.Content.Scripts.Core;
+using Assets.Content.Scripts.Core.UI;
+using Assets.Content.Scripts.Core.UI.Screens;
+using Assets.Content.Scripts.System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public static class GameHost
+{
+    static readonly Assembly Game = typeof(ApplicationController).Assembly;
+
+    // The screen class behind each ScreenType; where the tree holds two versions, the fuller one.
+    static readonly Dictionary<ScreenType, string> Screens = new()
+    {
+        [ScreenType.Start] = "Start.StartScreen",
+        [ScreenType.LoginScreen] = "Login.LoginScreen",
+        [ScreenType.LoadingScreen] = "LoadingScreen.LoadingScreen",
+        [ScreenType.CriticalUpdateScreen] = "CriticalUpdate.CriticalUpdateScreen",
+        [ScreenType.QuickLoadingScreen] = "QuickLoadingScreen.QuickLoadingScreen",
+        [ScreenType.SeasonCompletedScreen] = "SeasonCompletedScreen.SeasonCompletedScreen",
+        [ScreenType.NoInternetScreen] = "NoInternetScreen.NoInternetScreen",
+        [ScreenType.RatingScreen] = "Rating.RatingScreen",
+        [ScreenType.Options] = "Options.OptionsScreen",
+        [ScreenType.CountrySelectionScreen] = "CountrySelectionScreen.CountrySelectionScreen",
+        [ScreenType.NewGameWarningScreen] = "Warning.NewLeageWarningScreen",
+        [ScreenType.HallOfFameScreen] = "HallOfFame.HallOfFameScreen",
+        [ScreenType.TeamSelection] = "TeamSelection.TeamSelection",
+        [ScreenType.CupSelection] = "Cup.CupSelection.CupSelectionScreen",
+        [ScreenType.GroupStage] = "Cup.GroupStage.GroupStageScreen",
+        [ScreenType.PlayOff] = "Cup.PlayOff.PlayOffScreen",
+        [ScreenType.NextMatch] = "Matches.NextMatch.NextMatchScreen",
+        [ScreenType.Victory] = "TournamentResult.Victory.VictoryScreen",
+        [ScreenType.Defeat] = "TournamentResult.Defeat.DefeatScreen",
+        [ScreenType.SecondPlace] = "TournamentResult.SecondPlace.SecondPlaceScreen",
+        [ScreenType.LeageTable] = "Leage.Main.LeageTableScreen",
+        [ScreenType.Store] = "Store.StoreScreen",
+        [ScreenType.MatchBall] = "MatchBall.MatchBallScreen",
+        [ScreenType.NeedUpdate] = "NeedUpdate.NeedUpdateScreen",
+    };
+
+    // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
+    public static readonly Dictionary<string, int> ArraySizes = new()
+    {
+    };
+
+    // Values a scene would hold for serialized fields that are not references ("Class._field").
+    public static readonly Dictionary<string, object> Values = new()
+    {
+    };
+
+    // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
+    public static readonly Dictionary<string, Action> Scenes = new()
+    {
+        [LevelLoader.MenuSceneName] = BuildMenu,
+    };
+
+    static UIController _ui;
+
+    /// <summary>Boots the first scene: ApplicationController with its prefabs, as Unity would.</summary>
+    public static void Boot()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (Scenes.TryGetValue(scene.name, out var build)) build();
+        };
+        GameObject app;
+        using (Engine.AssetScope())
+        {
+            var ui = BuildUi();
+            app = new GameObject("ApplicationController", typeof(ApplicationController));
+            Set(app.GetComponent<ApplicationController>(), new()
+            {
+                ["_uiControllerPrefab"] = ui.gameObject,
+                ["_adMobPrefab"] = Prefab("AdMob", typeof(AdMob)).GetComponent<AdMob>(),
+                ["_googleAnalyticsPrefab"] = Prefab("GoogleAnalytics", typeof(GoogleAnalyticsV4)).GetComponent<GoogleAnalyticsV4>(),
+                ["_unityIAPPrefab"] = Prefab("UnityIAP", typeof(UnityIAP)).GetComponent<UnityIAP>(),
+                ["_levelLoaderPrefab"] = Prefab("LevelLoader", typeof(LevelLoader)).GetComponent<LevelLoader>(),
+                ["_playGamesConnectorPrefab"] = Prefab("PlayGamesConnector", typeof(PlayGamesConnector)).GetComponent<PlayGamesConnector>(),
+                ["_buildVersion"] = 1,
+            });
+        }
+        Object.Instantiate(app);
+    }
+
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        foreach (var c in go.GetComponents<MonoBehaviour>()) Fill(c, 0);
+        return go;
+    }
+
+    static UIController BuildUi()
+    {
+        var root = new GameObject("UI", typeof(Canvas), typeof(UIController));
+        _ui = root.GetComponent<UIController>();
+        var identifiers = new List<ScreenIdentifier>();
+        foreach (var (type, className) in Screens)
+        {
+            var screenType = Game.GetType("Assets.Content.Scripts.Core.UI.Screens." + className, true);
+            var screen = new GameObject(type.ToString(), screenType);
+            screen.transform.SetParent(root.transform, false);
+            screen.SetActive(false);
+            Fill(screen.GetComponent(screenType), 0);
+            var id = new ScreenIdentifier();
+            Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
+            identifiers.Add(id);
+        }
+        Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
+        return _ui;
+    }
+
+    static void BuildMenu()
+    {
+        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
+            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+    }
+
+    /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
+    public static GameObject Spawn(string name, params Type[] components)
+    {
+        GameObject template;
+        using (Engine.AssetScope()) template = Prefab(name, components);
+        var go = Object.Instantiate(template);
+        go.name = name;
+        Object.Destroy(template);
+        return go;
+    }
+
+    static IEnumerable<FieldInfo> SerializedFields(Type type)
+    {
+        for (; type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField)))
+                    yield return f;
+    }
+
+    static void Set(object target, Dictionary<string, object> values)
+    {
+        foreach (var (name, value) in values)
+            SerializedFields(target.GetType()).First(f => f.Name == name).SetValue(target, value);
+    }
+
+    /// <summary>
+    /// Gives every empty serialized reference of a component what the scene would: the one
+    /// UIController, or a child object of the field's type (a template stays inactive).
+    /// </summary>
+    static void Fill(object target, int depth)
+    {
+        var owner = (target as Component)?.transform;
+        foreach (var f in SerializedFields(target.GetType()))
+        {
+            var key = target.GetType().Name + "." + f.Name;
+            if (Values.TryGetValue(key, out var v)) { f.SetValue(target, v); continue; }
+            var t = f.FieldType;
+            var value = f.GetValue(target);
+            if (t.IsArray && IsReference(t.GetElementType()))
+            {
+                var array = (Array)value;
+                if (array == null || ArraySizes.ContainsKey(key))
+                    f.SetValue(target, array = Array.CreateInstance(t.GetElementType(), ArraySizes.GetValueOrDefault(key)));
+                for (int i = 0; i < array.Length; i++)
+                    array.SetValue(array.GetValue(i) ?? Make(t.GetElementType(), $"{f.Name.TrimStart('_')}{i}", owner, depth), i);
+            }
+            else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsReference(t.GetGenericArguments()[0]))
+            {
+                var list = (IList)value ?? (IList)Activator.CreateInstance(t);
+                for (int i = list.Count; i < ArraySizes.GetValueOrDefault(key); i++)
+                    list.Add(Make(t.GetGenericArguments()[0], $"{f.Name.TrimStart('_')}{i}", owner, depth));
+                f.SetValue(target, list);
+            }
+            else if (IsReference(t) && (value == null || value is Object o && !o))
+                f.SetValue(target, Make(t, f.Name.TrimStart('_'), owner, depth));
+        }
+    }
+
+    static bool IsReference(Type t) =>
+        typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject) || t.IsInterface ||
+        (t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute)) && t.Assembly == Game);
+
+    static object Make(Type t, string name, Transform owner, int depth)
+    {
+        if (t == typeof(UIController)) return _ui;
+        if (depth > 5 || t.IsInterface || t.IsAbstract) return null;
+        if (!typeof(Object).IsAssignableFrom(t))
+        {
+            var plain = Activator.CreateInstance(t, true);
+            Fill(plain, depth + 1);
+            return plain;
+        }
+        var go = new GameObject(name);
+        if (owner != null) go.transform.SetParent(owner, false);
+        if (name.Contains("Prefab") || name.Contains("Template")) go.SetActive(false);
+        if (t == typeof(GameObject)) return go;
+        var c = typeof(Transform).IsAssignableFrom(t) && go.GetComponent(t) != null ? go.GetComponent(t) : go.AddComponent(t);
+        Fill(c, depth + 1);
+        return c;
+    }
+
+    /// <summary>The active screens (the top one last), each with its non-empty texts.</summary>
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        if (!_ui) return "(no UI)\n";
+        foreach (Transform screen in _ui.transform)
+        {
+            if (!screen.gameObject.activeSelf) continue;
+            sb.Append("== ").Append(screen.name).Append(" ==\n");
+            foreach (var text in screen.GetComponentsInChildren<UnityEngine.UI.Text>())
+                if (!string.IsNullOrEmpty(text.text))
+                    sb.Append("  ").Append(text.name).Append(": ").Append(text.text).Append('\n');
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>
+    /// Runs one typed line: "Type.Method [args]" calls that public method on the active component
+    /// of that type (a click); "run seconds" lets time pass.
+    /// </summary>
+    public static void Click(string line)
+    {
+        var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0) return;
+        if (parts[0] == "run") { Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); return; }
+        var dot = parts[0].LastIndexOf('.');
+        var typeName = parts[0][..dot];
+        var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
+                   ?? throw new ArgumentException($"no type {typeName}");
+        var target = Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy)
+                     ?? throw new ArgumentException($"no active {typeName}");
+        var args = parts.Skip(1).ToArray();
+        var method = type.GetMethods().FirstOrDefault(m => m.Name == parts[0][(dot + 1)..] && m.GetParameters().Length == args.Length)
+                     ?? throw new ArgumentException($"no method {parts[0]} with {args.Length} arguments");
+        method.Invoke(target, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+    }
+
+    static object Convert(string s, Type t) =>
+        t.IsEnum ? Enum.Parse(t, s, true) : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+}
