@@ -126,8 +126,8 @@ namespace Assets.Content.Scripts.System
         }
         private void OnUpdateServerData(ServerDataUpdateStatus updateStatus)
         {
-            // Only the Initialize status shows the overlay; every other status is ignored.
-            if (updateStatus != ServerDataUpdateStatus.Initialize)
+            // Only the Start status of a refresh shows the overlay; End is left to the overlay itself.
+            if (updateStatus != ServerDataUpdateStatus.Start)
                 return;
 
             // Laid over the current screen rather than replacing it.

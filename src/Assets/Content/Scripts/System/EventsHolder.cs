@@ -42,7 +42,7 @@ namespace Assets.Content.Scripts.System
         public void ServerDownloadStatus(DownloadStatus downloadStatus) => ServerDownloadStatusEvent?.Invoke(downloadStatus);
 
         /// <summary>
-        /// ApplicationController reacts only to ServerDataUpdateStatus.Initialize.
+        /// ApplicationController reacts only to ServerDataUpdateStatus.Start (a refresh begins).
         /// </summary>
         public event Action<ServerDataUpdateStatus> UpdateServerDataEvent;
         public void UpdateServerData(ServerDataUpdateStatus status) => UpdateServerDataEvent?.Invoke(status);

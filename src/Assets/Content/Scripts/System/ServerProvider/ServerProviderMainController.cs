@@ -114,7 +114,10 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				_requestManager = new GameObject("RequestManager", typeof(RequestManager)).GetComponent<RequestManager>();
 			}
 			_requestManager.Initialize();
+			// A repeated Initialize (the no-internet screen's refresh) keeps one subscription each.
+			Singleton<EventsHolder>.Instance.SetOfflineEvent -= OfflineHandler;
 			Singleton<EventsHolder>.Instance.SetOfflineEvent += OfflineHandler;
+			Singleton<EventsHolder>.Instance.ServerErrorEvent -= ServerErrorHandler;
 			Singleton<EventsHolder>.Instance.ServerErrorEvent += ServerErrorHandler;
 			_initModule = true;
 			CheckVersion();
@@ -719,8 +722,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		private void GetCountryRankingsResponse(CountryRankingResponse data)
 		{
 			Debug.Log(string.Format("[{0}][GetCountryRankingsResponse]data.Length = {1}", GetType().Name, data.data.Length));
-			// Country rankings are cached as a JSON file. The old SQLite table is cleared, and the
-			// offline fallback reads that table.
+			// Country rankings are cached as a JSON file, which the offline fallback reads. The old
+			// SQLite table is cleared.
 			_sqliteManager.DestroyOldData<CountryRankings>(TableName.CountryRankings);
 			var countryRankings = new List<CountryRankings>();
 			for (int i = 0; i < data.data.Length; i++)
@@ -849,6 +852,14 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		}
 
 		/// <summary>
+		/// A list cached as a JSON file; empty when there is none.
+		/// </summary>
+		private List<T> LoadCachedList<T>(string name)
+		{
+			return JsonConvert.DeserializeObject<List<T>>(Singleton<ApplicationController>.Instance.FileManager.LoadData(ServerProvideDownloadIndicator.DataBase, name)) ?? new List<T>();
+		}
+
+		/// <summary>
 		/// Uploads the coroutine.
 		/// </summary>
 		/// <returns>The coroutine.</returns>
@@ -917,16 +928,48 @@ namespace Assets.Content.Scripts.System.ServerProvider
 						CheckFirstStart();
 						break;
 					}
-				// Falls back to the cached country rankings table. The startup chain only
-				// continues to team rankings while the module is still initializing.
+				// Falls back to the cached country rankings file. The startup chain only
+				// continues to team rankings while the module is still initializing; a refresh ends.
 				case ServerProviderCurrentReques.GetCountryRankings:
 					{
 						_currentReques = ServerProviderCurrentReques.Default;
-						Singleton<ApplicationController>.Instance.DataBaseHolder.CountrysRankings = _sqliteManager.GetTableValue<CountryRankings>();
+						Singleton<ApplicationController>.Instance.DataBaseHolder.CountrysRankings = LoadCachedList<CountryRankings>("CountryRankings");
 						if (_initModule)
 						{
 							GetTeamRankings();
 						}
+						else
+						{
+							Singleton<EventsHolder>.Instance.UpdateServerData(ServerDataUpdateStatus.End);
+						}
+						break;
+					}
+				// The season steps go on from the cached season end time, finalists and seasons.
+				case ServerProviderCurrentReques.GetSeasonEndTime:
+					{
+						_currentReques = ServerProviderCurrentReques.Default;
+						Singleton<ApplicationController>.Instance.DataBaseHolder.SeasonEndTime = _sqliteManager.GetTableValue<SeasonEndTime>().FirstOrDefault() ?? new SeasonEndTime();
+						GetSeasonFinalData();
+						break;
+					}
+				case ServerProviderCurrentReques.GetSeasonFinalData:
+					{
+						_currentReques = ServerProviderCurrentReques.Default;
+						LoadSeasonTeamsFinalistsDictionary();
+						Singleton<ApplicationController>.Instance.DataBaseHolder.SeasonPlayersFinalists = Singleton<ApplicationController>.Instance.DataBaseHolder.SeasonTeamsFinalists.Keys
+							.ToDictionary(seasonId => seasonId, seasonId => JsonConvert.DeserializeObject<SeasonPlayersFinalistsData[]>(Singleton<ApplicationController>.Instance.FileManager.LoadData(ServerProvideDownloadIndicator.DataBase, string.Format("Season_{0}", seasonId))));
+						if (_seasonLoadNext)
+						{
+							_seasonLoadNext = false;
+							GetAllSeasonInfo();
+						}
+						break;
+					}
+				case ServerProviderCurrentReques.GetAllSeasonInfo:
+					{
+						_currentReques = ServerProviderCurrentReques.Default;
+						Singleton<ApplicationController>.Instance.DataBaseHolder.AllSeasonsInfo = _sqliteManager.GetTableValue<AllSeasonsInfo>();
+						GetTeamRankings();
 						break;
 					}
 				// Completes initialization on cached team rankings, so the UI can start without a
@@ -937,6 +980,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 						Singleton<ApplicationController>.Instance.DataBaseHolder.TeamsList = _sqliteManager.GetTableValue<TeamsRankings>();
 						if (_initModule)
 						{
+							Singleton<ApplicationController>.Instance.DataBaseHolder.CountrysRankings = LoadCachedList<CountryRankings>("CountryRankings");
+							Singleton<ApplicationController>.Instance.DataBaseHolder.WorldRankings = LoadCachedList<WorldRankings>("WorldRankings");
 							Singleton<EventsHolder>.Instance.ServerProviderInitializeComplite();
 							_initModule = false;
 						}
@@ -1210,7 +1255,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		public void AddNewId(string facebookId, string mobileId)
 		{
 			_currentReques = ServerProviderCurrentReques.AddNewId;
-			var addIdRequest = new AddIdRequest(CallType.AddId, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId);
+			var addIdRequest = new AddIdResponse(CallType.AddId, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId);
 			_newId = new List<Authorization>();
 			if (!string.IsNullOrEmpty(facebookId))
 			{
