@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -11,7 +10,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 {
     /// <summary>
     /// POSTs request JSON to the game server named by the ServerAddress setting in Resources and
-    /// calls back on the main thread one frame later. A server that cannot be reached raises
+    /// calls back on the main thread: a request is posted on the next frame, which waits for its answer. A server that cannot be reached raises
     /// EventsHolder.SetOffline; an answer with an error id raises EventsHolder.ServerError.
     /// </summary>
     public class RequestManager : MonoBehaviour
@@ -32,17 +31,19 @@ namespace Assets.Content.Scripts.System.ServerProvider
 
         public void SendRequest<T>(Action<T> callBack, string json)
         {
-            var request = _httpClient.PostAsync(_serverAddress, new StringContent(json, Encoding.UTF8, "application/json"));
-            StartCoroutine(WaitForResponse(callBack, json, request));
+            StartCoroutine(Send(callBack, json));
         }
 
-        private IEnumerator WaitForResponse<T>(Action<T> callBack, string json, Task<HttpResponseMessage> request)
+        /// <summary>
+        /// Posts on the next frame and waits for the answer there.
+        /// </summary>
+        private IEnumerator Send<T>(Action<T> callBack, string json)
         {
             yield return null;
             string answer = null;
             try
             {
-                var response = request.GetAwaiter().GetResult();
+                var response = _httpClient.PostAsync(_serverAddress, new StringContent(json, Encoding.UTF8, "application/json")).GetAwaiter().GetResult();
                 response.EnsureSuccessStatusCode();
                 answer = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
             }

@@ -919,8 +919,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 						ChangeCountryResponse(new BaseResponse());
 						break;
 					}
-				// With no version reply, the cached dictionaries are loaded and startup skips
-				// straight to registration or authorization.
+				// With no version or dictionaries reply, the cached dictionaries are loaded and
+				// startup skips straight to registration or authorization.
 				case ServerProviderCurrentReques.CheckVersion:
 					{
 						_currentReques = ServerProviderCurrentReques.Default;
@@ -1003,6 +1003,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					{
 						_currentReques = ServerProviderCurrentReques.Default;
 						LoadDictionary();
+						CheckFirstStart();
 						break;
 					}
 				// Registration has no local fallback, because there is no login id yet, so the

@@ -1,0 +1,349 @@
+using System.Net;
+using System.Net.Sockets;
+using Assets.Content.Scripts.Core.UI.Common;
+using Assets.Content.Scripts.System;
+using Assets.Content.Scripts.System.ServerProvider;
+using Newtonsoft.Json.Linq;
+using SQLite;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 3: start-up, server sync and the offline cache, booted as the example boots the game,
+/// against the server stand-in on a free loopback port. The game is pointed at that port by a copy
+/// of the Assets folder (UNITY_DATA_PATH) whose ServerAddress setting names it.
+/// </summary>
+public class StartupTests : IDisposable
+{
+    static readonly int Port = FreePort();
+    static readonly string DataPath = CopyAssets();
+
+    readonly string _oldDataPath = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+    readonly string _oldPersistentPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+    readonly string _persistentPath = Path.Combine(Path.GetTempPath(), "startup-" + Guid.NewGuid().ToString("N"));
+    GameServer.GameServer _server = new GameServer.GameServer();
+
+    public StartupTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _persistentPath);
+    }
+
+    public void Dispose()
+    {
+        StopServer();
+        Engine.Reset();
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", _oldDataPath);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _oldPersistentPath);
+        Directory.Delete(_persistentPath, true);
+    }
+
+    static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    static string CopyAssets()
+    {
+        var source = Path.Combine(AppContext.BaseDirectory, "Assets");
+        var target = Path.Combine(Path.GetTempPath(), "startup-assets-" + Guid.NewGuid().ToString("N"));
+        foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            var copy = Path.Combine(target, Path.GetRelativePath(source, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        File.WriteAllText(Path.Combine(target, "Resources", "ServerAddress.txt"), $"http://127.0.0.1:{Port}/");
+        return target;
+    }
+
+    void StartServer()
+    {
+        _server.Start(Port);
+    }
+
+    void StopServer()
+    {
+        try { _server.Stop(); } catch (ObjectDisposedException) { }
+    }
+
+    /// <summary>A server restart: players and sessions held in memory are gone.</summary>
+    void RestartServer()
+    {
+        StopServer();
+        _server = new GameServer.GameServer();
+        StartServer();
+    }
+
+    static void Boot()
+    {
+        Engine.Reset();
+        ApplicationController.IsGame = false;
+        GameHost.Boot();
+    }
+
+    /// <summary>Boots and runs frames until the server provider's start-up chain is complete.</summary>
+    static void BootToLogin()
+    {
+        var complete = false;
+        Boot();
+        EventsHolder.Instance.ServerProviderInitializeCompliteEvent += () => complete = true;
+        RunUntil(() => complete);
+        Engine.Run(1);
+    }
+
+    static void RunUntil(Func<bool> condition)
+    {
+        for (var frame = 0; !condition(); frame++)
+        {
+            Assert.True(frame < 600, "condition not reached");
+            Engine.Frame();
+        }
+    }
+
+    static DataBaseHolder Data => ApplicationController.Instance.DataBaseHolder;
+    static ServerProviderMainController Provider => (ServerProviderMainController)ApplicationController.Instance.ServerProvider;
+    int Calls(string call) => _server.Calls.TryGetValue(call, out var count) ? count : 0;
+    static string CountryName => ApplicationController.Instance.ContentProvider.GetCountryName(Data.PlayerInformation.CountryId);
+
+    /// <summary>Another player's game posting to the server directly.</summary>
+    static JObject Post(string json) =>
+        JObject.Parse(new HttpClient().PostAsync($"http://127.0.0.1:{Port}/", new StringContent(json)).Result.Content.ReadAsStringAsync().Result);
+
+    static bool IsActive(string screen) => GameObject.Find(screen)?.activeSelf == true;
+
+    [Fact]
+    public void FirstStartDownloadsTheDictionariesRegistersAndShowsThePlayerOnTheLoginScreen()
+    {
+        StartServer();
+        BootToLogin();
+
+        Assert.Contains("== LoginScreen ==", GameHost.Screen());
+        Assert.Contains("player1001", GameHost.Screen());
+        Assert.Contains("Russia", GameHost.Screen());
+        Assert.Equal(32, Data.TeamsList.Count);
+        Assert.Equal("Main menu", Data.Languages["title_start"]);
+        Assert.Contains("Главное меню", File.ReadAllText(Path.Combine(_persistentPath, "Configs", "Russian.json")));
+        Assert.Equal(new[] { 1, 2, 3 }, Data.AllSeasonsInfo.Select(season => season.SeasonId));
+        Assert.Equal(2, Data.SeasonPlayersFinalists.Count);
+        Assert.Equal(3, Data.SeasonTeamsFinalists[2].Count);
+        Assert.Equal(9, Data.SeasonEndTime.Days);
+        Assert.Contains(Data.CountrysRankings, player => player.Name == "player1001");
+        Assert.Equal("Russia", Data.WorldRankings[0].Name);
+    }
+
+    [Fact]
+    public void LaterStartAuthorizesWithTheStoredLoginAndReusesTheCachedDictionaries()
+    {
+        StartServer();
+        BootToLogin();
+        BootToLogin();
+
+        Assert.Equal(1, Calls("Registration"));
+        Assert.Equal(1, Calls("Authorization"));
+        Assert.Equal(1, Calls("GetDictionaries"));
+        Assert.Equal("1001", Data.PlayerInformation.Name);
+        Assert.Equal(32, Data.TeamsList.Count);
+        Assert.Equal("Main menu", Data.Languages["title_start"]);
+        Assert.Contains("player1001", GameHost.Screen());
+    }
+
+    /// <summary>
+    /// A registered player whose server goes down at any step of a later start still reaches the
+    /// login screen, the failed step and every later one read from the cache.
+    /// </summary>
+    [Theory]
+    [InlineData(null)]
+    [InlineData("Version")]
+    [InlineData("Authorization")]
+    [InlineData("GetSeasonEndTime")]
+    [InlineData("GetSeasonFinalData")]
+    [InlineData("GetAllSeasonInfo")]
+    public void OfflineRegisteredPlayerStartsFromTheCache(string lastAnsweredCall)
+    {
+        StartServer();
+        BootToLogin();
+        var complete = false;
+        var answered = lastAnsweredCall == null ? 0 : Calls(lastAnsweredCall);
+        if (lastAnsweredCall == null)
+        {
+            StopServer();
+        }
+        Boot();
+        EventsHolder.Instance.ServerProviderInitializeCompliteEvent += () => complete = true;
+        if (lastAnsweredCall != null)
+        {
+            RunUntil(() => Calls(lastAnsweredCall) > answered);
+            StopServer();
+        }
+        RunUntil(() => complete);
+        Engine.Run(1);
+
+        Assert.True(Provider.IsOffline);
+        Assert.Contains("== LoginScreen ==", GameHost.Screen());
+        Assert.Contains("player1001", GameHost.Screen());
+        Assert.Equal(32, Data.TeamsList.Count);
+        Assert.Equal("Main menu", Data.Languages["title_start"]);
+        Assert.Equal(3, Data.AllSeasonsInfo.Count);
+        Assert.Equal(2, Data.SeasonPlayersFinalists.Count);
+        Assert.Equal(3, Data.SeasonTeamsFinalists[1].Count);
+        Assert.Equal(9, Data.SeasonEndTime.Days);
+        Assert.Contains(Data.CountrysRankings, player => player.Name == "player1001");
+        Assert.NotEmpty(Data.WorldRankings);
+    }
+
+    [Fact]
+    public void OfflineFirstStartShowsNoInternetWhoseRefreshTriesAgain()
+    {
+        Boot();
+        Engine.Run(5);
+        Assert.True(IsActive("NoInternetScreen"));
+
+        StartServer();
+        GameHost.Click("NoInternetScreen.OnRefreshButtonClicked");
+        Engine.Run(5);
+
+        Assert.False(IsActive("NoInternetScreen"));
+        Assert.Contains("player1001", GameHost.Screen());
+        Assert.Equal(1, Calls("Registration"));
+    }
+
+    /// <summary>
+    /// A first start whose dictionaries download fails goes on to registration, which has no
+    /// fallback: the no-internet screen.
+    /// </summary>
+    [Fact]
+    public void OfflineDuringTheDictionariesDownloadGoesOnToRegistration()
+    {
+        StartServer();
+        Boot();
+        RunUntil(() => Calls("Version") == 1);
+        StopServer();
+        Engine.Run(5);
+
+        Assert.True(IsActive("NoInternetScreen"));
+    }
+
+    [Fact]
+    public void RankingsRefreshEvery120SecondsUnderTheQuickLoadingOverlay()
+    {
+        StartServer();
+        BootToLogin();
+        var session = Post("{\"call\":\"Registration\"}")["sessionId"];
+        Post("{\"call\":\"SetRankings\",\"sessionId\":\"" + session + "\",\"data\":[{\"teamId\":32,\"ranking\":900}]}");
+        var overlayDuringRefresh = new List<bool>();
+        EventsHolder.Instance.UpdateServerDataEvent += status => overlayDuringRefresh.Add(IsActive("QuickLoadingScreen"));
+
+        Engine.Run(118);
+        Assert.Equal(1, Calls("GetTeamRankings"));
+        Engine.Run(3);
+
+        Assert.Equal(2, Calls("GetTeamRankings"));
+        Assert.Equal(new[] { true, true }, overlayDuringRefresh);
+        Assert.False(IsActive("QuickLoadingScreen"));
+        Assert.True(IsActive("LoginScreen"));
+        Assert.Equal(1935, Data.TeamsList.First(team => team.TeamId == 32).Ranking);
+        Assert.Contains(Data.CountrysRankings, player => player.Name == "player1002" && player.Ranking == 900);
+    }
+
+    [Fact]
+    public void CountryChangeFromTheCountryListMovesThePlayerAndReloadsTheCountryRankings()
+    {
+        StartServer();
+        BootToLogin();
+        GameHost.Click("LoginScreen.OnChangeCountryButtonClicked");
+        Engine.Run(1);
+        Object.FindObjectsOfType<CountryView>().First(view => view.NameHolder.text == "Brazil").SelectButton.onClick.Invoke();
+        Engine.Run(2);
+
+        Assert.False(IsActive("CountrySelectionScreen"));
+        Assert.Equal("Brazil", CountryName);
+        Assert.Equal(new[] { "player104", "player1001" }, Data.CountrysRankings.Select(player => player.Name));
+        BootToLogin();
+        Assert.Equal("Brazil", CountryName);
+    }
+
+    [Fact]
+    public void ExpiredSessionReauthorizesAndTheChainGoesOn()
+    {
+        StartServer();
+        BootToLogin();
+        var oldSession = Data.SessionId;
+        RestartServer();
+        var ends = 0;
+        EventsHolder.Instance.UpdateServerDataEvent += status => ends += status == ServerDataUpdateStatus.End ? 1 : 0;
+
+        Engine.Run(121);
+
+        Assert.Equal(1, Calls("Authorization"));
+        Assert.Equal(1, Calls("GetWorldRankings"));
+        Assert.Equal(1, ends);
+        Assert.NotEqual(oldSession, Data.SessionId);
+        Assert.Null(Post("{\"call\":\"GetTeamRankings\",\"sessionId\":\"" + Data.SessionId + "\"}")["error"]);
+    }
+
+    [Fact]
+    public void AddNewIdLinksAFacebookIdKeptInTheIdentityFileForTheNextLogin()
+    {
+        StartServer();
+        BootToLogin();
+        var status = (ServerProviderResponseStatus?)null;
+        EventsHolder.Instance.AddNewIdResponseEvent += response => status = response;
+        Provider.AddNewId("fb42", null);
+        Engine.Run(1);
+
+        Assert.Equal(ServerProviderResponseStatus.Done, status);
+        Assert.Contains("fb42", File.ReadAllText(Path.Combine(_persistentPath, "DataBase", "PlayerIdentiytData.json")));
+        RestartServer();
+        BootToLogin();
+        Assert.Equal("fb42", Data.PlayerInformation.Name);
+        Assert.Equal(1, Calls("Authorization"));
+    }
+
+    [Fact]
+    public void SeasonTimerCountsDownAndReloadsTheSeasonDataAtZero()
+    {
+        _server.SeasonEnd = DateTime.Now.AddSeconds(150);
+        StartServer();
+        BootToLogin();
+        Assert.Equal(2, Data.SeasonEndTime.Minutes);
+        var reloaded = 0;
+        EventsHolder.Instance.ReloadSeasonFinalDataEvent += () => reloaded++;
+
+        Engine.Run(61);
+        Assert.Equal(1, Data.SeasonEndTime.Minutes);
+        Assert.Equal(1, Calls("GetSeasonFinalData"));
+        Engine.Run(60);
+
+        Assert.Equal(1, reloaded);
+        Assert.Equal(2, Calls("GetSeasonFinalData"));
+        Assert.Equal(1, Calls("GetAllSeasonInfo"));
+    }
+
+    [Fact]
+    public void StaleDatabaseIsRebuiltKeepingThePlayer()
+    {
+        StartServer();
+        BootToLogin();
+        Engine.Reset();
+        using (var db = new SQLiteConnection(Path.Combine(_persistentPath, "GameData.db")))
+        {
+            db.Execute("PRAGMA user_version = 0");
+            db.Execute("DELETE FROM TeamsRankings");
+        }
+        BootToLogin();
+
+        Assert.Equal(2, Calls("GetDictionaries"));
+        Assert.Equal(1, Calls("Registration"));
+        Assert.Equal("1001", Data.PlayerInformation.Name);
+        Assert.Equal(32, Data.TeamsList.Count);
+        using (var db = new SQLiteConnection(Path.Combine(_persistentPath, "GameData.db")))
+        {
+            Assert.Equal(1, db.ExecuteScalar<int>("PRAGMA user_version"));
+        }
+    }
+}
