@@ -626,7 +626,7 @@ public class Cup : MonoBehaviour, ICompetition
         _isActive = false;
 
         // Results are stored from the home side. A guest user wins when the result is Lose.
-        if ((_currentMatch.HomeTeam == _userTeamModel && _currentMatch.Result == MatchResult.Win) ||
+        if ((_currentMatch.HomeTeam == _userTeamModel && _currentMatch.Result == MatchResult.Won) ||
             (_currentMatch.GuestTeam == _userTeamModel && _currentMatch.Result == MatchResult.Lose)){
             if (OnUserWon != null){
                 OnUserWon();
@@ -673,8 +673,8 @@ public class Cup : MonoBehaviour, ICompetition
         var winners = new TeamModel[matches.Count];
 
         for (int x = 0; x < matches.Count; x++){
-            // Any result other than Win sends the guest team through.
-            if (matches[x].Result == MatchResult.Win){
+            // Any result other than Won sends the guest team through.
+            if (matches[x].Result == MatchResult.Won){
                 winners[x] = matches[x].HomeTeam;
             }else{
                 winners[x] = matches[x].GuestTeam;
@@ -703,6 +703,10 @@ public class Cup : MonoBehaviour, ICompetition
         if (firstGroupTeams.Length < secondGroupTeams.Length){
             BalanceArrays(ref firstGroupTeams, ref secondGroupTeams);
         }
+
+        // The user's team leads its pool, so a cup with fewer places than teams still draws it.
+        firstGroupTeams = firstGroupTeams.OrderBy(v => v != _userTeamModel).ToArray();
+        secondGroupTeams = secondGroupTeams.OrderBy(v => v != _userTeamModel).ToArray();
 
         for (int x = 0; x < _cupFeatures.GroupsCount; x++){
             var teamsInGroup = new TeamModel[_cupFeatures.TeamsInGroupCount];
@@ -764,7 +768,8 @@ public class Cup : MonoBehaviour, ICompetition
 
     private MatchResult LoadLastMatchResult()
     {
-        return (MatchResult) PlayerPrefs.GetInt(CupParameters.LastMatchResultSaveKey);
+        // An unset key means no result is waiting (0 would read as Won).
+        return PlayerPrefs.HasKey(CupParameters.LastMatchResultSaveKey) ? (MatchResult) PlayerPrefs.GetInt(CupParameters.LastMatchResultSaveKey) : MatchResult.None;
     }
 
     private int LoadLastMatchHomeScore()

@@ -50,6 +50,8 @@ public class Leage : MonoBehaviour, ICompetition
     private Match<TeamModel>[][] _restLeageTeamsMathes;
 
     private const string LastMatchResultKey = "LEAGE_RESULT";
+    private const string LastMatchHomeScoreKey = "LEAGE_HOME_SCORE";
+    private const string LastMatchGuestScoreKey = "LEAGE_GUEST_SCORE";
 
     private bool _isActive;
     private int _currentTour;
@@ -189,6 +191,7 @@ public class Leage : MonoBehaviour, ICompetition
         if (IsLastTour)
         {
             _isActive = false;
+            SortTeamsInTable();
 
             if (OnLastMatchLeft != null)
                 OnLastMatchLeft();
@@ -398,11 +401,18 @@ public class Leage : MonoBehaviour, ICompetition
     }
 
 
+    /// <summary>
+    /// The simulated result is stored as if played, so ContinueLeage applies it to the saved table.
+    /// </summary>
     private void SimulateCurrentUserMatch()
     {
+        _currentUserMatch.SimulateMatch();
+        SaveCurrentMatchResult(_currentUserMatch.Result, _currentUserMatch.HomeScore, _currentUserMatch.GuestScore);
     }
     private void SimulateCurrentUserMatch(MatchResult matchResult)
     {
+        _currentUserMatch.SimulateMatch(matchResult, PlayerPrefs.GetInt(LastMatchHomeScoreKey), PlayerPrefs.GetInt(LastMatchGuestScoreKey));
+        MatchesCounter.IncrementMatches();
     }
     private void SimulateCurrentTourRestMatches()
     {
@@ -569,6 +579,9 @@ public class Leage : MonoBehaviour, ICompetition
 
     public void SaveCurrentMatchResult(MatchResult matchResult, int homeScore, int guestScore)
     {
+        SaveCurrentMatchResult(matchResult);
+        PlayerPrefs.SetInt(LastMatchHomeScoreKey, homeScore);
+        PlayerPrefs.SetInt(LastMatchGuestScoreKey, guestScore);
     }
 }
 

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 public enum WatchAdReason
 {
     DoubleWinnings,
-    MatchRestart
+    MatchRestart,
+    FreeCoins
 }
 
 public class UnityAds : MonoBehaviour

@@ -158,7 +158,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.PlayOff
         {
             // Only tournament types ranked above ChampionsCup include the first play-off stage, so
             // list indices line up with CurrentPlayOffStage for each cup size.
-            if (_cup.CupFeatures.TournamentType > TournamentType.ChampionsCup)
+            if (_cup.CupFeatures.TournamentType > Tournament.ChampionsCup)
             {
                 _playOffStageMatchViews.Add(_playOffView.FirstPlayOffStageMatchViews);
             }
