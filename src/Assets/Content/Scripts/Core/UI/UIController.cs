@@ -141,6 +141,7 @@ namespace Assets.Content.Scripts.Core.UI
             GameObject screenRoot = GetScreenIdentifierByScreenType(screenType).ScreenRootGameObject;
             screenRoot.SetActive(true);
 
+            foreach (LocalisationController text in screenRoot.GetComponentsInChildren<LocalisationController>(true)) text.Initialize();
             screenRoot.GetComponent<IScreen>().Initialize();
         }
 

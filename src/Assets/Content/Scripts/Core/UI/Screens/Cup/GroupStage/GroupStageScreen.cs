@@ -130,6 +130,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.GroupStage
 
         private void UpdateChangeTeamFunctionAvailability(TeamModel userTeamModel)
         {
+            OldUIController.Instance.UpdateChangeTeamFunctionAvailability(userTeamModel, GameMode.Cup);
         }
 
         private void ConcludeGroupStage()
