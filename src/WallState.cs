@@ -13,10 +13,12 @@ public class WallState : ISoccerPlayerState
     #region ISoccerPlayerState
 
     /// <summary>
-    /// Does not cache the animator, so the trigger calls have no animator to use.
+    /// The animator is cached first, because the wall sequence and the reaction use it.
     /// </summary>
     public void InitializeState(GameObject gameObject)
     {
+        CacheComponents(gameObject);
+        UpdateAnimation();
     }
 
     public void DisableState()
