@@ -43,7 +43,7 @@ public class MatchLogic : MonoBehaviour
     /// The AI shoots as its kicker's animation kicks (Kicker's delay).
     /// </summary>
     [SerializeField] private float _aiKickDelay = 1.75f;
-    [SerializeField] private float _nextTurnDelay = 1f;
+    [SerializeField] private float _nextTurnDelay = 0.5f;
 
     private readonly bool[] _userShots = new bool[TurnsPerMatch];
     private readonly bool[] _aiShots = new bool[TurnsPerMatch];

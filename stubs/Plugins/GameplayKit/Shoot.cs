@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 public class Shoot : MonoBehaviour
 {
@@ -17,23 +18,21 @@ public class Shoot : MonoBehaviour
     private const float GoalHeight = 2.44f;
     private const float TopCorner = 0.7f;
 
-    [SerializeField] private float _flightTime = 1f;
+    [SerializeField] private float _flightTime = 0.5f;
 
-    private Vector3 _ballSpot;
+    private Vector3? _ballSpot;
 
     private void Awake()
     {
         share = this;
     }
 
-    private void Start()
-    {
-        _ballSpot = Ball.BallTransform.position;
-    }
-
     public void PrepareNewTurn()
     {
-        Ball.BallTransform.position = _ballSpot;
+        if (_ballSpot.HasValue)
+        {
+            Ball.BallTransform.position = _ballSpot.Value;
+        }
         GoalKeeper.Share.ResetDive();
         if (EventDidPrepareNewTurn != null)
         {
@@ -62,6 +61,7 @@ public class Shoot : MonoBehaviour
     {
         var area = GetArea(aim);
         GoalDetermine.share.StartShoot();
+        _ballSpot = _ballSpot ?? Ball.BallTransform.position;
         Ball.BallTransform.position = new Vector3(aim.x * GoalHalfWidth, aim.y * GoalHeight, 0f);
         Debug.Log($"[{GetType().Name}][ShootBall]aim {aim.x:0.00}, {aim.y:0.00}: {area}");
         if (EventShoot != null)
