@@ -22,7 +22,7 @@ public abstract class StateButton : MonoBehaviour
 
     public void Initialize()
     {
-        
+        LoadButtonState();
     }
 
     private void Awake()

@@ -142,6 +142,7 @@ namespace Assets.Content.Scripts.Core.UI
             screenRoot.SetActive(true);
 
             screenRoot.GetComponent<IScreen>().Initialize();
+            GoogleAnalyticsBridge.LogScreen(screenType.ToString());
         }
 
         private void DeactivateCurrentScreen()

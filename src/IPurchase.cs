@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the classes that sell products (Store).
+/// </summary>
+public interface IPurchase
+{
+}
