@@ -142,6 +142,7 @@ namespace Assets.Content.Scripts.Core.UI
 
             foreach (LocalisationController text in screenRoot.GetComponentsInChildren<LocalisationController>(true)) text.Initialize();
             screenRoot.GetComponent<IScreen>().Initialize();
+            GoogleAnalyticsBridge.LogScreen(screenType.ToString());
         }
 
         private void DeactivateCurrentScreen()
