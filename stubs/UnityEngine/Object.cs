@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        static Object[] FindObjectsOfType(Type type)
+        public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
             foreach (var go in Engine.gameObjects.ToArray())
