@@ -62,6 +62,7 @@ public static class GameHost
     };
 
     static UIController _ui;
+    static UIController Live => Object.FindObjectOfType<UIController>();
 
     /// <summary>Boots the first scene: ApplicationController with its prefabs, as Unity would.</summary>
     public static void Boot()
@@ -152,9 +153,9 @@ public static class GameHost
     /// Gives every empty serialized reference of a component what the scene would: the one
     /// UIController, or a child object of the field's type (a template stays inactive).
     /// </summary>
-    static void Fill(object target, int depth)
+    static void Fill(object target, int depth, Transform owner = null)
     {
-        var owner = (target as Component)?.transform;
+        owner = (target as Component)?.transform ?? owner;
         foreach (var f in SerializedFields(target.GetType()))
         {
             var key = target.GetType().Name + "." + f.Name;
@@ -187,12 +188,13 @@ public static class GameHost
 
     static object Make(Type t, string name, Transform owner, int depth)
     {
-        if (t == typeof(UIController)) return _ui;
+        if (t == typeof(UIController)) return Live ? Live : _ui;
         if (depth > 5 || t.IsInterface || t.IsAbstract) return null;
         if (!typeof(Object).IsAssignableFrom(t))
         {
-            var plain = Activator.CreateInstance(t, true);
-            Fill(plain, depth + 1);
+            var plain = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            Fill(plain, depth + 1, owner);
             return plain;
         }
         var go = new GameObject(name);
@@ -208,8 +210,8 @@ public static class GameHost
     public static string Screen()
     {
         var sb = new StringBuilder();
-        if (!_ui) return "(no UI)\n";
-        foreach (Transform screen in _ui.transform)
+        if (!Live) return "(no UI)\n";
+        foreach (Transform screen in Live.transform)
         {
             if (!screen.gameObject.activeSelf) continue;
             sb.Append("== ").Append(screen.name).Append(" ==\n");

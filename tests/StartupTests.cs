@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using Assets.Content.Scripts.Core.UI.Common;
 using Assets.Content.Scripts.System;
 using Assets.Content.Scripts.System.ServerProvider;
@@ -10,102 +8,10 @@ using Xunit;
 
 /// <summary>
 /// Issue 3: start-up, server sync and the offline cache, booted as the example boots the game,
-/// against the server stand-in on a free loopback port. The game is pointed at that port by a copy
-/// of the Assets folder (UNITY_DATA_PATH) whose ServerAddress setting names it.
+/// against the server stand-in on a free loopback port (GameFixture).
 /// </summary>
-public class StartupTests : IDisposable
+public class StartupTests : GameFixture
 {
-    static readonly int Port = FreePort();
-    static readonly string DataPath = CopyAssets();
-
-    readonly string _oldDataPath = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
-    readonly string _oldPersistentPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-    readonly string _persistentPath = Path.Combine(Path.GetTempPath(), "startup-" + Guid.NewGuid().ToString("N"));
-    GameServer.GameServer _server = new GameServer.GameServer();
-
-    public StartupTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _persistentPath);
-    }
-
-    public void Dispose()
-    {
-        StopServer();
-        Engine.Reset();
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", _oldDataPath);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _oldPersistentPath);
-        Directory.Delete(_persistentPath, true);
-    }
-
-    static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    static string CopyAssets()
-    {
-        var source = Path.Combine(AppContext.BaseDirectory, "Assets");
-        var target = Path.Combine(Path.GetTempPath(), "startup-assets-" + Guid.NewGuid().ToString("N"));
-        foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-        {
-            var copy = Path.Combine(target, Path.GetRelativePath(source, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
-        File.WriteAllText(Path.Combine(target, "Resources", "ServerAddress.txt"), $"http://127.0.0.1:{Port}/");
-        return target;
-    }
-
-    void StartServer()
-    {
-        _server.Start(Port);
-    }
-
-    void StopServer()
-    {
-        try { _server.Stop(); } catch (ObjectDisposedException) { }
-    }
-
-    /// <summary>A server restart: players and sessions held in memory are gone.</summary>
-    void RestartServer()
-    {
-        StopServer();
-        _server = new GameServer.GameServer();
-        StartServer();
-    }
-
-    static void Boot()
-    {
-        Engine.Reset();
-        ApplicationController.IsGame = false;
-        GameHost.Boot();
-    }
-
-    /// <summary>Boots and runs frames until the server provider's start-up chain is complete.</summary>
-    static void BootToLogin()
-    {
-        var complete = false;
-        Boot();
-        EventsHolder.Instance.ServerProviderInitializeCompliteEvent += () => complete = true;
-        RunUntil(() => complete);
-        Engine.Run(1);
-    }
-
-    static void RunUntil(Func<bool> condition)
-    {
-        for (var frame = 0; !condition(); frame++)
-        {
-            Assert.True(frame < 600, "condition not reached");
-            Engine.Frame();
-        }
-    }
-
-    static DataBaseHolder Data => ApplicationController.Instance.DataBaseHolder;
     static ServerProviderMainController Provider => (ServerProviderMainController)ApplicationController.Instance.ServerProvider;
     int Calls(string call) => _server.Calls.TryGetValue(call, out var count) ? count : 0;
     static string CountryName => ApplicationController.Instance.ContentProvider.GetCountryName(Data.PlayerInformation.CountryId);
@@ -114,7 +20,6 @@ public class StartupTests : IDisposable
     static JObject Post(string json) =>
         JObject.Parse(new HttpClient().PostAsync($"http://127.0.0.1:{Port}/", new StringContent(json)).Result.Content.ReadAsStringAsync().Result);
 
-    static bool IsActive(string screen) => GameObject.Find(screen)?.activeSelf == true;
 
     [Fact]
     public void FirstStartDownloadsTheDictionariesRegistersAndShowsThePlayerOnTheLoginScreen()
@@ -257,7 +162,7 @@ public class StartupTests : IDisposable
         BootToLogin();
         GameHost.Click("LoginScreen.OnChangeCountryButtonClicked");
         Engine.Run(1);
-        Object.FindObjectsOfType<CountryView>().First(view => view.NameHolder.text == "Brazil").SelectButton.onClick.Invoke();
+        UnityEngine.Object.FindObjectsOfType<CountryView>().First(view => view.NameHolder.text == "Brazil").SelectButton.onClick.Invoke();
         Engine.Run(2);
 
         Assert.False(IsActive("CountrySelectionScreen"));
