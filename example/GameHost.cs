@@ -48,11 +48,23 @@ public static class GameHost
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
+        ["OldUIController._changeTeamButtons"] = 3,
+        ["PlayOffView._firstPlayOffStageMatchViews"] = 8,
+        ["PlayOffView._secondPlayOffStageMatchViews"] = 4,
+        ["PlayOffView._quaterFinalMatchViews"] = 2,
+        ["PlayOffView._finalMatchView"] = 1,
+        ["CupSelectionScreen._tournamentViews"] = 8,
+        ["TeamSelection._teamButtons"] = 32,
+        ["TeamSelection._teamIconHolders"] = 32,
+        ["StartScreen._gameExistsStateObjects"] = 1,
+        ["StartScreen._gameAbsendStateObjects"] = 1,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
+        ["VictoryScreen._cupInResultScreenIcons"] = new Sprite[8],
+        ["VictoryScreen._leageInResultScreenIcons"] = new Sprite[8],
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Assets.Content.Scripts.Core;
 using Assets.Content.Scripts.Core.UI.Screens;
 using Assets.Content.Scripts.System;
 using UnityEngine;
@@ -24,7 +25,6 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public event Action OnShowAdMobRewarded;
 
-    private const string MenuSceneName = "Menu";
     private const string CurrentTeamNumberSaveKey = "CURRENT_TEAM";
 
     /// <summary>
@@ -326,7 +326,7 @@ public class GameManager : MonoBehaviour
     public void StartMatch()
     {
         _matchIsStarted = true;
-        Singleton<ApplicationController>.Instance.LevelLoader.LoadMatch();
+        LevelLoader.Instance.LoadMatch();
     }
 
     /// <summary>
@@ -365,7 +365,7 @@ public class GameManager : MonoBehaviour
     public void BackToMenu()
     {
         Time.timeScale = 1f;
-        Singleton<ApplicationController>.Instance.LevelLoader.LoadMenu();
+        LevelLoader.Instance.LoadMenu();
     }
 
     /// <summary>
@@ -381,7 +381,7 @@ public class GameManager : MonoBehaviour
 
         CurrentCompetition.SaveCurrentMatchResult(MatchResult.None, 0, 0);
         Time.timeScale = 1f;
-        Singleton<ApplicationController>.Instance.LevelLoader.LoadMatch();
+        LevelLoader.Instance.LoadMatch();
     }
 
     private void OnRewardedAdFailed()
@@ -394,7 +394,7 @@ public class GameManager : MonoBehaviour
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (scene.name != MenuSceneName || !_matchIsStarted)
+        if (scene.name != LevelLoader.MenuSceneName || !_matchIsStarted)
         {
             return;
         }

@@ -51,7 +51,6 @@ namespace Assets.Content.Scripts.System
 
         public bool Dev => _dev;
         public UIController UiController => _uiController;
-        public LevelLoader LevelLoader => _levelLoader;
         public DataBaseHolder DataBaseHolder => _dataBaseHolder;
         /// <summary>
         /// Both properties return the same server provider object, split by role.
