@@ -215,9 +215,11 @@ public static class GameHost
         {
             if (!screen.gameObject.activeSelf) continue;
             sb.Append("== ").Append(screen.name).Append(" ==\n");
-            foreach (var text in screen.GetComponentsInChildren<UnityEngine.UI.Text>())
-                if (!string.IsNullOrEmpty(text.text))
-                    sb.Append("  ").Append(text.name).Append(": ").Append(text.text).Append('\n');
+            // Texts of one row (one parent object) on one line.
+            foreach (var row in screen.GetComponentsInChildren<UnityEngine.UI.Text>()
+                         .Where(t => !string.IsNullOrEmpty(t.text))
+                         .GroupBy(t => t.transform.parent == screen ? t.transform : t.transform.parent))
+                sb.Append("  ").Append(row.Key.name).Append(": ").Append(string.Join(" | ", row.Select(t => t.text))).Append('\n');
         }
         return sb.ToString();
     }
@@ -233,10 +235,11 @@ public static class GameHost
         if (parts[0] == "run") { Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); return; }
         var dot = parts[0].LastIndexOf('.');
         var typeName = parts[0][..dot];
-        var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
-                   ?? throw new ArgumentException($"no type {typeName}");
-        var target = Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy)
+        var target = Game.GetTypes().Where(t => t.Name == typeName || t.FullName == typeName)
+                         .SelectMany(t => Object.FindObjectsOfType(t)).Cast<Component>()
+                         .FirstOrDefault(c => c.gameObject.activeInHierarchy)
                      ?? throw new ArgumentException($"no active {typeName}");
+        var type = target.GetType();
         var args = parts.Skip(1).ToArray();
         var method = type.GetMethods().FirstOrDefault(m => m.Name == parts[0][(dot + 1)..] && m.GetParameters().Length == args.Length)
                      ?? throw new ArgumentException($"no method {parts[0]} with {args.Length} arguments");
