@@ -58,6 +58,12 @@ public static class GameHost
         ["TeamSelection._teamIconHolders"] = 32,
         ["StartScreen._gameExistsStateObjects"] = 1,
         ["StartScreen._gameAbsendStateObjects"] = 1,
+        ["TabTogglesGroup._contentToggles"] = 3,
+        ["TabTogglesGroup._toggleLabels"] = 3,
+        ["HallOfFameScreen._tabTogglesGroup._contentToggles"] = 2,
+        ["SeasonInfoView._elementsInRatingViews"] = 3,
+        ["Ticker._tickerContentViews"] = 2,
+        ["HallOfFameScreen._tabTogglesGroup._toggleLabels"] = 2,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
@@ -65,6 +71,15 @@ public static class GameHost
     {
         ["VictoryScreen._cupInResultScreenIcons"] = new Sprite[8],
         ["VictoryScreen._leageInResultScreenIcons"] = new Sprite[8],
+        ["Toggle.m_IsOn"] = true,
+        ["PlayersRatingViewRule._totalElementsNumber"] = 20,
+        ["RatingScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
+        ["StartScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
+        ["RatingScreen._ratingTabLabelValues"] = new[] { "COUNTRY", "WORLD" },
+        ["RatingScreen._ratingTabIconValues"] = new Sprite[2],
+        ["HallOfFameScreen._seasonInfoViewsInPanelCount"] = 4,
+        ["StartScreen._criticalDaysNumber"] = 3,
+        ["HallOfFameScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
@@ -132,8 +147,15 @@ public static class GameHost
     static void BuildMenu()
     {
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
-        Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
-            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+        Spawn("AudioManager", typeof(AudioManager));
+        var old = Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
+            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler)).GetComponent<OldUIController>();
+        // The old UI's screens (each with its own id) and windows start hidden, as in the scene.
+        var oldScreens = old.GetComponentsInChildren<UIScreen>(true);
+        for (int i = 0; i < oldScreens.Length; i++) Set(oldScreens[i], new() { ["_id"] = i + 1 });
+        Set(old, new() { ["_screens"] = oldScreens });
+        foreach (var hidden in oldScreens.Select(v => v.transform).Concat(new[] { "unlockWindow", "newChampWarningWindow", "groupStageMask" }.Select(old.transform.Find)))
+            hidden.gameObject.SetActive(false);
     }
 
     /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
@@ -165,12 +187,14 @@ public static class GameHost
     /// Gives every empty serialized reference of a component what the scene would: the one
     /// UIController, or a child object of the field's type (a template stays inactive).
     /// </summary>
-    static void Fill(object target, int depth, Transform owner = null)
+    static void Fill(object target, int depth, Transform owner = null, string path = null)
     {
         owner = (target as Component)?.transform ?? owner;
         foreach (var f in SerializedFields(target.GetType()))
         {
             var key = target.GetType().Name + "." + f.Name;
+            // A plain class's field may be set per owner: "Owner._field._inner" before "Class._inner".
+            if (path != null && (ArraySizes.ContainsKey(path + "." + f.Name) || Values.ContainsKey(path + "." + f.Name))) key = path + "." + f.Name;
             if (Values.TryGetValue(key, out var v)) { f.SetValue(target, v); continue; }
             var t = f.FieldType;
             var value = f.GetValue(target);
@@ -190,7 +214,7 @@ public static class GameHost
                 f.SetValue(target, list);
             }
             else if (IsReference(t) && (value == null || value is Object o && !o))
-                f.SetValue(target, Make(t, f.Name.TrimStart('_'), owner, depth));
+                f.SetValue(target, Make(t, f.Name.TrimStart('_'), owner, depth, key));
         }
     }
 
@@ -198,7 +222,7 @@ public static class GameHost
         typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject) || t.IsInterface ||
         (t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute)) && t.Assembly == Game);
 
-    static object Make(Type t, string name, Transform owner, int depth)
+    static object Make(Type t, string name, Transform owner, int depth, string path = null)
     {
         if (t == typeof(UIController)) return Live ? Live : _ui;
         if (depth > 5 || t.IsInterface || t.IsAbstract) return null;
@@ -206,7 +230,7 @@ public static class GameHost
         {
             var plain = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-            Fill(plain, depth + 1, owner);
+            Fill(plain, depth + 1, owner, path);
             return plain;
         }
         var go = new GameObject(name);
@@ -233,6 +257,11 @@ public static class GameHost
                          .GroupBy(t => t.transform.parent == screen ? t.transform : t.transform.parent))
                 sb.Append("  ").Append(row.Key.name).Append(": ").Append(string.Join(" | ", row.Select(t => t.text))).Append('\n');
         }
+        var old = Object.FindObjectOfType<OldUIController>();
+        if (old)
+            foreach (Transform part in old.transform)
+                if (part.gameObject.activeSelf && (part.GetComponent<UIScreen>() || part.name.EndsWith("Window") || part.name.EndsWith("Mask")))
+                    sb.Append("== old UI: ").Append(part.name).Append(" ==\n");
         return sb.ToString();
     }
 
