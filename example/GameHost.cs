@@ -79,6 +79,8 @@ public static class GameHost
         ["RatingScreen._ratingTabIconValues"] = new Sprite[2],
         ["HallOfFameScreen._seasonInfoViewsInPanelCount"] = 4,
         ["StartScreen._criticalDaysNumber"] = 3,
+        ["OldUIController._highlightColor"] = new Color(1, 0.8f, 0, 1),
+        ["OldUIController._defaultColor"] = Color.white,
         ["HallOfFameScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
     };
 

@@ -308,6 +308,10 @@ public class GameManager : MonoBehaviour
             PlayerStatisticsHandler.IncrementTournamentVictories();
             PlayerStatisticsHandler.IncrementCurrencyCount(CurrentCompetition.Features.Reward);
         }
+        else if (result == TournamentResult.Silver)
+        {
+            PlayerStatisticsHandler.IncrementSecondPlaces();
+        }
 
         ShowScreen(screenType);
     }

@@ -60,6 +60,12 @@ public static class PlayerStatisticsHandler
         AchievementsHandler.ParseAchievements(AchievementType.TournamentVictories, _playerStatistics.TournamentVictories);
     }
 
+    public static void IncrementSecondPlaces()
+    {
+        _playerStatistics.SecondPlaces++;
+        SaveStatistics();
+    }
+
     public static void IncrementParticipations()
     {
         _playerStatistics.Participations++;
