@@ -160,7 +160,7 @@ public class StartupTests : GameFixture
     {
         StartServer();
         BootToLogin();
-        GameHost.Click("LoginScreen.OnChangeCountryButtonClicked");
+        GameHost.Click("Assets.Content.Scripts.Core.UI.Screens.Login.LoginScreen.OnChangeCountryButtonClicked");
         Engine.Run(1);
         UnityEngine.Object.FindObjectsOfType<CountryView>().First(view => view.NameHolder.text == "Brazil").SelectButton.onClick.Invoke();
         Engine.Run(2);

@@ -20,6 +20,12 @@ namespace Assets.Content.Scripts.System.ServerProvider
 
         private static readonly HttpClient _httpClient = new HttpClient { Timeout = TimeSpan.FromSeconds(TIMEOUT_SECONDS) };
 
+        static RequestManager()
+        {
+            // One connection per request, so none is kept to a server that has since stopped.
+            _httpClient.DefaultRequestHeaders.ConnectionClose = true;
+        }
+
         private string _serverAddress;
 
         public void Initialize()
