@@ -224,13 +224,20 @@ public static class GameHost
 
     /// <summary>
     /// Runs one typed line: "Type.Method [args]" calls that public method on the active component
-    /// of that type (a click); "run seconds" lets time pass.
+    /// of that type (a click); "run seconds" lets time pass; "press LABEL" clicks the button of the
+    /// view that shows LABEL (a row of a list, e.g. a country).
     /// </summary>
     public static void Click(string line)
     {
         var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return;
         if (parts[0] == "run") { Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); return; }
+        if (parts[0] == "press")
+        {
+            var label = Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.gameObject.activeInHierarchy && t.text == line.Trim()[6..]);
+            label.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>()[0].onClick.Invoke();
+            return;
+        }
         var dot = parts[0].LastIndexOf('.');
         var typeName = parts[0][..dot];
         var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)

@@ -14,6 +14,11 @@ namespace GameServer
         public static void Main(string[] args)
         {
             var server = new GameServer { Log = true };
+            if (args.Length > 1)
+            {
+                // Optional: minutes until the current season ends (data.json gives days).
+                server.SeasonEnd = DateTime.Now.AddMinutes(double.Parse(args[1]));
+            }
             server.Start(int.Parse(args[0]));
             Console.WriteLine("Game server stand-in on http://127.0.0.1:{0}/", args[0]);
             Thread.Sleep(Timeout.Infinite);
