@@ -205,6 +205,11 @@ public class MenuTests : GameFixture
     {
         BootToStart();
         Click("StartScreen.OnStartButtonClicked");
+        // Before a match is played the team may be changed: the cup is dropped for the picker.
+        Click("UIInputHandler.OnChangeTeamButtonClicked");
+        Assert.Contains("== Start ==", Screen);
+        Assert.False(Game.CupGameSavesExist);
+        Click("StartScreen.OnStartButtonClicked");
         Assert.Contains("== GroupStage ==", Screen);
         Assert.Contains("groupView: ", Screen);
         var groupStage = Shown<GroupStageScreen>();
@@ -231,7 +236,7 @@ public class MenuTests : GameFixture
         Assert.Matches("== (Victory|SecondPlace|Defeat) ==", Screen);
         Assert.Contains("ARGENTINA", Screen);
         Assert.Equal(Screen.Contains("== Victory ==") ? 4000 : 0, PlayerStatisticsHandler.GetCurrencyCount());
-        Assert.Equal(1, PlayerStatisticsHandler.PlayerStatistics.Participations);
+        Assert.Equal(2, PlayerStatisticsHandler.PlayerStatistics.Participations);
     }
 
     [Fact]
@@ -341,9 +346,9 @@ public class MenuTests : GameFixture
     public void AWonFinalGivesTheVictoryWithItsRewardAndALostFinalTheSecondPlace()
     {
         BootToStart();
+        Click("StartScreen.OnStartButtonClicked");
         foreach (var winFinal in new[] { true, false })
         {
-            Click("StartScreen.OnStartButtonClicked");
             for (var day = 0; day < 3; day++) PlayCupMatch(true);
             Click("GameManager.StartNewPlayOff");
             for (var stage = 0; stage < 3; stage++)
@@ -361,8 +366,13 @@ public class MenuTests : GameFixture
             Assert.Equal(4000, PlayerStatisticsHandler.GetCurrencyCount());
             Assert.Equal(1, PlayerStatisticsHandler.PlayerStatistics.TournamentVictories);
             Assert.Equal(winFinal ? 0 : 1, PlayerStatisticsHandler.PlayerStatistics.SecondPlaces);
-            Game.CurrentCompetition.DeleteCompetition();
-            Ui.ShowScreen(ScreenType.Start);
+            if (!winFinal) break;
+
+            // The same cup again with the same team, from a new draw.
+            Click("UIInputHandler.OnStartAgainButtonClicked");
+            Assert.Contains("== GroupStage ==", Screen);
+            Assert.Equal(0, UserMatches);
+            Assert.Equal(2, PlayerStatisticsHandler.PlayerStatistics.Participations);
         }
     }
 
@@ -385,12 +395,24 @@ public class MenuTests : GameFixture
             Click("UIInputHandler.OnContinueMatchButtonClicked");
             Assert.Equal(1f, Time.timeScale);
 
-            Game.CurrentCompetition.SaveCurrentMatchResult(MatchResult.Won, 3, 0);
+            // A rewarded ad restarts the match: the scene loads again and the stored result is dropped.
+            var loads = 0;
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> counted = (scene, mode) => loads++;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += counted;
+            Game.CurrentCompetition.SaveCurrentMatchResult(MatchResult.Lose, 0, 3);
+            Click("UIInputHandler.OnWatchAdForRestartButtonClicked");
+            Assert.Equal(1, loads);
+            Assert.Equal(LevelLoader.MatchSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(MatchResult.None, (MatchResult)PlayerPrefs.GetInt(CupParameters.LastMatchResultSaveKey));
+
+            var userIsHome = Cup.Instance.CurrentUserMatch.HomeTeam.TeamType == User.TeamType;
+            Game.CurrentCompetition.SaveCurrentMatchResult(userIsHome ? MatchResult.Won : MatchResult.Lose, userIsHome ? 3 : 0, userIsHome ? 0 : 3);
             Click("UIInputHandler.OnBackToMenuButtonClicked");
             Assert.Same(kept, Game);
             Assert.Single(Object.FindObjectsOfType<GameManager>());
             Assert.Contains("== GroupStage ==", Screen);
             Assert.Equal(1, UserMatches);
+            Assert.Equal(3, Cup.Instance.UserTeamGroup.Teams.First(v => v.TeamType == User.TeamType).Points);
             Assert.Equal(1, ads);
         }
         finally
