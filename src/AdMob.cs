@@ -34,12 +34,10 @@ public class AdMob : MonoBehaviour
     {
         bool currentSoundState = AudioManager.share.IsBGMusicOn;
 
-
-        _interstitial.OnAdLoaded += (sender, e) =>
-        {
-            UISoundHandler.ChangeSoundState(false);
-            Debug.Log("Sound is On: Muting...");
-        };
+        // Muted as the ad shows: the interstitial loaded when it was requested, so its OnAdLoaded
+        // does not come again.
+        UISoundHandler.ChangeSoundState(false);
+        Debug.Log("Sound is On: Muting...");
    
         _interstitial.OnAdClosed += (sender, e) =>
         {
@@ -81,14 +79,13 @@ public class AdMob : MonoBehaviour
    
     public void ShowAd()
     {
-        DeprecateSoundWhenShowingAd();
-
         bool showAd = GetAdsActivityState() && !noAds.HasReceipt;
        
         if (EnoughMatches() && showAd && gameOversToShow > 0)
         {
             if (++gameOverCounter % gameOversToShow == 0 && _interstitial.IsLoaded())
             {
+                DeprecateSoundWhenShowingAd();
                 _interstitial.Show();
                 Debug.Log("Showing ad...");
             }
@@ -116,6 +113,7 @@ public class AdMob : MonoBehaviour
         string adUnitId = "ADMOB_REWARDED_VIDEO_AD_UNIT_ID";
 
         _rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+        _rewardBasedVideoAd.OnAdClosed -= OnSuccess;
         _rewardBasedVideoAd.OnAdClosed += OnSuccess;
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -125,6 +123,8 @@ public class AdMob : MonoBehaviour
 
     private void OnSuccess(object sender, EventArgs e)
     {
+        // A shown video is used up; the next one is requested for a later restart.
+        RequestRewardBasedVideo();
         GameManager.Instance.RestartMatch(WatchAdReason.MatchRestart);
     }
 

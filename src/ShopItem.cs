@@ -35,7 +35,7 @@ public class ShopItem : MonoBehaviour
             {
                 Product product = UnityIAP.GetProductWithId(id);
 
-                if(product != null && product.hasReceipt)
+                if(product != null && product.hasReceipt && type != ProductType.Consumable)
                 {
                     PlayerPrefs.SetInt(id, 1);
                 }
