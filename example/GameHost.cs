@@ -45,20 +45,37 @@ public static class GameHost
         [ScreenType.NeedUpdate] = "NeedUpdate.NeedUpdateScreen",
     };
 
+    // The store's coin packs (product ids of UnityIAP), index for index with Store._coinRewards.
+    static readonly string[] CoinPacks = { "coins_small", "coins_medium", "coins_large" };
+
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
+        ["Store._shopItems"] = CoinPacks.Length,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
+        // Shop items outside the store (AdMob's, the options screen's) sell the no-ads product.
+        ["ShopItem.id"] = "no_ads",
+        ["ShopItem.type"] = UnityEngine.Purchasing.ProductType.NonConsumable,
+        ["Store._coinRewards"] = new[] { 100, 500, 1200 },
+        ["AdMob.autoGameOver"] = true,
+        ["SoundButton._trueStateText"] = "Sound: on",
+        ["SoundButton._falseStateText"] = "Sound: off",
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
     public static readonly Dictionary<string, Action> Scenes = new()
     {
         [LevelLoader.MenuSceneName] = BuildMenu,
+    };
+
+    // Scene parts a screen holds besides its own script, a child each.
+    static readonly Dictionary<ScreenType, Type[]> ScreenParts = new()
+    {
+        [ScreenType.Store] = new[] { typeof(CurrencyView) },
     };
 
     static UIController _ui;
@@ -109,11 +126,20 @@ public static class GameHost
             screen.transform.SetParent(root.transform, false);
             screen.SetActive(false);
             Fill(screen.GetComponent(screenType), 0);
+            foreach (var part in ScreenParts.GetValueOrDefault(type, Type.EmptyTypes))
+                Prefab(part.Name, part).transform.SetParent(screen.transform, false);
             var id = new ScreenIdentifier();
             Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
             identifiers.Add(id);
         }
         Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
+        // The restore results, hidden until a restore answers, each with its message.
+        foreach (var restore in root.GetComponentsInChildren<RestoreButton>(true))
+            foreach (var (shown, text) in new[] { (restore.onRestored, "Restore finished"), (restore.onSuccess, "Purchases restored"), (restore.onFail, "Restore failed") })
+            {
+                shown.SetActive(false);
+                shown.AddComponent<UnityEngine.UI.Text>().text = text;
+            }
         return _ui;
     }
 
@@ -121,7 +147,12 @@ public static class GameHost
     {
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
-            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+            typeof(UIInputHandler), typeof(OldUIController));
+        Spawn("AudioManager", typeof(AudioManager));
+        var shop = Spawn("Shop", typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+        var items = shop.GetComponentsInChildren<ShopItem>();
+        for (int i = 0; i < items.Length; i++)
+            (items[i].id, items[i].type) = (CoinPacks[i], UnityEngine.Purchasing.ProductType.Consumable);
     }
 
     /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
@@ -224,23 +255,36 @@ public static class GameHost
 
     /// <summary>
     /// Runs one typed line: "Type.Method [args]" calls that public method on the active component
-    /// of that type (a click); "run seconds" lets time pass.
+    /// of that type (a click); "press Type" clicks the Button held by the active component of that
+    /// type; "run seconds" lets time pass.
     /// </summary>
     public static void Click(string line)
     {
         var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return;
         if (parts[0] == "run") { Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); return; }
+        if (parts[0] == "press")
+        {
+            var button = Active(parts[1]).GetComponentInChildren<UnityEngine.UI.Button>();
+            if (!button.interactable) throw new ArgumentException($"{parts[1]} is not interactable");
+            button.onClick.Invoke();
+            return;
+        }
         var dot = parts[0].LastIndexOf('.');
-        var typeName = parts[0][..dot];
-        var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
-                   ?? throw new ArgumentException($"no type {typeName}");
-        var target = Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy)
-                     ?? throw new ArgumentException($"no active {typeName}");
+        var target = Active(parts[0][..dot]);
+        var type = target.GetType();
         var args = parts.Skip(1).ToArray();
         var method = type.GetMethods().FirstOrDefault(m => m.Name == parts[0][(dot + 1)..] && m.GetParameters().Length == args.Length)
                      ?? throw new ArgumentException($"no method {parts[0]} with {args.Length} arguments");
         method.Invoke(target, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+    }
+
+    static Component Active(string typeName)
+    {
+        var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
+                   ?? throw new ArgumentException($"no type {typeName}");
+        return Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy)
+               ?? throw new ArgumentException($"no active {typeName}");
     }
 
     static object Convert(string s, Type t) =>
