@@ -246,9 +246,11 @@ public static class GameHost
         {
             if (!screen.gameObject.activeSelf) continue;
             sb.Append("== ").Append(screen.name).Append(" ==\n");
-            foreach (var text in screen.GetComponentsInChildren<UnityEngine.UI.Text>())
-                if (!string.IsNullOrEmpty(text.text))
-                    sb.Append("  ").Append(text.name).Append(": ").Append(text.text).Append('\n');
+            // Texts of one row (one parent object) on one line.
+            foreach (var row in screen.GetComponentsInChildren<UnityEngine.UI.Text>()
+                         .Where(t => !string.IsNullOrEmpty(t.text))
+                         .GroupBy(t => t.transform.parent == screen ? t.transform : t.transform.parent))
+                sb.Append("  ").Append(row.Key.name).Append(": ").Append(string.Join(" | ", row.Select(t => t.text))).Append('\n');
         }
         return sb.ToString();
     }
@@ -279,13 +281,11 @@ public static class GameHost
         method.Invoke(target, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
     }
 
-    static Component Active(string typeName)
-    {
-        var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
-                   ?? throw new ArgumentException($"no type {typeName}");
-        return Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy)
-               ?? throw new ArgumentException($"no active {typeName}");
-    }
+    static Component Active(string typeName) =>
+        Game.GetTypes().Where(t => t.Name == typeName || t.FullName == typeName)
+            .SelectMany(t => Object.FindObjectsOfType(t)).Cast<Component>()
+            .FirstOrDefault(c => c.gameObject.activeInHierarchy)
+        ?? throw new ArgumentException($"no active {typeName}");
 
     static object Convert(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s, true) : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
