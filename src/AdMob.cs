@@ -24,6 +24,8 @@ public class AdMob : MonoBehaviour
 
     private void Awake()
     {
+        // Made once by ApplicationController and kept for the run, as its other managers are.
+        DontDestroyOnLoad(gameObject);
         ZPlayerPrefs.Initialize("ZPLAYERPREFS_PASSWORD", SystemInfo.deviceUniqueIdentifier);
 
         SetDefaultActivityState();
