@@ -133,14 +133,23 @@ public static class GameHost
             identifiers.Add(id);
         }
         Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
-        // The restore results, hidden until a restore answers, each with its message.
+        // The shop buttons' captions, and the restore results hidden until a restore answers.
+        foreach (var noAd in root.GetComponentsInChildren<NoAdButton>(true))
+            Label(new GameObject("label"), noAd.transform, "Remove ads");
         foreach (var restore in root.GetComponentsInChildren<RestoreButton>(true))
+        {
+            Label(new GameObject("label"), restore.transform, "Restore purchases");
             foreach (var (shown, text) in new[] { (restore.onRestored, "Restore finished"), (restore.onSuccess, "Purchases restored"), (restore.onFail, "Restore failed") })
-            {
-                shown.SetActive(false);
-                shown.AddComponent<UnityEngine.UI.Text>().text = text;
-            }
+                Label(shown, null, text).SetActive(false);
+        }
         return _ui;
+    }
+
+    static GameObject Label(GameObject go, Transform parent, string text)
+    {
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.AddComponent<UnityEngine.UI.Text>().text = text;
+        return go;
     }
 
     static void BuildMenu()
@@ -257,8 +266,8 @@ public static class GameHost
 
     /// <summary>
     /// Runs one typed line: "Type.Method [args]" calls that public method on the active component
-    /// of that type (a click); "press Type" clicks the Button held by the active component of that
-    /// type; "run seconds" lets time pass.
+    /// of that type (a click); "run seconds" lets time pass; "press LABEL" clicks the button of the
+    /// view that shows LABEL (a row of a list, e.g. a country).
     /// </summary>
     public static void Click(string line)
     {
@@ -267,25 +276,22 @@ public static class GameHost
         if (parts[0] == "run") { Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); return; }
         if (parts[0] == "press")
         {
-            var button = Active(parts[1]).GetComponentInChildren<UnityEngine.UI.Button>();
-            if (!button.interactable) throw new ArgumentException($"{parts[1]} is not interactable");
-            button.onClick.Invoke();
+            var label = Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.gameObject.activeInHierarchy && t.text == line.Trim()[6..]);
+            label.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>()[0].onClick.Invoke();
             return;
         }
         var dot = parts[0].LastIndexOf('.');
-        var target = Active(parts[0][..dot]);
+        var typeName = parts[0][..dot];
+        var target = Game.GetTypes().Where(t => t.Name == typeName || t.FullName == typeName)
+                         .SelectMany(t => Object.FindObjectsOfType(t)).Cast<Component>()
+                         .FirstOrDefault(c => c.gameObject.activeInHierarchy)
+                     ?? throw new ArgumentException($"no active {typeName}");
         var type = target.GetType();
         var args = parts.Skip(1).ToArray();
         var method = type.GetMethods().FirstOrDefault(m => m.Name == parts[0][(dot + 1)..] && m.GetParameters().Length == args.Length)
                      ?? throw new ArgumentException($"no method {parts[0]} with {args.Length} arguments");
         method.Invoke(target, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
     }
-
-    static Component Active(string typeName) =>
-        Game.GetTypes().Where(t => t.Name == typeName || t.FullName == typeName)
-            .SelectMany(t => Object.FindObjectsOfType(t)).Cast<Component>()
-            .FirstOrDefault(c => c.gameObject.activeInHierarchy)
-        ?? throw new ArgumentException($"no active {typeName}");
 
     static object Convert(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s, true) : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);

@@ -67,7 +67,7 @@ public class StoreTests : GameFixture
         Click("UIInputHandler.OnStoreButtonClicked");
         Click("UIInputHandler.OnBuyItemButtonClicked 2");
         Click("UIInputHandler.OnOptionsButtonClicked");
-        Click("press NoAdButton");
+        Click("press Remove ads");
 
         Assert.Equal(0, Coins);
         Assert.Contains("[UnityIAP][OnPurchaseFailed]coins_large", _log.ToString());
@@ -118,13 +118,13 @@ public class StoreTests : GameFixture
     public void RestoreShowsTheFailure()
     {
         Click("UIInputHandler.OnOptionsButtonClicked");
-        Click("press RestoreButton");
+        Click("press Restore purchases");
 
         var restore = Object.FindObjectOfType<RestoreButton>();
         Assert.True(restore.onRestored.activeSelf);
         Assert.True(restore.onFail.activeSelf);
         Assert.False(restore.onSuccess.activeSelf);
-        Assert.Contains("restoreButton: Restore finished | Restore failed", GameHost.Screen());
+        Assert.Contains("restoreButton: Restore purchases | Restore finished | Restore failed", GameHost.Screen());
     }
 
     [Fact]
@@ -175,14 +175,14 @@ public class StoreTests : GameFixture
         Assert.True(AudioManager.share.IsBGMusicOn);
 
         Click("UIInputHandler.OnOptionsButtonClicked");
-        Click("press SoundButton");
+        Click("press Sound: on");
         PlayMatch();
         Assert.Equal(2, Count(_log.ToString(), "InterstitialAd.Show"));
         Assert.False(AudioManager.share.IsBGMusicOn);
 
         StandardPurchasingModule.MarkPaidForTest("no_ads");
         Click("UIInputHandler.OnOptionsButtonClicked");
-        Click("press NoAdButton");
+        Click("press Remove ads");
         PlayMatch();
         Assert.Equal(1, ZPlayerPrefs.GetInt("ADS_KEY"));
         Assert.Equal(2, Count(_log.ToString(), "InterstitialAd.Show"));
@@ -193,7 +193,7 @@ public class StoreTests : GameFixture
     {
         Assert.Contains("[AudioManager][PlaySoundBackGround]BG_Menu", _log.ToString());
         Click("UIInputHandler.OnOptionsButtonClicked");
-        Click("press SoundButton");
+        Click("press Sound: on");
         var button = Object.FindObjectOfType<SoundButton>();
         Assert.Equal(1, PlayerPrefs.GetInt(button.ButtonStateKey));
         Assert.False(AudioManager.share.IsBGMusicOn);
@@ -205,7 +205,7 @@ public class StoreTests : GameFixture
         Assert.Contains("soundButton: Sound: off", GameHost.Screen());
 
         _log.GetStringBuilder().Clear();
-        Click("press SoundButton");
+        Click("press Sound: off");
         Assert.Equal(0, PlayerPrefs.GetInt(button.ButtonStateKey));
         Assert.True(AudioManager.share.IsBGMusicOn);
         Assert.Contains("[AudioManager][PlaySoundBackGround]BG_Menu", _log.ToString());
