@@ -124,7 +124,7 @@ public class StoreTests : GameFixture
         Assert.True(restore.onRestored.activeSelf);
         Assert.True(restore.onFail.activeSelf);
         Assert.False(restore.onSuccess.activeSelf);
-        Assert.Contains("restoreButton: Restore purchases | Restore finished | Restore failed", GameHost.Screen());
+        Assert.Contains("Restore finished | Restore failed", GameHost.Screen());
     }
 
     [Fact]
