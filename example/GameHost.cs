@@ -45,9 +45,13 @@ public static class GameHost
         [ScreenType.NeedUpdate] = "NeedUpdate.NeedUpdateScreen",
     };
 
+    // The store's coin packs (product ids of UnityIAP), index for index with Store._coinRewards.
+    static readonly string[] CoinPacks = { "coins_small", "coins_medium", "coins_large" };
+
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
+        ["Store._shopItems"] = CoinPacks.Length,
         ["OldUIController._changeTeamButtons"] = 3,
         ["PlayOffView._firstPlayOffStageMatchViews"] = 8,
         ["PlayOffView._secondPlayOffStageMatchViews"] = 4,
@@ -69,6 +73,13 @@ public static class GameHost
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
+        // Shop items outside the store (AdMob's, the options screen's) sell the no-ads product.
+        ["ShopItem.id"] = "no_ads",
+        ["ShopItem.type"] = UnityEngine.Purchasing.ProductType.NonConsumable,
+        ["Store._coinRewards"] = new[] { 100, 500, 1200 },
+        ["AdMob.autoGameOver"] = true,
+        ["SoundButton._trueStateText"] = "Sound: on",
+        ["SoundButton._falseStateText"] = "Sound: off",
         ["VictoryScreen._cupInResultScreenIcons"] = new Sprite[8],
         ["VictoryScreen._leageInResultScreenIcons"] = new Sprite[8],
         ["Toggle.m_IsOn"] = true,
@@ -81,6 +92,7 @@ public static class GameHost
         ["StartScreen._criticalDaysNumber"] = 3,
         ["OldUIController._highlightColor"] = new Color(1, 0.8f, 0, 1),
         ["OldUIController._defaultColor"] = Color.white,
+        ["LocalisationController._key"] = "title_start",
         ["HallOfFameScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
     };
 
@@ -88,6 +100,13 @@ public static class GameHost
     public static readonly Dictionary<string, Action> Scenes = new()
     {
         [LevelLoader.MenuSceneName] = BuildMenu,
+    };
+
+    // Scene parts a screen holds besides its own script, a child each.
+    static readonly Dictionary<ScreenType, Type[]> ScreenParts = new()
+    {
+        [ScreenType.Store] = new[] { typeof(CurrencyView) },
+        [ScreenType.Start] = new[] { typeof(LocalisationController) },
     };
 
     static UIController _ui;
@@ -138,26 +157,48 @@ public static class GameHost
             screen.transform.SetParent(root.transform, false);
             screen.SetActive(false);
             Fill(screen.GetComponent(screenType), 0);
+            foreach (var part in ScreenParts.GetValueOrDefault(type, Type.EmptyTypes))
+                Prefab(part.Name, part).transform.SetParent(screen.transform, false);
             var id = new ScreenIdentifier();
             Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
             identifiers.Add(id);
         }
         Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
+        // The shop buttons' captions, and the restore results hidden until a restore answers.
+        foreach (var noAd in root.GetComponentsInChildren<NoAdButton>(true))
+            Label(new GameObject("label"), noAd.transform, "Remove ads");
+        foreach (var restore in root.GetComponentsInChildren<RestoreButton>(true))
+        {
+            Label(new GameObject("label"), restore.transform, "Restore purchases");
+            foreach (var (shown, text) in new[] { (restore.onRestored, "Restore finished"), (restore.onSuccess, "Purchases restored"), (restore.onFail, "Restore failed") })
+                Label(shown, null, text).SetActive(false);
+        }
         return _ui;
+    }
+
+    static GameObject Label(GameObject go, Transform parent, string text)
+    {
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.AddComponent<UnityEngine.UI.Text>().text = text;
+        return go;
     }
 
     static void BuildMenu()
     {
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
-        Spawn("AudioManager", typeof(AudioManager));
         var old = Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
-            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler)).GetComponent<OldUIController>();
+            typeof(UIInputHandler), typeof(OldUIController)).GetComponent<OldUIController>();
         // The old UI's screens (each with its own id) and windows start hidden, as in the scene.
         var oldScreens = old.GetComponentsInChildren<UIScreen>(true);
         for (int i = 0; i < oldScreens.Length; i++) Set(oldScreens[i], new() { ["_id"] = i + 1 });
         Set(old, new() { ["_screens"] = oldScreens });
         foreach (var hidden in oldScreens.Select(v => v.transform).Concat(new[] { "unlockWindow", "newChampWarningWindow", "groupStageMask" }.Select(old.transform.Find)))
             hidden.gameObject.SetActive(false);
+        Spawn("AudioManager", typeof(AudioManager));
+        var shop = Spawn("Shop", typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+        var items = shop.GetComponentsInChildren<ShopItem>();
+        for (int i = 0; i < items.Length; i++)
+            (items[i].id, items[i].type) = (CoinPacks[i], UnityEngine.Purchasing.ProductType.Consumable);
     }
 
     /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
