@@ -847,6 +847,7 @@ public class Cup : MonoBehaviour, ICompetition
         DataManagingUtility<CupData>.ClearData("/Cup_save.binary");
         PlayerPrefs.SetInt("isStarted", 0);
         DataManagingUtility<CupStatistics>.ClearData("/Cup_save.binary");
+        _cupStatistics = new CupStatistics();
         // A cleared cup also drops any pending user result, so it cannot be applied to the next
         // cup.
         SaveCurrentMatchResult(MatchResult.None, 0, 0);

@@ -205,7 +205,9 @@ public class MenuTests : GameFixture
     {
         BootToStart();
         Click("StartScreen.OnStartButtonClicked");
-        // Before a match is played the team may be changed: the cup is dropped for the picker.
+        // Before a match is played the team may be changed: the cup (and what it counted) is
+        // dropped for the picker.
+        Game.CurrentCompetition.UpdateCompetitionStatistics(new UncommonMatchStatistics());
         Click("UIInputHandler.OnChangeTeamButtonClicked");
         Assert.Contains("== Start ==", Screen);
         Assert.False(Game.CupGameSavesExist);
@@ -214,7 +216,8 @@ public class MenuTests : GameFixture
         Assert.Contains("groupView: ", Screen);
         var groupStage = Shown<GroupStageScreen>();
 
-        for (var day = 1; day <= 3; day++)
+        var simulated = 0;
+        for (var day = 1; day <= 3; day++, simulated++)
         {
             Click("UIInputHandler.OnNextMatchButtonClicked");
             Assert.Contains("screenTitleHolder: NEXT MATCH", Screen);
@@ -227,7 +230,7 @@ public class MenuTests : GameFixture
         Assert.True(Field<GameObject>(groupStage, "_groupStageMask").activeSelf);
         Field<Button>(groupStage, "_startPlayOffButton").onClick.Invoke();
         Engine.Run(1);
-        for (var stage = 0; stage < 4 && Screen.Contains("== PlayOff =="); stage++)
+        for (var stage = 0; stage < 4 && Screen.Contains("== PlayOff =="); stage++, simulated++)
         {
             Click("UIInputHandler.OnNextMatchButtonClicked");
             Click("UIInputHandler.OnSimulateMatchButtonClicked");
@@ -235,6 +238,8 @@ public class MenuTests : GameFixture
 
         Assert.Matches("== (Victory|SecondPlace|Defeat) ==", Screen);
         Assert.Contains("ARGENTINA", Screen);
+        // The statistics count this cup's matches only: the dropped cup cleared them.
+        Assert.True(Screen.Contains("== SecondPlace ==") || Screen.Contains($"matchesValue: {simulated}"));
         Assert.Equal(Screen.Contains("== Victory ==") ? 4000 : 0, PlayerStatisticsHandler.GetCurrencyCount());
         Assert.Equal(2, PlayerStatisticsHandler.PlayerStatistics.Participations);
     }
