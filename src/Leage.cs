@@ -433,6 +433,8 @@ public class Leage : MonoBehaviour, ICompetition
     public void UpdateCompetitionStatistics(UncommonMatchStatistics uncommonMatchStatistics)
     {
         UpdateLeageStatistics(uncommonMatchStatistics);
+        // Saved at once: ContinueLeage reloads the league, statistics included, from the save.
+        SaveLeageData();
     }
 
     private MatchResult LoadLastMatchResult()
@@ -511,6 +513,7 @@ public class Leage : MonoBehaviour, ICompetition
         // "isLeageStarted".
         PlayerPrefs.SetInt("isStarted", 0);
         DataManagingUtility<LeageStatistics>.ClearData("/Leage_save.binary");
+        _leageStatistics = new LeageStatistics();
         SaveCurrentMatchResult(MatchResult.None);
     }
 

@@ -267,6 +267,7 @@ public class MenuTests : GameFixture
         for (var tour = 2; tour <= 19; tour++) Click("UIInputHandler.OnSimulateMatchButtonClicked");
         Assert.Matches("== (Victory|SecondPlace|Defeat) ==", Screen);
         Assert.Contains("BRAZIL", Screen);
+        Assert.True(Screen.Contains("== SecondPlace ==") || Screen.Contains("matchesValue: 19"));
     }
 
     [Fact]
