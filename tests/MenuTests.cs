@@ -93,6 +93,18 @@ public class MenuTests : GameFixture
         Engine.Run(0.5f);
         Assert.StartsWith($"ticker: {Data.CountrysRankings[2].Name} | ", Screen.Split('\n').First(v => v.Contains("ticker:")).Trim());
 
+        // Shown again after another screen, the ticker starts over and steps one player at a time
+        // (into its next element).
+        views[0].TickerContentViewTransform.anchoredPosition = Vector2.zero;
+        Data.CountrysRankings.Add(new Assets.Content.Scripts.System.ServerProvider.SQLite.CountryRankings(0, "player201", 300, 4));
+        Data.CountrysRankings.Add(new Assets.Content.Scripts.System.ServerProvider.SQLite.CountryRankings(0, "player202", 200, 5));
+        Ui.ShowScreen(ScreenType.Options);
+        Ui.ShowScreen(ScreenType.Start);
+        views[0].TickerContentViewTransform.anchoredPosition = new Vector2(-1300, 0);
+        Engine.Run(0.35f);
+        views[0].TickerContentViewTransform.anchoredPosition = Vector2.zero;
+        Assert.Contains($"ticker: {Data.CountrysRankings[0].Name} | {Data.CountrysRankings[0].Ranking} | {Data.CountrysRankings[2].Name} | {Data.CountrysRankings[2].Ranking}\n", Screen);
+
         // Season: days, one day, hours, and the urgent background at the critical day count.
         Assert.Contains("seasonInfoView: 9 DAYS LEFT | SEASON 3", Screen);
         var urgent = new Sprite();

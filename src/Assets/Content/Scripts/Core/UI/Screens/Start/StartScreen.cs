@@ -107,8 +107,11 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Start
         public void Initialize()
         {
             // Subscribes before the ticker is filled and started, so the first scroll-out event
-            // already reaches this screen.
+            // already reaches this screen. The screen is left without Close, so a repeated show
+            // drops the earlier subscription and starts the players over.
+            UnSignTickerEvent();
             SignTickerEvent();
+            _playersInfoTickerIndex = 0;
             UIInputHandler.Instance.OnCupTournamentSelectButtonClicked(7);
 
             // The saved team must be loaded before the player model and team view read it.
