@@ -48,6 +48,12 @@ public static class GameHost
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
+        ["OldUIController._changeTeamButtons"] = 3,
+        ["PlayOffView._firstPlayOffStageMatchViews"] = 8, ["PlayOffView._secondPlayOffStageMatchViews"] = 4,
+        ["PlayOffView._quaterFinalMatchViews"] = 2, ["PlayOffView._finalMatchView"] = 1,
+        ["VictoryScreen._cupInResultScreenIcons"] = 8, ["VictoryScreen._leageInResultScreenIcons"] = 8,
+        ["OldUIController._cupInResultScreenIcons"] = 8, ["OldUIController._leageInResultScreenIcons"] = 8,
+        ["CupSelectionScreen._tournamentViews"] = 8,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
@@ -170,6 +176,8 @@ public static class GameHost
                 for (int i = 0; i < array.Length; i++)
                     array.SetValue(array.GetValue(i) ?? Make(t.GetElementType(), $"{f.Name.TrimStart('_')}{i}", owner, depth), i);
             }
+            else if (t.IsArray && ArraySizes.TryGetValue(key, out var size))
+                f.SetValue(target, Array.CreateInstance(t.GetElementType(), size));
             else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsReference(t.GetGenericArguments()[0]))
             {
                 var list = (IList)value ?? (IList)Activator.CreateInstance(t);
