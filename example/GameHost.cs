@@ -45,6 +45,9 @@ public static class GameHost
         [ScreenType.NeedUpdate] = "NeedUpdate.NeedUpdateScreen",
     };
 
+    // The store's coin packs (product ids of UnityIAP), index for index with Store._coinRewards.
+    static readonly string[] CoinPacks = { "coins_small", "coins_medium", "coins_large" };
+
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
@@ -54,17 +57,31 @@ public static class GameHost
         ["VictoryScreen._cupInResultScreenIcons"] = 8, ["VictoryScreen._leageInResultScreenIcons"] = 8,
         ["OldUIController._cupInResultScreenIcons"] = 8, ["OldUIController._leageInResultScreenIcons"] = 8,
         ["CupSelectionScreen._tournamentViews"] = 8,
+        ["Store._shopItems"] = CoinPacks.Length,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
+        // Shop items outside the store (AdMob's, the options screen's) sell the no-ads product.
+        ["ShopItem.id"] = "no_ads",
+        ["ShopItem.type"] = UnityEngine.Purchasing.ProductType.NonConsumable,
+        ["Store._coinRewards"] = new[] { 100, 500, 1200 },
+        ["AdMob.autoGameOver"] = true,
+        ["SoundButton._trueStateText"] = "Sound: on",
+        ["SoundButton._falseStateText"] = "Sound: off",
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
     public static readonly Dictionary<string, Action> Scenes = new()
     {
         [LevelLoader.MenuSceneName] = BuildMenu,
+    };
+
+    // Scene parts a screen holds besides its own script, a child each.
+    static readonly Dictionary<ScreenType, Type[]> ScreenParts = new()
+    {
+        [ScreenType.Store] = new[] { typeof(CurrencyView) },
     };
 
     static UIController _ui;
@@ -115,19 +132,42 @@ public static class GameHost
             screen.transform.SetParent(root.transform, false);
             screen.SetActive(false);
             Fill(screen.GetComponent(screenType), 0);
+            foreach (var part in ScreenParts.GetValueOrDefault(type, Type.EmptyTypes))
+                Prefab(part.Name, part).transform.SetParent(screen.transform, false);
             var id = new ScreenIdentifier();
             Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
             identifiers.Add(id);
         }
         Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
+        // The shop buttons' captions, and the restore results hidden until a restore answers.
+        foreach (var noAd in root.GetComponentsInChildren<NoAdButton>(true))
+            Label(new GameObject("label"), noAd.transform, "Remove ads");
+        foreach (var restore in root.GetComponentsInChildren<RestoreButton>(true))
+        {
+            Label(new GameObject("label"), restore.transform, "Restore purchases");
+            foreach (var (shown, text) in new[] { (restore.onRestored, "Restore finished"), (restore.onSuccess, "Purchases restored"), (restore.onFail, "Restore failed") })
+                Label(shown, null, text).SetActive(false);
+        }
         return _ui;
+    }
+
+    static GameObject Label(GameObject go, Transform parent, string text)
+    {
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.AddComponent<UnityEngine.UI.Text>().text = text;
+        return go;
     }
 
     static void BuildMenu()
     {
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
-            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+            typeof(UIInputHandler), typeof(OldUIController));
+        Spawn("AudioManager", typeof(AudioManager));
+        var shop = Spawn("Shop", typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+        var items = shop.GetComponentsInChildren<ShopItem>();
+        for (int i = 0; i < items.Length; i++)
+            (items[i].id, items[i].type) = (CoinPacks[i], UnityEngine.Purchasing.ProductType.Consumable);
     }
 
     /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
@@ -223,28 +263,38 @@ public static class GameHost
         {
             if (!screen.gameObject.activeSelf) continue;
             sb.Append("== ").Append(screen.name).Append(" ==\n");
-            foreach (var text in screen.GetComponentsInChildren<UnityEngine.UI.Text>())
-                if (!string.IsNullOrEmpty(text.text))
-                    sb.Append("  ").Append(text.name).Append(": ").Append(text.text).Append('\n');
+            // Texts of one row (one parent object) on one line.
+            foreach (var row in screen.GetComponentsInChildren<UnityEngine.UI.Text>()
+                         .Where(t => !string.IsNullOrEmpty(t.text))
+                         .GroupBy(t => t.transform.parent == screen ? t.transform : t.transform.parent))
+                sb.Append("  ").Append(row.Key.name).Append(": ").Append(string.Join(" | ", row.Select(t => t.text))).Append('\n');
         }
         return sb.ToString();
     }
 
     /// <summary>
     /// Runs one typed line: "Type.Method [args]" calls that public method on the active component
-    /// of that type (a click); "run seconds" lets time pass.
+    /// of that type (a click); "run seconds" lets time pass; "press LABEL" clicks the button of the
+    /// view that shows LABEL (a row of a list, e.g. a country).
     /// </summary>
     public static void Click(string line)
     {
         var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return;
         if (parts[0] == "run") { Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); return; }
+        if (parts[0] == "press")
+        {
+            var label = Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.gameObject.activeInHierarchy && t.text == line.Trim()[6..]);
+            label.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>()[0].onClick.Invoke();
+            return;
+        }
         var dot = parts[0].LastIndexOf('.');
         var typeName = parts[0][..dot];
-        var type = Game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
-                   ?? throw new ArgumentException($"no type {typeName}");
-        var target = Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy)
+        var target = Game.GetTypes().Where(t => t.Name == typeName || t.FullName == typeName)
+                         .SelectMany(t => Object.FindObjectsOfType(t)).Cast<Component>()
+                         .FirstOrDefault(c => c.gameObject.activeInHierarchy)
                      ?? throw new ArgumentException($"no active {typeName}");
+        var type = target.GetType();
         var args = parts.Skip(1).ToArray();
         var method = type.GetMethods().FirstOrDefault(m => m.Name == parts[0][(dot + 1)..] && m.GetParameters().Length == args.Length)
                      ?? throw new ArgumentException($"no method {parts[0]} with {args.Length} arguments");

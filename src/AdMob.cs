@@ -24,6 +24,8 @@ public class AdMob : MonoBehaviour
 
     private void Awake()
     {
+        // Made once by ApplicationController and kept for the run, as its other managers are.
+        DontDestroyOnLoad(gameObject);
         ZPlayerPrefs.Initialize("ZPLAYERPREFS_PASSWORD", SystemInfo.deviceUniqueIdentifier);
 
         SetDefaultActivityState();
@@ -34,12 +36,10 @@ public class AdMob : MonoBehaviour
     {
         bool currentSoundState = AudioManager.share.IsBGMusicOn;
 
-
-        _interstitial.OnAdLoaded += (sender, e) =>
-        {
-            UISoundHandler.ChangeSoundState(false);
-            Debug.Log("Sound is On: Muting...");
-        };
+        // Muted as the ad shows: the interstitial loaded when it was requested, so its OnAdLoaded
+        // does not come again.
+        UISoundHandler.ChangeSoundState(false);
+        Debug.Log("Sound is On: Muting...");
    
         _interstitial.OnAdClosed += (sender, e) =>
         {
@@ -81,14 +81,13 @@ public class AdMob : MonoBehaviour
    
     public void ShowAd()
     {
-        DeprecateSoundWhenShowingAd();
-
         bool showAd = GetAdsActivityState() && !noAds.HasReceipt;
        
         if (EnoughMatches() && showAd && gameOversToShow > 0)
         {
             if (++gameOverCounter % gameOversToShow == 0 && _interstitial.IsLoaded())
             {
+                DeprecateSoundWhenShowingAd();
                 _interstitial.Show();
                 Debug.Log("Showing ad...");
             }
@@ -116,6 +115,7 @@ public class AdMob : MonoBehaviour
         string adUnitId = "ADMOB_REWARDED_VIDEO_AD_UNIT_ID";
 
         _rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+        _rewardBasedVideoAd.OnAdClosed -= OnSuccess;
         _rewardBasedVideoAd.OnAdClosed += OnSuccess;
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -125,6 +125,8 @@ public class AdMob : MonoBehaviour
 
     private void OnSuccess(object sender, EventArgs e)
     {
+        // A shown video is used up; the next one is requested for a later restart.
+        RequestRewardBasedVideo();
         GameManager.Instance.RestartMatch(WatchAdReason.MatchRestart);
     }
 
