@@ -7,6 +7,8 @@ using System.Text;
 using Assets.Content.Scripts.Core;
 using Assets.Content.Scripts.Core.UI;
 using Assets.Content.Scripts.Core.UI.Screens;
+using Assets.Content.Scripts.Core.UI.Screens.MatchBall;
+using Assets.Content.Scripts.Core.Pawn;
 using Assets.Content.Scripts.System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -48,17 +50,22 @@ public static class GameHost
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
+        ["InMatchView._userTeamShots"] = 5, ["InMatchView._aiTeamShots"] = 5, ["InMatchView._userCompletedShots"] = 5,
+        ["InMatchView._aiCompletedShots"] = 5, ["Wall._players"] = 3, ["OldUIController._changeTeamButtons"] = 3,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
+        ["Renderer.m_Materials"] = new[] { new Material(), new Material(), new Material() },
+        ["SoccerPlayer._soccerPlayerRole"] = SoccerPlayerRole.Walling,
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
     public static readonly Dictionary<string, Action> Scenes = new()
     {
         [LevelLoader.MenuSceneName] = BuildMenu,
+        [LevelLoader.MatchSceneName] = BuildMatch,
     };
 
     static UIController _ui;
@@ -122,6 +129,20 @@ public static class GameHost
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
             typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+    }
+
+    // The match scene: the gameplay kit, the players (the AI's kicker, forward and goalkeeper pawns,
+    // the wall) and MatchLogic with its views; the match ball is the UI's MatchBall screen.
+    static void BuildMatch()
+    {
+        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        Spawn("Ball", typeof(Ball));
+        Spawn("GameplayKit", typeof(Shoot), typeof(GoalDetermine), typeof(GoalKeeper), typeof(GoalKeeperLevel), typeof(Wall), typeof(StadiumFlags));
+        Spawn("Kicker", typeof(Kicker));
+        Spawn("Forward", typeof(PawnController));
+        Set(Spawn("Goalkeeper", typeof(PawnController)).GetComponent<PawnController>(), new() { ["_soccerPlayerType"] = PawnRole.Goalkeeper });
+        Values["MatchLogic._matchBallScreen"] = Live.GetComponentInChildren<MatchBallScreen>(true);
+        Spawn("MatchLogic", typeof(MatchLogic));
     }
 
     /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
@@ -211,7 +232,8 @@ public static class GameHost
     {
         var sb = new StringBuilder();
         if (!Live) return "(no UI)\n";
-        foreach (Transform screen in Live.transform)
+        // The UI's screens, then the match scene's views.
+        foreach (Transform screen in Live.transform.Cast<Transform>().Concat(Object.FindObjectsOfType<MatchLogic>().Select(m => m.transform)))
         {
             if (!screen.gameObject.activeSelf) continue;
             sb.Append("== ").Append(screen.name).Append(" ==\n");

@@ -354,12 +354,12 @@ public class GameManager : MonoBehaviour
 
     public void PauseMatch()
     {
-        Time.timeScale = 0f;
+        MatchLogic.Instance.SetPauseState(true);
     }
 
     public void ContinueMatch()
     {
-        Time.timeScale = 1f;
+        MatchLogic.Instance.SetPauseState(false);
     }
 
     public void BackToMenu()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Content.Scripts.Core.Match;
 using Assets.Content.Scripts.Core.Pawn;
+using Assets.Content.Scripts.Core.UI.Screens;
 using Assets.Content.Scripts.Core.UI.Screens.MatchBall;
 using Assets.Content.Scripts.Core.UI.Screens.RestartMatch;
 using Assets.Content.Scripts.System;
@@ -206,6 +207,8 @@ public class MatchLogic : MonoBehaviour
             Kicker.Instance.SetUniform(_aiTeam.TeamType);
         }
 
+        // The menu's screen gives way; the UI's screen is the match ball, shown when one is due.
+        ApplicationController.Instance.UiController.SimulateShowScreen(ScreenType.MatchBall);
         _inMatchView.UserTeamName.text = _userTeam.Name;
         _inMatchView.AITeamName.text = _aiTeam.Name;
         _inMatchView.UserTeamIcon.sprite = GetTeamIcon(_userTeam);
@@ -213,6 +216,7 @@ public class MatchLogic : MonoBehaviour
         _inMatchView.ControlCanvas.SetActive(true);
         _inMatchView.MenuCanvas.SetActive(false);
         _inMatchResultView.Deactivate();
+        _restartMatchScreen.Close();
         _matchBallScreen.DeactivateMatchBall();
         UpdateGoalsCount();
     }

@@ -13,12 +13,11 @@ public class WallState : ISoccerPlayerState
     #region ISoccerPlayerState
 
     /// <summary>
-    /// The animator is cached first, because the wall sequence and the reaction use it.
+    /// Caches the animator that the wall sequence and the reaction use.
     /// </summary>
     public void InitializeState(GameObject gameObject)
     {
         CacheComponents(gameObject);
-        UpdateAnimation();
     }
 
     public void DisableState()

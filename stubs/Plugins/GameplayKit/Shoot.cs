@@ -42,14 +42,14 @@ public class Shoot : MonoBehaviour
 
     /// <summary>
     /// The AI aims wider and higher the better its curve (0..1), and misses its aim by less the
-    /// better its shot (0..1).
+    /// better its shot (0..1); a shot aimed low runs along the ground.
     /// </summary>
     public Vector2 AimAI(float curve, float accuracy)
     {
         var side = Random.Range(-1, 2);
         var spread = (1f - Mathf.Clamp01(accuracy)) * 0.5f;
         var reach = 0.2f + 0.5f * Mathf.Clamp01(curve);
-        return new Vector2(side * reach + Random.Range(-spread, spread), reach + Random.Range(-spread, spread));
+        return new Vector2(side * reach + Random.Range(-spread, spread), Mathf.Max(0f, reach + Random.Range(-spread, spread)));
     }
 
     public void ShootBall(Vector2 aim)
