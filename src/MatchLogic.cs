@@ -166,7 +166,8 @@ public class MatchLogic : MonoBehaviour
         _inMatchView.MenuCanvas.SetActive(isPaused);
         if (isPaused)
         {
-            _restartMatchScreen.Initialize(_match);
+            // Seen from the user's side, as the match views show it and the screen shows the score.
+            _restartMatchScreen.Initialize(new Match<TeamModel>(_userTeam, _aiTeam));
         }
         else
         {
