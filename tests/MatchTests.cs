@@ -76,7 +76,7 @@ public class MatchTests : GameFixture
         Match.OnShotInput(0.9f, 0.9f);
         Engine.Run(5);
         Assert.Equal(0, Match.CountGoalMe);
-        Assert.Contains("homeTeamNameHolder", Texts);
+        Assert.Contains("currentMatchView: ARG", Texts);
         Click("UIInputHandler.OnContinueMatchButtonClicked");
 
         Rounds(true, false, true, true, false);
