@@ -47,11 +47,15 @@ public static class GameHost
         [ScreenType.NeedUpdate] = "NeedUpdate.NeedUpdateScreen",
     };
 
+    // The store's coin packs (product ids of UnityIAP), index for index with Store._coinRewards.
+    static readonly string[] CoinPacks = { "coins_small", "coins_medium", "coins_large" };
+
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
         ["InMatchView._userTeamShots"] = 5, ["InMatchView._aiTeamShots"] = 5, ["InMatchView._userCompletedShots"] = 5,
         ["InMatchView._aiCompletedShots"] = 5, ["Wall._players"] = 3, ["OldUIController._changeTeamButtons"] = 3,
+        ["Store._shopItems"] = CoinPacks.Length,
     };
 
     // Values a scene would hold for serialized fields that are not references ("Class._field").
@@ -59,6 +63,13 @@ public static class GameHost
     {
         ["Renderer.m_Materials"] = new[] { new Material(), new Material(), new Material() },
         ["SoccerPlayer._soccerPlayerRole"] = SoccerPlayerRole.Walling,
+        // Shop items outside the store (AdMob's, the options screen's) sell the no-ads product.
+        ["ShopItem.id"] = "no_ads",
+        ["ShopItem.type"] = UnityEngine.Purchasing.ProductType.NonConsumable,
+        ["Store._coinRewards"] = new[] { 100, 500, 1200 },
+        ["AdMob.autoGameOver"] = true,
+        ["SoundButton._trueStateText"] = "Sound: on",
+        ["SoundButton._falseStateText"] = "Sound: off",
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
@@ -66,6 +77,12 @@ public static class GameHost
     {
         [LevelLoader.MenuSceneName] = BuildMenu,
         [LevelLoader.MatchSceneName] = BuildMatch,
+    };
+
+    // Scene parts a screen holds besides its own script, a child each.
+    static readonly Dictionary<ScreenType, Type[]> ScreenParts = new()
+    {
+        [ScreenType.Store] = new[] { typeof(CurrencyView) },
     };
 
     static UIController _ui;
@@ -116,19 +133,42 @@ public static class GameHost
             screen.transform.SetParent(root.transform, false);
             screen.SetActive(false);
             Fill(screen.GetComponent(screenType), 0);
+            foreach (var part in ScreenParts.GetValueOrDefault(type, Type.EmptyTypes))
+                Prefab(part.Name, part).transform.SetParent(screen.transform, false);
             var id = new ScreenIdentifier();
             Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
             identifiers.Add(id);
         }
         Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
+        // The shop buttons' captions, and the restore results hidden until a restore answers.
+        foreach (var noAd in root.GetComponentsInChildren<NoAdButton>(true))
+            Label(new GameObject("label"), noAd.transform, "Remove ads");
+        foreach (var restore in root.GetComponentsInChildren<RestoreButton>(true))
+        {
+            Label(new GameObject("label"), restore.transform, "Restore purchases");
+            foreach (var (shown, text) in new[] { (restore.onRestored, "Restore finished"), (restore.onSuccess, "Purchases restored"), (restore.onFail, "Restore failed") })
+                Label(shown, null, text).SetActive(false);
+        }
         return _ui;
+    }
+
+    static GameObject Label(GameObject go, Transform parent, string text)
+    {
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.AddComponent<UnityEngine.UI.Text>().text = text;
+        return go;
     }
 
     static void BuildMenu()
     {
         var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
-            typeof(UIInputHandler), typeof(OldUIController), typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+            typeof(UIInputHandler), typeof(OldUIController));
+        Spawn("AudioManager", typeof(AudioManager));
+        var shop = Spawn("Shop", typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
+        var items = shop.GetComponentsInChildren<ShopItem>();
+        for (int i = 0; i < items.Length; i++)
+            (items[i].id, items[i].type) = (CoinPacks[i], UnityEngine.Purchasing.ProductType.Consumable);
     }
 
     // The match scene: the gameplay kit, the players (the AI's kicker, forward and goalkeeper pawns,
