@@ -21,19 +21,24 @@ public class MatchTests : GameFixture
 
     static string Texts => GameHost.Screen();
 
-    /// <summary>Logs in and starts a Beginner cup with the first team (ARGENTINA).</summary>
-    void StartCup(bool tutorialsSeen = true)
+    /// <summary>
+    /// Logs in (the tutorials seen before) and starts a Beginner cup with the first team
+    /// (ARGENTINA), drawn again until its first match is away if asked.
+    /// </summary>
+    void StartCup(bool away = false)
     {
         StartServer();
         BootToLogin();
-        if (tutorialsSeen)
-        {
-            PlayerPrefs.SetInt("ShotTutorialShown", 1);
-            PlayerPrefs.SetInt("GoalkeeperTutorialShown", 1);
-        }
+        PlayerPrefs.SetInt("ShotTutorialShown", 1);
+        PlayerPrefs.SetInt("GoalkeeperTutorialShown", 1);
         Click("Assets.Content.Scripts.Core.UI.Screens.Login.LoginScreen.Close");
-        Click("UIInputHandler.OnCupTournamentSelectButtonClicked 0");
-        Click("StartScreen.OnStartButtonClicked");
+        for (var draw = 0; draw == 0 || away && Cup.Instance.CurrentUserMatch.HomeTeam == Cup.Instance.UserTeamModel; draw++)
+        {
+            Assert.True(draw < 20);
+            Click("UIInputHandler.OnBackToStartScreenButtonClicked");
+            Click("UIInputHandler.OnCupTournamentSelectButtonClicked 0");
+            Click("StartScreen.OnStartButtonClicked");
+        }
     }
 
     /// <summary>
@@ -97,10 +102,8 @@ public class MatchTests : GameFixture
     [Fact]
     public void AfterAnAwayWinTheResultIsSavedFromTheHomeSideAndStatisticsAndRankingsGoUp()
     {
-        StartCup();
-        var match = Cup.Instance.CurrentUserMatch;
+        StartCup(away: true);
         var user = Cup.Instance.UserTeamModel;
-        Assert.Same(user, match.GuestTeam);
         var teamRanking = ServerTeamRanking(user.TeamType);
         var cupShots = Cup.Instance.Statistics.Shots;
         Click("UIInputHandler.OnPlayMatchButtonClicked");
