@@ -7,6 +7,8 @@ using System.Text;
 using Assets.Content.Scripts.Core;
 using Assets.Content.Scripts.Core.UI;
 using Assets.Content.Scripts.Core.UI.Screens;
+using Assets.Content.Scripts.Core.UI.Screens.MatchBall;
+using Assets.Content.Scripts.Core.Pawn;
 using Assets.Content.Scripts.System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -51,7 +53,8 @@ public static class GameHost
     // Sizes of serialized arrays that a scene would hold, as the code indexes them ("Class._field").
     public static readonly Dictionary<string, int> ArraySizes = new()
     {
-        ["OldUIController._changeTeamButtons"] = 3,
+        ["InMatchView._userTeamShots"] = 5, ["InMatchView._aiTeamShots"] = 5, ["InMatchView._userCompletedShots"] = 5,
+        ["InMatchView._aiCompletedShots"] = 5, ["Wall._players"] = 3, ["OldUIController._changeTeamButtons"] = 3,
         ["PlayOffView._firstPlayOffStageMatchViews"] = 8, ["PlayOffView._secondPlayOffStageMatchViews"] = 4,
         ["PlayOffView._quaterFinalMatchViews"] = 2, ["PlayOffView._finalMatchView"] = 1,
         ["VictoryScreen._cupInResultScreenIcons"] = 8, ["VictoryScreen._leageInResultScreenIcons"] = 8,
@@ -63,6 +66,8 @@ public static class GameHost
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
+        ["Renderer.m_Materials"] = new[] { new Material(), new Material(), new Material() },
+        ["SoccerPlayer._soccerPlayerRole"] = SoccerPlayerRole.Walling,
         // Shop items outside the store (AdMob's, the options screen's) sell the no-ads product.
         ["ShopItem.id"] = "no_ads",
         ["ShopItem.type"] = UnityEngine.Purchasing.ProductType.NonConsumable,
@@ -76,6 +81,7 @@ public static class GameHost
     public static readonly Dictionary<string, Action> Scenes = new()
     {
         [LevelLoader.MenuSceneName] = BuildMenu,
+        [LevelLoader.MatchSceneName] = BuildMatch,
     };
 
     // Scene parts a screen holds besides its own script, a child each.
@@ -170,6 +176,20 @@ public static class GameHost
             (items[i].id, items[i].type) = (CoinPacks[i], UnityEngine.Purchasing.ProductType.Consumable);
     }
 
+    // The match scene: the gameplay kit, the players (the AI's kicker, forward and goalkeeper pawns,
+    // the wall) and MatchLogic with its views; the match ball is the UI's MatchBall screen.
+    static void BuildMatch()
+    {
+        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        Spawn("Ball", typeof(Ball));
+        Spawn("GameplayKit", typeof(Shoot), typeof(GoalDetermine), typeof(GoalKeeper), typeof(GoalKeeperLevel), typeof(Wall), typeof(StadiumFlags));
+        Spawn("Kicker", typeof(Kicker));
+        Spawn("Forward", typeof(PawnController));
+        Set(Spawn("Goalkeeper", typeof(PawnController)).GetComponent<PawnController>(), new() { ["_soccerPlayerType"] = PawnRole.Goalkeeper });
+        Values["MatchLogic._matchBallScreen"] = Live.GetComponentInChildren<MatchBallScreen>(true);
+        Spawn("MatchLogic", typeof(MatchLogic));
+    }
+
     /// <summary>Builds a scene object with its serialized fields filled, then lets it wake.</summary>
     public static GameObject Spawn(string name, params Type[] components)
     {
@@ -259,7 +279,8 @@ public static class GameHost
     {
         var sb = new StringBuilder();
         if (!Live) return "(no UI)\n";
-        foreach (Transform screen in Live.transform)
+        // The UI's screens, then the match scene's views.
+        foreach (Transform screen in Live.transform.Cast<Transform>().Concat(Object.FindObjectsOfType<MatchLogic>().Select(m => m.transform)))
         {
             if (!screen.gameObject.activeSelf) continue;
             sb.Append("== ").Append(screen.name).Append(" ==\n");
