@@ -95,7 +95,6 @@ public static class GameHost
         ["StartScreen._criticalDaysNumber"] = 3,
         ["OldUIController._highlightColor"] = new Color(1, 0.8f, 0, 1),
         ["OldUIController._defaultColor"] = Color.white,
-        ["LocalisationController._key"] = "title_start",
         ["HallOfFameScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
     };
 
@@ -110,7 +109,6 @@ public static class GameHost
     static readonly Dictionary<ScreenType, Type[]> ScreenParts = new()
     {
         [ScreenType.Store] = new[] { typeof(CurrencyView) },
-        [ScreenType.Start] = new[] { typeof(LocalisationController) },
     };
 
     static UIController _ui;
@@ -163,6 +161,10 @@ public static class GameHost
             Fill(screen.GetComponent(screenType), 0);
             foreach (var part in ScreenParts.GetValueOrDefault(type, Type.EmptyTypes))
                 Prefab(part.Name, part).transform.SetParent(screen.transform, false);
+            // The screen's title, localised by its key.
+            var title = new GameObject("title", typeof(LocalisationController));
+            title.transform.SetParent(screen.transform, false);
+            Set(title.GetComponent<LocalisationController>(), new() { ["_key"] = "title_" + type.ToString().ToLower() });
             var id = new ScreenIdentifier();
             Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
             identifiers.Add(id);
