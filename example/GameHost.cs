@@ -201,6 +201,8 @@ public static class GameHost
         foreach (var hidden in oldScreens.Select(v => v.transform).Concat(new[] { "unlockWindow", "newChampWarningWindow", "groupStageMask" }.Select(old.transform.Find)))
             hidden.gameObject.SetActive(false);
         Spawn("AudioManager", typeof(AudioManager));
+        // The menu's own sound toggle: active from the start, so its saved state reaches the audio.
+        Spawn("SoundButton", typeof(SoundButton));
         var shop = Spawn("Shop", typeof(Store), typeof(UnityAds), typeof(UISoundHandler));
         var items = shop.GetComponentsInChildren<ShopItem>();
         for (int i = 0; i < items.Length; i++)
