@@ -73,6 +73,9 @@ public static class GameHost
         ["HallOfFameScreen._tabTogglesGroup._toggleLabels"] = 2,
     };
 
+    // The rating tables' highlight colours of the first three places (gold, silver, bronze).
+    static readonly Color[] PlaceColors = { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) };
+
     // Values a scene would hold for serialized fields that are not references ("Class._field").
     public static readonly Dictionary<string, object> Values = new()
     {
@@ -87,15 +90,15 @@ public static class GameHost
         ["SoundButton._falseStateText"] = "Sound: off",
         ["Toggle.m_IsOn"] = true,
         ["PlayersRatingViewRule._totalElementsNumber"] = 20,
-        ["RatingScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
-        ["StartScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
+        ["RatingScreen._ratingHighlightColors"] = PlaceColors,
+        ["StartScreen._ratingHighlightColors"] = PlaceColors,
         ["RatingScreen._ratingTabLabelValues"] = new[] { "COUNTRY", "WORLD" },
         ["RatingScreen._ratingTabIconValues"] = new Sprite[2],
         ["HallOfFameScreen._seasonInfoViewsInPanelCount"] = 4,
         ["StartScreen._criticalDaysNumber"] = 3,
         ["OldUIController._highlightColor"] = new Color(1, 0.8f, 0, 1),
         ["OldUIController._defaultColor"] = Color.white,
-        ["HallOfFameScreen._ratingHighlightColors"] = new[] { new Color(1, 0.8f, 0, 1), new Color(0.75f, 0.75f, 0.75f, 1), new Color(0.8f, 0.5f, 0.2f, 1) },
+        ["HallOfFameScreen._ratingHighlightColors"] = PlaceColors,
     };
 
     // Builders of the scenes that SceneManager loads; each gets the scene's root objects made.
@@ -191,7 +194,7 @@ public static class GameHost
 
     static void BuildMenu()
     {
-        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         var old = Spawn("GameManager", typeof(GameManager), typeof(Cup), typeof(Leage), typeof(FriendlyMatch),
             typeof(UIInputHandler), typeof(OldUIController)).GetComponent<OldUIController>();
         // The old UI's screens (each with its own id) and windows start hidden, as in the scene.
@@ -213,7 +216,7 @@ public static class GameHost
     // the wall) and MatchLogic with its views; the match ball is the UI's MatchBall screen.
     static void BuildMatch()
     {
-        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         Spawn("Ball", typeof(Ball));
         Spawn("GameplayKit", typeof(Shoot), typeof(GoalDetermine), typeof(GoalKeeper), typeof(GoalKeeperLevel), typeof(Wall), typeof(StadiumFlags));
         Spawn("Kicker", typeof(Kicker));
