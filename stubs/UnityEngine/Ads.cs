@@ -43,12 +43,6 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; } = "reward";
-        public double Amount { get; set; } = 1;
-    }
-
     public class InterstitialAd
     {
         readonly string adUnitId;
@@ -77,7 +71,6 @@ namespace GoogleMobileAds.Api
         bool loaded;
         public static RewardBasedVideoAd Instance => instance ?? (instance = new RewardBasedVideoAd());
         public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
-        public event EventHandler<Reward> OnAdRewarded;
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
@@ -89,7 +82,6 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             Debug.Log("RewardBasedVideoAd.Show");
-            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
         internal static void Reset() => instance = null;

@@ -14,10 +14,8 @@ namespace UnityEngine
     {
         static void Write(string level, object message) => Console.Error.WriteLine($"[{level}] {message}");
         public static void Log(object message) => Write("Log", message);
-        public static void LogFormat(string format, params object[] args) => Write("Log", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning", message);
         public static void LogError(object message) => Write("Error", message);
-        public static void LogException(Exception exception) => Write("Exception", exception);
     }
 
     public enum SystemLanguage
@@ -77,9 +75,9 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         internal static string loadedPath;
-        static Dictionary<string, object> values = new Dictionary<string, object>();
+        static Dictionary<string, int> values = new Dictionary<string, int>();
 
-        static Dictionary<string, object> Values
+        static Dictionary<string, int> Values
         {
             get
             {
@@ -87,33 +85,19 @@ namespace UnityEngine
                 if (path != loadedPath)
                 {
                     loadedPath = path;
-                    values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path)) : new Dictionary<string, object>();
-                    foreach (var key in values.Keys.ToList())
-                        values[key] = values[key] is long l ? (int)l : values[key] is double d ? (float)d : values[key]?.ToString() ?? "";
+                    values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(path)) : new Dictionary<string, int>();
                 }
                 return values;
             }
         }
 
-        static void Set(string key, object value)
+        public static void SetInt(string key, int value)
         {
             Values[key] = value;
             Save();
         }
-        static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
-
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-        public static int GetInt(string key) => Get(key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
-        public static string GetString(string key) => Get(key, "");
-        public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
+        public static int GetInt(string key) => Values.TryGetValue(key, out var v) ? v : 0;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             var v = Values;

@@ -17,7 +17,6 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<Timer> timers = new List<Timer>();
         static readonly List<Object> toDestroy = new List<Object>();
         static List<Action> nextFrame = new List<Action>();
         internal static int assetDepth, suspend, frameCount;
@@ -46,8 +45,8 @@ namespace UnityEngine
             while (unscaledTime < end) Frame();
         }
 
-        /// <summary>Runs one frame: pending scene load, Start, Update, coroutines and invokes,
-        /// LateUpdate, end of frame (WaitForEndOfFrame, deferred Destroy).</summary>
+        /// <summary>Runs one frame: pending scene load, Start, Update, coroutines, the services'
+        /// answers, LateUpdate, end of frame (WaitForEndOfFrame, deferred Destroy).</summary>
         public static void Frame()
         {
             inFrame = true;
@@ -69,12 +68,6 @@ namespace UnityEngine
                 foreach (var c in coroutines.ToArray())
                     if (!c.done && !c.endOfFrame && frameCount >= c.frame && (c.child == null || c.child.done)
                         && time >= c.until) c.Step();
-                foreach (var t in timers.ToArray())
-                    if (t.frame < frameCount && time >= t.due && timers.Contains(t))
-                    {
-                        if (t.repeat > 0) t.due += t.repeat; else timers.Remove(t);
-                        Guard(t.action);
-                    }
                 var actions = nextFrame;
                 nextFrame = new List<Action>();
                 foreach (var action in actions) Guard(action);
@@ -94,14 +87,13 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys every object (scene, DontDestroyOnLoad and assets), drops pending
-        /// scene loads, coroutines and invokes, sets time back to 0 and clears sceneLoaded.</summary>
+        /// scene loads and coroutines, sets time back to 0 and clears sceneLoaded.</summary>
         public static void Reset()
         {
             foreach (var go in gameObjects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
             foreach (var go in gameObjects.ToArray()) DestroyNow(go);
             gameObjects.Clear();
             coroutines.Clear();
-            timers.Clear();
             toDestroy.Clear();
             nextFrame.Clear();
             pendingScene = null;
@@ -170,8 +162,8 @@ namespace UnityEngine
         internal static void Guard(Action action)
         {
             try { action(); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-            catch (Exception e) { Debug.LogException(e); }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException ?? e); }
+            catch (Exception e) { Debug.LogError(e); }
         }
 
         // ---- destruction ----
@@ -214,14 +206,10 @@ namespace UnityEngine
         static void Forget(Component c)
         {
             c.destroyed = true;
-            if (c is MonoBehaviour b)
-            {
-                b.StopAllCoroutines();
-                timers.RemoveAll(t => ReferenceEquals(t.owner, b));
-            }
+            if (c is MonoBehaviour b) b.StopAllCoroutines();
         }
 
-        // ---- coroutines and invokes ----
+        // ---- coroutines ----
 
         internal static void Wait(Coroutine c, object y)
         {
@@ -238,23 +226,7 @@ namespace UnityEngine
             }
         }
 
-        internal sealed class Timer
-        {
-            public MonoBehaviour owner;
-            public Action action;
-            public double due;
-            public float repeat;
-            public string name;
-            public int frame;
-        }
-
-        internal static void AddTimer(MonoBehaviour owner, Action action, float delay, float repeat, string name) =>
-            timers.Add(new Timer { owner = owner, action = action, due = time + delay, repeat = repeat, name = name, frame = frameCount });
-
         // Runs an action in the next frame, whatever the time scale (the outside services' answers).
         internal static void NextFrame(Action action) => nextFrame.Add(action);
-
-        internal static void CancelTimers(MonoBehaviour owner, string name) =>
-            timers.RemoveAll(t => ReferenceEquals(t.owner, owner) && (name == null || t.name == name));
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.dll): MonoBehaviour (coroutines, Invoke), the yield
+// Stand-in for the Unity engine (UnityEngine.dll): MonoBehaviour (coroutines), the yield
 // instructions and Time. The messages (Awake, Start, Update, ...) are called by Engine.
 using System;
 using System.Collections;
@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, enabledState;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Engine.Method(GetType(), methodName);
@@ -18,10 +17,10 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
                 return null;
             }
-            return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (isAsset || !gameObject.activeInHierarchy)
@@ -29,29 +28,17 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = this, routine = routine, method = methodName };
+            var c = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(c);
             c.Step();
             return c;
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => Stop(c => ReferenceEquals(c.routine, routine));
-        public void StopCoroutine(string methodName) => Stop(c => c.method == methodName);
-        public void StopAllCoroutines() => Stop(c => true);
-        void Stop(Predicate<Coroutine> match)
+        public void StopAllCoroutines()
         {
-            foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this) && match(c)) c.done = true;
+            foreach (var c in Engine.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true;
         }
-
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (Engine.Method(GetType(), methodName) == null) Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called.");
-            else Engine.AddTimer(this, () => Engine.Call(this, methodName), time, repeatRate, methodName);
-        }
-        public void CancelInvoke() => Engine.CancelTimers(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelTimers(this, methodName);
     }
 
     public class YieldInstruction { }
@@ -60,7 +47,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal bool done, endOfFrame;
         internal int frame;
         internal double until;

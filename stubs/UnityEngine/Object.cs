@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool destroyed, isAsset;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override string ToString() => $"{name} ({GetType().FullName})";
@@ -24,14 +23,7 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) => !(x == y);
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            if (t > 0f) Engine.AddTimer(null, () => Engine.DestroyLater(obj), t, 0f, null);
-            else Engine.DestroyLater(obj);
-        }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.DestroyLater(obj); }
         [Obsolete("use Object.Destroy instead.")]
         public static void DestroyObject(Object obj) => Destroy(obj);
 

@@ -16,7 +16,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public string storeSpecificId => id;
         public ProductType type { get; }
         public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
     }
@@ -24,22 +23,15 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString { get; } = "$0.99";
-        public decimal localizedPrice { get; } = 0.99m;
-        public string isoCurrencyCode { get; } = "USD";
-        public string localizedTitle { get; }
-        public string localizedDescription { get; } = "";
-        internal ProductMetadata(string title) { localizedTitle = title; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata(d.id); }
+        internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata(); }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase => true;
         public bool hasReceipt => StandardPurchasingModule.paid.Contains(definition.id);
-        public string receipt => hasReceipt ? $"{{\"Store\":\"fake\",\"TransactionID\":\"{transactionID}\",\"Payload\":\"\"}}" : null;
-        public string transactionID => hasReceipt ? "test-" + definition.id : null;
     }
 
     public class ProductCollection

@@ -42,11 +42,6 @@ namespace UnityEngine
         readonly HashSet<string> triggers = new HashSet<string>();
         public void SetTrigger(string name) => triggers.Add(name);
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
