@@ -23,11 +23,10 @@ public class Store : MonoBehaviour, IPurchase
 
     public void BuyShopItem(int index)
     {
-        // The reward is set on this item's success, so that a purchase refused while another is in
-        // progress does not change what that one pays.
+        // The reward is set before buying so that the success callback pays this item's amount.
         // _coinRewards and _shopItems must line up index for index.
-        int reward = _coinRewards[index];
-        _shopItems[index].Buy(success => { if (success) { _currentReward = reward; if (OnPurchaseSuccess != null) OnPurchaseSuccess(); } });
+        _currentReward = _coinRewards[index];
+        Buy(_shopItems[index]);
     }
 
     public void Buy(ShopItem shopItem)

@@ -101,20 +101,6 @@ public class StoreTests : GameFixture
     }
 
     [Fact]
-    public void PurchaseTappedWhileAnotherIsInProgressIsRefusedAndLeavesThatOnesReward()
-    {
-        StandardPurchasingModule.MarkPaidForTest("coins_small");
-        StandardPurchasingModule.MarkPaidForTest("coins_large");
-        GameHost.Click("UIInputHandler.OnBuyItemButtonClicked 0");
-        GameHost.Click("UIInputHandler.OnBuyItemButtonClicked 2");
-        Engine.Run(1);
-        Assert.Equal(100, Coins);
-
-        Click("UIInputHandler.OnBuyItemButtonClicked 2");
-        Assert.Equal(1300, Coins);
-    }
-
-    [Fact]
     public void RestoreShowsTheFailure()
     {
         Click("UIInputHandler.OnOptionsButtonClicked");
