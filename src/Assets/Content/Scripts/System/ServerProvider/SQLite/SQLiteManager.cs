@@ -99,11 +99,14 @@ namespace Assets.Content.Scripts.System.ServerProvider.SQLite
         }
 
         /// <summary>
-        /// Clears the table of T, named by tableName.
+        /// Clears the table of T.
         /// </summary>
         public void DestroyOldData<T>(TableName tableName)
         {
-            Execute("DELETE FROM " + tableName);
+            using (var db = Open())
+            {
+                db.DeleteAll<T>();
+            }
         }
 
         public void SetSeasonTeamsFinalists(SeasonTeamsFinalists item)
