@@ -53,14 +53,16 @@ public class MenuTests : GameFixture
 
     static T Shown<T>() where T : Component => Object.FindObjectsOfType<T>().First(v => v.gameObject.activeInHierarchy);
 
-    /// <summary>Stores the user's current result as the match does (from the home side) and
-    /// continues the cup as the start screen's continue button does.</summary>
+    /// <summary>Stores the user's current result as the match does (from the home side, with the
+    /// match counted in the statistics) and continues the cup as the start screen's continue
+    /// button does.</summary>
     static void PlayCupMatch(bool userWins)
     {
         var match = Cup.Instance.CurrentUserMatch;
         var userIsHome = match.HomeTeam.TeamType == User.TeamType;
         var homeWins = userWins == userIsHome;
         Game.CurrentCompetition.SaveCurrentMatchResult(homeWins ? MatchResult.Won : MatchResult.Lose, homeWins ? 3 : 1, homeWins ? 1 : 3);
+        Game.CurrentCompetition.UpdateCompetitionStatistics(new UncommonMatchStatistics());
         Click("GameManager.ContinueCup");
     }
 
@@ -190,30 +192,35 @@ public class MenuTests : GameFixture
         Assert.Contains("== Options ==", Screen);
         Assert.False(Game.CupGameSavesExist);
 
-        // Unlocking the champions cup (price 4000): without the coins the button stays off and
-        // the cup locked; with them it unlocks and the coins are spent.
+        // Unlocking the champions cup (price 4000): a coin short the button stays off and the cup
+        // locked; with the price it unlocks, the coins are spent, and it stays so after a restart.
         Click("UIInputHandler.OnSelectCupButtonClicked");
         Assert.Contains("tournamentViews6: CHAMPIONSCUP | 4000 | 2500", Screen);
         var unlockButton = Field<Button>(OldUIController.Instance, "_unlockButton");
+        PlayerStatisticsHandler.IncrementCurrencyCount(3999);
         Click("UIInputHandler.OnTryToUnlockCupTournamentButtonClicked 6");
         Assert.Contains("== old UI: unlockWindow ==", Screen);
         Assert.False(unlockButton.interactable);
         Click("UIInputHandler.OnUnlockTournamentButtonClicked");
         Assert.False(TournamentsStorage.GetCupFeatures(Tournament.ChampionsCup).IsUnlocked);
-        PlayerStatisticsHandler.IncrementCurrencyCount(4500);
+        Assert.Equal(3999, PlayerStatisticsHandler.GetCurrencyCount());
+        PlayerStatisticsHandler.IncrementCurrencyCount(1);
         Click("UIInputHandler.OnTryToUnlockCupTournamentButtonClicked 6");
         Assert.True(unlockButton.interactable);
         Click("UIInputHandler.OnUnlockTournamentButtonClicked");
         Assert.DoesNotContain("unlockWindow", Screen);
         Assert.True(TournamentsStorage.GetCupFeatures(Tournament.ChampionsCup).IsUnlocked);
-        Assert.Equal(500, PlayerStatisticsHandler.GetCurrencyCount());
+        Assert.Equal(0, PlayerStatisticsHandler.GetCurrencyCount());
+        BootToStart();
+        Assert.True(TournamentsStorage.GetCupFeatures(Tournament.ChampionsCup).IsUnlocked);
+        Assert.Equal(0, PlayerStatisticsHandler.GetCurrencyCount());
 
         Click("UIInputHandler.OnStoreButtonClicked");
         Assert.Contains("== Store ==", Screen);
     }
 
     [Fact]
-    public void OneCupRunsFromTheStartButtonToAResultScreenWithSimulatedMatches()
+    public void OneCupRunsFromTheStartButtonToTheVictoryAndStartedAgainToTheSecondPlace()
     {
         BootToStart();
         Click("StartScreen.OnStartButtonClicked");
@@ -224,36 +231,52 @@ public class MenuTests : GameFixture
         Assert.Contains("== Start ==", Screen);
         Assert.False(Game.CupGameSavesExist);
         Click("StartScreen.OnStartButtonClicked");
-        Assert.Contains("== GroupStage ==", Screen);
         Assert.Contains("groupView: ", Screen);
         var groupStage = Shown<GroupStageScreen>();
-
-        var simulated = 0;
-        for (var day = 1; day <= 3; day++, simulated++)
+        foreach (var winFinal in new[] { true, false })
         {
-            Click("UIInputHandler.OnNextMatchButtonClicked");
-            Assert.Contains("screenTitleHolder: NEXT MATCH", Screen);
-            Click("UIInputHandler.OnSimulateMatchButtonClicked");
-            Assert.Contains("== GroupStage ==", Screen);
-            Assert.Equal(day, UserMatches);
-        }
+            for (var day = 1; day <= 3; day++)
+            {
+                Assert.Contains("== GroupStage ==", Screen);
+                Click("UIInputHandler.OnNextMatchButtonClicked");
+                Assert.Contains("screenTitleHolder: NEXT MATCH", Screen);
+                PlayCupMatch(true);
+                // The matchday applies the user's match and the group's other one.
+                Assert.Equal(day, UserMatches);
+                Assert.Equal(2 * day, Cup.Instance.UserGroupMatches.Count(match => match.Result != MatchResult.None));
+            }
 
-        // The finished group stage turns the screen's button into the play-off start.
-        Assert.True(Field<GameObject>(groupStage, "_groupStageMask").activeSelf);
-        Field<Button>(groupStage, "_startPlayOffButton").onClick.Invoke();
-        Engine.Run(1);
-        for (var stage = 0; stage < 4 && Screen.Contains("== PlayOff =="); stage++, simulated++)
-        {
+            // The finished group stage turns the screen's button into the play-off start; each
+            // stage pairs the winners of the one before.
+            Assert.True(Field<GameObject>(groupStage, "_groupStageMask").activeSelf);
+            Field<Button>(groupStage, "_startPlayOffButton").onClick.Invoke();
+            Engine.Run(1);
+            for (var stage = 0; stage < 3; stage++)
+            {
+                Assert.Contains("== PlayOff ==", Screen);
+                PlayCupMatch(true);
+                var winners = Cup.Instance.PlayOffStages[stage].Matches.Select(match => match.Result == MatchResult.Won ? match.HomeTeam : match.GuestTeam);
+                Assert.Equal(winners, Cup.Instance.PlayOffStages[stage + 1].Matches.SelectMany(match => new[] { match.HomeTeam, match.GuestTeam }));
+            }
             Click("UIInputHandler.OnNextMatchButtonClicked");
-            Click("UIInputHandler.OnSimulateMatchButtonClicked");
-        }
+            Assert.Contains("screenTitleHolder: FINAL", Screen);
+            PlayCupMatch(winFinal);
 
-        Assert.Matches("== (Victory|SecondPlace|Defeat) ==", Screen);
-        Assert.Contains("ARGENTINA", Screen);
-        // The statistics count this cup's matches only: the dropped cup cleared them.
-        Assert.True(Screen.Contains("== SecondPlace ==") || Screen.Contains($"matchesValue: {simulated}"));
-        Assert.Equal(Screen.Contains("== Victory ==") ? 4000 : 0, PlayerStatisticsHandler.GetCurrencyCount());
-        Assert.Equal(2, PlayerStatisticsHandler.PlayerStatistics.Participations);
+            Assert.Contains(winFinal ? "== Victory ==" : "== SecondPlace ==", Screen);
+            Assert.Contains(User.Name.ToUpper(), Screen);
+            Assert.Equal(winFinal ? TournamentResult.Gold : TournamentResult.Silver, TournamentsStorage.GetCupFeatures(Tournament.WorldCup).LasTournamentResult);
+            Assert.Equal(4000, PlayerStatisticsHandler.GetCurrencyCount());
+            Assert.Equal(1, PlayerStatisticsHandler.PlayerStatistics.TournamentVictories);
+            Assert.Equal(winFinal ? 0 : 1, PlayerStatisticsHandler.PlayerStatistics.SecondPlaces);
+            if (!winFinal) break;
+            // The statistics count this cup's matches only: the dropped cup cleared them.
+            Assert.Contains("matchesValue: 7", Screen);
+
+            // The same cup again with the same team, from a new draw.
+            Click("UIInputHandler.OnStartAgainButtonClicked");
+            Assert.Equal(0, UserMatches);
+            Assert.Equal(3, PlayerStatisticsHandler.PlayerStatistics.Participations);
+        }
     }
 
     [Fact]
@@ -276,8 +299,16 @@ public class MenuTests : GameFixture
         Assert.Contains("matchDayNumberHolder: 2", Screen);
         Assert.Equal(1, Leage.Instance.UserTeamModel.Matches);
 
+        // A tour plays the user's match and the rest of the league's (18 matches a tour).
+        Assert.Equal(2 * (1 + 18), Leage.Instance.TableTeams.Sum(team => team.Matches));
+
         for (var tour = 2; tour <= 19; tour++) Click("UIInputHandler.OnSimulateMatchButtonClicked");
-        Assert.Matches("== (Victory|SecondPlace|Defeat) ==", Screen);
+        // Everyone played everyone once; the result screen follows the user's place in the table.
+        var table = Leage.Instance.TableTeams;
+        Assert.All(table, team => Assert.Equal(19, team.Matches));
+        Assert.Equal(table.Select(team => team.Points).OrderByDescending(points => points), table.Select(team => team.Points));
+        var place = Array.FindIndex(table, team => team.TeamType == TeamInstance.Brazil);
+        Assert.Contains(place == 0 ? "== Victory ==" : place == 1 ? "== SecondPlace ==" : "== Defeat ==", Screen);
         Assert.Contains("BRAZIL", Screen);
         Assert.True(Screen.Contains("== SecondPlace ==") || Screen.Contains("matchesValue: 19"));
     }
@@ -361,40 +392,6 @@ public class MenuTests : GameFixture
     }
 
     [Fact]
-    public void AWonFinalGivesTheVictoryWithItsRewardAndALostFinalTheSecondPlace()
-    {
-        BootToStart();
-        Click("StartScreen.OnStartButtonClicked");
-        foreach (var winFinal in new[] { true, false })
-        {
-            for (var day = 0; day < 3; day++) PlayCupMatch(true);
-            Click("GameManager.StartNewPlayOff");
-            for (var stage = 0; stage < 3; stage++)
-            {
-                Assert.Contains("== PlayOff ==", Screen);
-                PlayCupMatch(true);
-            }
-            Click("UIInputHandler.OnNextMatchButtonClicked");
-            Assert.Contains("screenTitleHolder: FINAL", Screen);
-            PlayCupMatch(winFinal);
-
-            Assert.Contains(winFinal ? "== Victory ==" : "== SecondPlace ==", Screen);
-            Assert.Contains(User.Name.ToUpper(), Screen);
-            Assert.Equal(winFinal ? TournamentResult.Gold : TournamentResult.Silver, TournamentsStorage.GetCupFeatures(Tournament.WorldCup).LasTournamentResult);
-            Assert.Equal(4000, PlayerStatisticsHandler.GetCurrencyCount());
-            Assert.Equal(1, PlayerStatisticsHandler.PlayerStatistics.TournamentVictories);
-            Assert.Equal(winFinal ? 0 : 1, PlayerStatisticsHandler.PlayerStatistics.SecondPlaces);
-            if (!winFinal) break;
-
-            // The same cup again with the same team, from a new draw.
-            Click("UIInputHandler.OnStartAgainButtonClicked");
-            Assert.Contains("== GroupStage ==", Screen);
-            Assert.Equal(0, UserMatches);
-            Assert.Equal(2, PlayerStatisticsHandler.PlayerStatistics.Participations);
-        }
-    }
-
-    [Fact]
     public void AMatchStartedFromTheMenuIsAppliedWhenTheMenuComesBackAndRaisesTheAd()
     {
         BootToStart();
@@ -412,16 +409,6 @@ public class MenuTests : GameFixture
             Assert.Equal(0f, Time.timeScale);
             Click("UIInputHandler.OnContinueMatchButtonClicked");
             Assert.Equal(1f, Time.timeScale);
-
-            // A rewarded ad restarts the match: the scene loads again and the stored result is dropped.
-            var loads = 0;
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> counted = (scene, mode) => loads++;
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += counted;
-            Game.CurrentCompetition.SaveCurrentMatchResult(MatchResult.Lose, 0, 3);
-            Click("UIInputHandler.OnWatchAdForRestartButtonClicked");
-            Assert.Equal(1, loads);
-            Assert.Equal(LevelLoader.MatchSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Equal(MatchResult.None, (MatchResult)PlayerPrefs.GetInt(CupParameters.LastMatchResultSaveKey));
 
             var userIsHome = Cup.Instance.CurrentUserMatch.HomeTeam.TeamType == User.TeamType;
             Game.CurrentCompetition.SaveCurrentMatchResult(userIsHome ? MatchResult.Won : MatchResult.Lose, userIsHome ? 3 : 0, userIsHome ? 0 : 3);

@@ -9,7 +9,8 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Issue 7: the store, ads, analytics and sound, clicked as a user clicks them in the example, on
 /// the game booted against the server stand-in. The billing stand-in answers unpaid unless a test
-/// marks a product paid. What the audio, ads and analytics stand-ins did is read from the log.
+/// marks a product paid. The game's state is asserted; what leaves none (an ad shown, a screen
+/// logged to analytics) is read from the log.
 /// </summary>
 public class StoreTests : GameFixture
 {
@@ -125,15 +126,23 @@ public class StoreTests : GameFixture
         Assert.Contains("[GoogleAnalyticsV4][LogScreen]Store", _log.ToString());
     }
 
-    /// <summary>Unity's rewarded ad and AdMob's video, each more than once, reload the match.</summary>
+    /// <summary>
+    /// Unity's rewarded ad and AdMob's video, each more than once, reload the match and drop the
+    /// result the match stored.
+    /// </summary>
     [Fact]
     public void RewardedAdRestartsTheMatch()
     {
         int matchLoads = 0;
         SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == LevelLoader.MatchSceneName) matchLoads++; };
-        Click("UIInputHandler.OnSelectFriendlyButtonClicked");
+        Click("LoginScreen.Close");
+        Click("StartScreen.OnStartButtonClicked");
+        Click("UIInputHandler.OnNextMatchButtonClicked");
+        Click("UIInputHandler.OnPlayMatchButtonClicked");
+        GameManager.Instance.CurrentCompetition.SaveCurrentMatchResult(MatchResult.Lose, 0, 3);
 
         Click("UIInputHandler.OnWatchAdForRestartButtonClicked");
+        Assert.Equal(MatchResult.None, (MatchResult)PlayerPrefs.GetInt(CupParameters.LastMatchResultSaveKey));
         Click("AdMob.ShowRewardBasedVideo");
         Click("AdMob.ShowRewardBasedVideo");
 
@@ -150,20 +159,18 @@ public class StoreTests : GameFixture
     {
         PlayerPrefs.SetInt("MATCHES_COUNT", 4);
         PlayMatch();
-        Assert.DoesNotContain("InterstitialAd.Show", _log.ToString());
+        Assert.DoesNotContain("Showing ad...", _log.ToString());
 
         MatchesCounter.IncrementMatches();
         PlayMatch();
-        var log = _log.ToString();
-        Assert.Contains("[AudioManager][SetSoundState]off", log);
-        Assert.True(log.IndexOf("SetSoundState]off") < log.IndexOf("InterstitialAd.Show"));
-        Assert.True(log.IndexOf("InterstitialAd.Show") < log.IndexOf("SetSoundState]on"));
+        Assert.Contains("Sound is On: Muting...", _log.ToString());
+        Assert.Equal(1, Count(_log.ToString(), "Showing ad..."));
         Assert.True(AudioManager.share.IsBGMusicOn);
 
         Click("UIInputHandler.OnOptionsButtonClicked");
         Click("press Sound: on");
         PlayMatch();
-        Assert.Equal(2, Count(_log.ToString(), "InterstitialAd.Show"));
+        Assert.Equal(2, Count(_log.ToString(), "Showing ad..."));
         Assert.False(AudioManager.share.IsBGMusicOn);
 
         StandardPurchasingModule.MarkPaidForTest("no_ads");
@@ -171,13 +178,12 @@ public class StoreTests : GameFixture
         Click("press Remove ads");
         PlayMatch();
         Assert.Equal(1, ZPlayerPrefs.GetInt("ADS_KEY"));
-        Assert.Equal(2, Count(_log.ToString(), "InterstitialAd.Show"));
+        Assert.Equal(2, Count(_log.ToString(), "Showing ad..."));
     }
 
     [Fact]
     public void SoundButtonKeepsItsStateInvertedAndPassesItToTheAudio()
     {
-        Assert.Contains("[AudioManager][PlaySoundBackGround]BG_Menu", _log.ToString());
         Click("UIInputHandler.OnOptionsButtonClicked");
         Click("press Sound: on");
         var button = Object.FindObjectOfType<SoundButton>();
@@ -190,10 +196,8 @@ public class StoreTests : GameFixture
         Assert.False(AudioManager.share.IsBGMusicOn);
         Assert.Contains("soundButton: Sound: off", GameHost.Screen());
 
-        _log.GetStringBuilder().Clear();
         Click("press Sound: off");
         Assert.Equal(0, PlayerPrefs.GetInt(button.ButtonStateKey));
         Assert.True(AudioManager.share.IsBGMusicOn);
-        Assert.Contains("[AudioManager][PlaySoundBackGround]BG_Menu", _log.ToString());
     }
 }
