@@ -203,6 +203,8 @@ public static class GameHost
         Set(old, new() { ["_screens"] = oldScreens });
         foreach (var hidden in oldScreens.Select(v => v.transform).Concat(new[] { "unlockWindow", "newChampWarningWindow", "groupStageMask" }.Select(old.transform.Find)))
             hidden.gameObject.SetActive(false);
+        // The group stage mask is part of the old UI's group stage screen.
+        old.transform.Find("groupStageMask").SetParent(old.transform.Find("groupStageScreen"), false);
         Spawn("AudioManager", typeof(AudioManager));
         // The menu's own sound toggle: active from the start, so its saved state reaches the audio.
         Spawn("SoundButton", typeof(SoundButton));

@@ -62,7 +62,7 @@ public class Cup : MonoBehaviour, ICompetition
 
     /// <summary>
     /// Static fields keep the data and statistics across instances and scene reloads. Cup
-    /// statistics accumulate until cleared.
+    /// statistics accumulate until cleared or a new cup starts, and are saved with the cup.
     /// </summary>
     private static CupData _cupData = new CupData();
     private static CupStatistics _cupStatistics = new CupStatistics();
@@ -160,6 +160,7 @@ public class Cup : MonoBehaviour, ICompetition
     {
         _isActive = true;
         _currentGroupMatchNumber = 0;
+        _cupStatistics = new CupStatistics();
         InitializeListFields();
         InitializePlayOffStageMatchViews();
 
@@ -186,8 +187,8 @@ public class Cup : MonoBehaviour, ICompetition
         var matchResult = LoadLastMatchResult();
 
         // None means no user result is waiting to be applied, so the loaded state is only
-        // restored.
-        if (matchResult == MatchResult.None){
+        // restored. A cup that has ended is not continued.
+        if (matchResult == MatchResult.None || !_isActive){
             return;
         }
 
@@ -209,6 +210,11 @@ public class Cup : MonoBehaviour, ICompetition
     private void LoadCup()
     {
         LoadCupData();
+
+        // A cup that has ended is only loaded: its last stage is not shown or offered again.
+        if (!_isActive){
+            return;
+        }
 
         // In the play-off, the user's current match is restored from the saved stage instead of
         // from the group.
@@ -237,14 +243,18 @@ public class Cup : MonoBehaviour, ICompetition
         SimulateCurrentPlayOffStageMatches(includeUserTeamMatch: false);
         CheckForFinalMatchResult();
 
-        // A finished final ends the cup here, before any new stage is generated.
+        // A finished final ends the cup here, before any new stage is generated. An ended cup is
+        // saved without its applied result, so a later ContinueCup does not apply it again.
         if (!_isActive) {
+            SaveCurrentMatchResult(MatchResult.None, 0, 0);
+            SaveCupData();
             return;
         }
 
         StartNextPlayOffStage();
 
         if (!_isActive){
+            SaveCupData();
             return;
         }
 
@@ -300,10 +310,10 @@ public class Cup : MonoBehaviour, ICompetition
 
     private string GetCurrentStageInfo()
     {
-        // Stage 0 shows "1/8", stage 1 "1/4", stage 2 "1/2" and stage 3 "1/1". The base of 3
-        // assumes four play-off stages, whatever PlayOffStagesCount holds.
+        // The label counts from the cup's own stage count: with four stages, stage 0 shows "1/8",
+        // stage 1 "1/4", stage 2 "1/2" and stage 3 "1/1"; with three, stage 0 shows "1/4".
         return InPlayOff
-            ? "PLAY OFF 1/" + Mathf.Pow(2, 3 - CurrentPlayOffStage)
+            ? "PLAY OFF 1/" + Mathf.Pow(2, _cupFeatures.PlayOffStagesCount - 1 - CurrentPlayOffStage)
             : "GROUP STAGE";
     }
 
@@ -809,6 +819,7 @@ public class Cup : MonoBehaviour, ICompetition
         _cupData.UserTeam = _userTeamModel;
         _cupData.UserTeamGroup = _userTeamGroup;
         _cupData.CupFeatures = _cupFeatures;
+        _cupData.CupStatistics = _cupStatistics;
         // This is stored for readers of the save file. UnPackCupData does not read it back,
         // because the property is recomputed from the matches.
         _cupData.GroupStageIsCompleted = GroupStageIsCompleted;
@@ -826,11 +837,14 @@ public class Cup : MonoBehaviour, ICompetition
         _userTeamModel          = _cupData.UserTeam;
         _userTeamGroup          = _cupData.UserTeamGroup;
         _cupFeatures            = _cupData.CupFeatures;
+        _cupStatistics          = _cupData.CupStatistics;
     }
 
     public void UpdateCompetitionStatistics(UncommonMatchStatistics uncommonMatchStatistics)
     {
         UpdateCupStatistics(uncommonMatchStatistics);
+        // Saved at once: ContinueCup reloads the cup, statistics included, from the save.
+        SaveCupData();
     }
 
     private void UpdateCupStatistics(UncommonMatchStatistics uncommonMatchStatistics)

@@ -138,7 +138,8 @@ public class Leage : MonoBehaviour, ICompetition
 
     /// <summary>
     /// Resumes from disk. A stored result of None means the current user match has not been played
-    /// yet, so the same matchday is shown again with nothing advanced.
+    /// yet, so the same matchday is shown again with nothing advanced. A league that has ended is
+    /// not continued.
     /// </summary>
     public void ContinueLeage()
     {
@@ -146,7 +147,7 @@ public class Leage : MonoBehaviour, ICompetition
         UpdateLeageView();
 
         var matchResult = LoadLastMatchResult();
-        if (matchResult == MatchResult.None)
+        if (matchResult == MatchResult.None || !_isActive)
         {
             return;
         }
@@ -156,7 +157,12 @@ public class Leage : MonoBehaviour, ICompetition
         PlayTour();
 
         if (!_isActive)
+        {
             ConcludeLeageResults();
+            // The ended league is saved without its applied result, so it is concluded once.
+            SaveCurrentMatchResult(MatchResult.None);
+            SaveLeageData();
+        }
         else
         {
             StartNextTour();

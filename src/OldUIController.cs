@@ -197,6 +197,11 @@ public class OldUIController : MonoBehaviour
         ShowScreen(_leageSelectionScreen);
     }
 
+    public void CloseLeageSelectionScreen()
+    {
+        _leageSelectionScreen.gameObject.SetActive(false);
+    }
+
     public void ShowTeamSelectionScreen()
     {
         ShowScreen(_teamSelectionScreen);

@@ -26,6 +26,7 @@ public class UIInputHandler : MonoBehaviour
 
     public void OnBackToStartScreenButtonClicked()
     {
+        OldUIController.Instance.CloseLeageSelectionScreen();
         Singleton<ApplicationController>.Instance.UiController.ShowScreen(ScreenType.Start);
     }
 
@@ -65,6 +66,7 @@ public class UIInputHandler : MonoBehaviour
     public void OnLeageTournamentSelectButtonClicked(int tournamentNumber)
     {
         GameManager.Instance.OnGameModeChosen(GameMode.Leage);
+        OldUIController.Instance.CloseLeageSelectionScreen();
         GameManager.Instance.StartLeage();
         _leageTournamentNumber = tournamentNumber;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Content.Scripts.Core.UI.Common;
 using Assets.Content.Scripts.Core.UI.Common.ScrollBarIndicator;
 using Assets.Content.Scripts.Core.UI.Common.Toggles;
@@ -560,12 +561,13 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Rating
         {
             var totalMatches = matchModels.Count;
 
-            // Only the first _lastMatchesCount entries are shown, e.g. 25 records with the default
-            // 10 shows 10.
+            // Only the latest _lastMatchesCount entries are shown (the list is kept oldest first),
+            // e.g. 25 records with the default 10 shows the last 10.
             if (totalMatches > _lastMatchesCount)
             {
                 totalMatches = _lastMatchesCount;
             }
+            matchModels = matchModels.Skip(matchModels.Count - totalMatches).ToList();
 
             for (var i = 0; i < totalMatches; i++)
             {

@@ -72,9 +72,10 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.PlayOff
                 return;
             }
 
-            // Stage label from the remaining rounds, e.g. stage 0 gives "1 / 8", stage 1 "1 / 4",
-            // stage 2 "1 / 2".
-            _playOffView.SetCurrentStageInfo("PLAY OFF 1 / " + Mathf.Pow(2, (3 - _cup.CurrentPlayOffStage)));
+            // Stage label from the rounds left of the cup's own stage count, e.g. with four
+            // stages, stage 0 gives "1 / 8", stage 1 "1 / 4", stage 2 "1 / 2"; with three, stage 0
+            // gives "1 / 4".
+            _playOffView.SetCurrentStageInfo("PLAY OFF 1 / " + Mathf.Pow(2, (_cup.CupFeatures.PlayOffStagesCount - 1 - _cup.CurrentPlayOffStage)));
         }
 
         /// <summary>
