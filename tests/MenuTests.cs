@@ -141,6 +141,8 @@ public class MenuTests : GameFixture
         Assert.Contains("teamInStartScreen: SPAIN | 5 | 32", Screen);
 
         Data.PlayerStatistic.Insert(0, new Assets.Content.Scripts.System.ServerProvider.SQLite.PlayerStatistic(1, 5, 7, 4, 2));
+        // Issue 12: eleven older matches before it; the latest ten are shown, the oldest not.
+        Data.PlayerStatistic.InsertRange(0, Enumerable.Range(0, 11).Select(i => new Assets.Content.Scripts.System.ServerProvider.SQLite.PlayerStatistic(i, 5, 7, 9, i)));
         Click("StartScreen.OnRatingButtonClicked");
         var rating = Shown<Assets.Content.Scripts.Core.UI.Screens.Rating.RatingScreen>();
         Assert.Contains("1 | ARGENTINA | 1500", Screen);
@@ -148,6 +150,7 @@ public class MenuTests : GameFixture
         var me = Field<ElementInRatingView[]>(rating, "_playerInCountryRatingViews").Single(v => v.NameHolder.text == "player" + Data.PlayerInformation.Name);
         Assert.True(Field<GameObject>(me, "_highlightedBackground").activeSelf);
         Assert.Contains("matchViewPrefab(Clone): 4 | 2", Screen);
+        Assert.DoesNotContain("matchViewPrefab(Clone): 9 | 0\n", Screen);
         Click("RatingScreen.ShowPersonalStatistics");
         Assert.Contains("personalStatisticsView:", Screen);
         Click("RatingScreen.Close");
@@ -265,6 +268,7 @@ public class MenuTests : GameFixture
         Assert.Contains("== old UI: leageSelectionScreen ==", Screen);
         Click("UIInputHandler.OnLeageTournamentSelectButtonClicked 2");
         Assert.Contains("== LeageTable ==", Screen);
+        Assert.DoesNotContain("leageSelectionScreen", Screen);
         Assert.Contains("matchDayNumberHolder: 1", Screen);
         var brazil = Object.FindObjectsOfType<TeamInLeageTableView>().First(v => v.gameObject.activeInHierarchy && v.IsHighlighted && Field<Text>(v, "_nameHolder").text == "BRAZIL");
         Assert.Equal(OldUIController.Instance.HighlightColor, Field<Text>(brazil, "_nameHolder").color);
@@ -280,6 +284,13 @@ public class MenuTests : GameFixture
         Assert.Matches("== (Victory|SecondPlace|Defeat) ==", Screen);
         Assert.Contains("BRAZIL", Screen);
         Assert.True(Screen.Contains("== SecondPlace ==") || Screen.Contains("matchesValue: 19"));
+
+        // Issue 12: reopened after a restart, the ended league is neither concluded nor counted again.
+        var matches = MatchesCounter.MatchesCount;
+        BootToStart();
+        Click("UIInputHandler.OnLeageTournamentSelectButtonClicked 2");
+        Assert.Contains("== LeageTable ==", Screen);
+        Assert.Equal(matches, MatchesCounter.MatchesCount);
     }
 
     [Fact]
@@ -298,6 +309,8 @@ public class MenuTests : GameFixture
         Assert.Contains("== GroupStage ==", Screen);
         Assert.Contains(group, Screen);
         Assert.Equal(1, UserMatches);
+        // Issue 12: the cup's statistics are kept in its save.
+        Assert.Equal(1, DataManagingUtility<CupData>.LoadDataWithBinarryFormatter("/Cup_save.binary").CupStatistics.Matches);
 
         // A result the match stored before the restart is applied by the continue, once.
         Game.CurrentCompetition.SaveCurrentMatchResult(MatchResult.Draw, 2, 2);
@@ -307,6 +320,11 @@ public class MenuTests : GameFixture
         Assert.Equal(2, Cup.Instance.CurrentGroupMatchNumber);
         Click("GameManager.ContinueCup");
         Assert.Equal(2, UserMatches);
+
+        // Issue 12: a new cup started over the saved one counts its statistics from zero.
+        Click("UIInputHandler.OnBackToStartScreenButtonClicked");
+        Click("StartScreen.OnStartButtonClicked");
+        Assert.Equal(0, Game.CurrentCompetition.Statistics.Matches);
     }
 
     [Fact]
@@ -384,6 +402,12 @@ public class MenuTests : GameFixture
             Assert.Equal(4000, PlayerStatisticsHandler.GetCurrencyCount());
             Assert.Equal(1, PlayerStatisticsHandler.PlayerStatistics.TournamentVictories);
             Assert.Equal(winFinal ? 0 : 1, PlayerStatisticsHandler.PlayerStatistics.SecondPlaces);
+
+            // Issue 12: after a restart the ended cup is not continued, so it is not paid again.
+            BootToStart();
+            Click("StartScreen.OnContinueButtonClicked");
+            Assert.Contains("== Start ==", Screen);
+            Assert.Equal((4000, 1), (PlayerStatisticsHandler.GetCurrencyCount(), PlayerStatisticsHandler.PlayerStatistics.TournamentVictories));
             if (!winFinal) break;
 
             // The same cup again with the same team, from a new draw.
