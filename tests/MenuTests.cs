@@ -106,7 +106,7 @@ public class MenuTests : GameFixture
         Assert.Contains($"ticker: {Data.CountrysRankings[0].Name} | {Data.CountrysRankings[0].Ranking} | {Data.CountrysRankings[2].Name} | {Data.CountrysRankings[2].Ranking}\n", Screen);
 
         // Season: days, one day, hours, and the urgent background at the critical day count.
-        Assert.Contains("seasonInfoView: 9 DAYS LEFT | SEASON 3", Screen);
+        Assert.Contains("seasonInfoView: 10 DAYS LEFT | SEASON 3", Screen);
         var urgent = new Sprite();
         typeof(StartScreen).GetField("_urgentBackground", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(start, urgent);
         Data.SeasonEndTime.Days = 1;

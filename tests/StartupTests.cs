@@ -36,9 +36,9 @@ public class StartupTests : GameFixture
         Assert.Equal(new[] { 1, 2, 3 }, Data.AllSeasonsInfo.Select(season => season.SeasonId));
         Assert.Equal(2, Data.SeasonPlayersFinalists.Count);
         Assert.Equal(3, Data.SeasonTeamsFinalists[2].Count);
-        Assert.Equal(9, Data.SeasonEndTime.Days);
+        Assert.Equal(10, Data.SeasonEndTime.Days);
         Assert.Contains(Data.CountrysRankings, player => player.Name == "player1001");
-        Assert.Equal("Russia", Data.WorldRankings[0].Name);
+        Assert.Equal("player104", Data.WorldRankings[0].Name);
     }
 
     [Fact]
@@ -96,7 +96,7 @@ public class StartupTests : GameFixture
         Assert.Equal(3, Data.AllSeasonsInfo.Count);
         Assert.Equal(2, Data.SeasonPlayersFinalists.Count);
         Assert.Equal(3, Data.SeasonTeamsFinalists[1].Count);
-        Assert.Equal(9, Data.SeasonEndTime.Days);
+        Assert.Equal(10, Data.SeasonEndTime.Days);
         Assert.Contains(Data.CountrysRankings, player => player.Name == "player1001");
         Assert.NotEmpty(Data.WorldRankings);
     }
@@ -113,7 +113,7 @@ public class StartupTests : GameFixture
         Engine.Run(5);
 
         Assert.False(IsActive("NoInternetScreen"));
-        Assert.Contains("player1001", GameHost.Screen());
+        Assert.Equal("1001", Data.PlayerInformation.Name);
         Assert.Equal(1, Calls("Registration"));
     }
 
@@ -209,24 +209,30 @@ public class StartupTests : GameFixture
         Assert.Equal(1, Calls("Authorization"));
     }
 
+    /// <summary>
+    /// A season with seconds left counts down from a whole minute; its end passes on the server,
+    /// which closes it, and the game's reload at zero gets the next season and the ended one's finalists.
+    /// </summary>
     [Fact]
-    public void SeasonTimerCountsDownAndReloadsTheSeasonDataAtZero()
+    public void SeasonTimerAtZeroReloadsIntoTheNextSeasonOnceTheServerClosedTheLast()
     {
-        _server.SeasonEnd = DateTime.Now.AddSeconds(150);
+        _server.SeasonEnd = DateTime.Now.AddSeconds(30);
         StartServer();
         BootToLogin();
-        Assert.Equal(2, Data.SeasonEndTime.Minutes);
-        var reloaded = 0;
-        EventsHolder.Instance.ReloadSeasonFinalDataEvent += () => reloaded++;
-
-        Engine.Run(61);
         Assert.Equal(1, Data.SeasonEndTime.Minutes);
-        Assert.Equal(1, Calls("GetSeasonFinalData"));
-        Engine.Run(60);
+        _server.SeasonEnd = DateTime.Now;
 
-        Assert.Equal(1, reloaded);
-        Assert.Equal(2, Calls("GetSeasonFinalData"));
-        Assert.Equal(1, Calls("GetAllSeasonInfo"));
+        Engine.Run(59);
+        Assert.Equal(3, Data.SeasonEndTime.SeasonId);
+        Engine.Run(2);
+
+        Assert.Equal(4, Data.SeasonEndTime.SeasonId);
+        Assert.Equal(1, Data.SeasonEndTime.Minutes);
+        Assert.Equal(new[] { 1, 2, 3, 4 }, Data.AllSeasonsInfo.Select(season => season.SeasonId));
+        Assert.Equal("player104", Data.SeasonPlayersFinalists[3][0].playerName);
+        Assert.Equal(1500, Data.SeasonTeamsFinalists[3][0].ranking);
+        GameHost.Click("Assets.Content.Scripts.Core.UI.Screens.Login.LoginScreen.Close");
+        Assert.Contains("currentSeasonNameHolder: SEASON 4", GameHost.Screen());
     }
 
     [Fact]

@@ -16,7 +16,7 @@ namespace GameServer
             var server = new GameServer { Log = true };
             if (args.Length > 1)
             {
-                // Optional: minutes until the current season ends (data.json gives days).
+                // Optional: minutes until the current season ends, each next season as long (data.json gives days).
                 server.SeasonEnd = DateTime.Now.AddMinutes(double.Parse(args[1]));
             }
             server.Start(int.Parse(args[0]));
@@ -36,9 +36,13 @@ namespace GameServer
         private HttpListener _listener;
         private Data _data;
         private int _nextLoginId = 1001;
+        private TimeSpan _seasonLength;
 
         public bool Log { get; set; }
-        /// <summary>End of the current (last) season; data.json gives it in days from the start.</summary>
+        /// <summary>
+        /// End of the current (last) season; data.json gives it in days from the start. Once it has
+        /// passed, the next call closes the season and starts the next one, as long as this first one.
+        /// </summary>
         public DateTime SeasonEnd { get; set; }
         /// <summary>Number of calls answered, by call name.</summary>
         public Dictionary<string, int> Calls { get; } = new Dictionary<string, int>();
@@ -50,6 +54,7 @@ namespace GameServer
             {
                 SeasonEnd = DateTime.Now.AddDays(_data.currentSeasonDaysLeft);
             }
+            _seasonLength = SeasonEnd - DateTime.Now;
             _listener = new HttpListener();
             _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             _listener.Start();
@@ -98,6 +103,10 @@ namespace GameServer
         {
             var call = (string)request["call"];
             Calls[call] = Calls.TryGetValue(call, out var count) ? count + 1 : 1;
+            if (DateTime.Now >= SeasonEnd)
+            {
+                EndSeason();
+            }
             switch (call)
             {
                 case "Version":
@@ -119,8 +128,8 @@ namespace GameServer
             switch (call)
             {
                 case "GetSeasonEndTime":
-                    var left = SeasonEnd - DateTime.Now;
-                    left = left < TimeSpan.Zero ? TimeSpan.Zero : left;
+                    // Whole minutes, rounded up: a season with seconds left is not over yet.
+                    var left = TimeSpan.FromMinutes(Math.Ceiling((SeasonEnd - DateTime.Now).TotalMinutes));
                     return new { seasonId = _data.seasons.Last().id, days = left.Days, hours = left.Hours, minutes = left.Minutes };
                 case "GetSeasonFinalData":
                     return new { data = _data.seasons.Where(season => season.teams != null).Select(season => new { seasonId = season.id, season.players, season.teams }) };
@@ -132,9 +141,8 @@ namespace GameServer
                     return new { data = _data.players.Where(player => player.countryId == caller.countryId).OrderByDescending(player => player.ranking)
                         .Select((player, i) => new { name = "player" + player.loginId, player.ranking, position = i + 1 }) };
                 case "GetWorldRankings":
-                    return new { data = _data.players.GroupBy(player => player.countryId).Select(country => new { countryId = country.Key, ranking = country.Sum(player => player.ranking) })
-                        .OrderByDescending(country => country.ranking)
-                        .Select((country, i) => new { country.countryId, position = i + 1, name = _data.countries.First(item => item.id == country.countryId).name, country.ranking }) };
+                    return new { data = _data.players.OrderByDescending(player => player.ranking)
+                        .Select((player, i) => new { position = i + 1, name = "player" + player.loginId, player.countryId, player.ranking }) };
                 case "AddId":
                     foreach (var id in request["data"])
                     {
@@ -157,6 +165,22 @@ namespace GameServer
                     return new { playerRanking = caller.ranking, teamRanking };
             }
             return new { error = UNKNOWN_CALL };
+        }
+
+        /// <summary>
+        /// Closes the current season, its finalists the top three teams and players of the rankings
+        /// now, and starts the next one.
+        /// </summary>
+        private void EndSeason()
+        {
+            var season = _data.seasons.Last();
+            season.end = SeasonEnd.ToString("yyyy-MM-dd");
+            season.teams = JArray.FromObject(_data.teams.OrderByDescending(team => team.ranking).Take(3)
+                .Select((team, i) => new { teamId = team.id, position = i + 1, team.ranking }));
+            season.players = JArray.FromObject(_data.players.OrderByDescending(player => player.ranking).Take(3)
+                .Select((player, i) => new { position = i + 1, player.countryId, playerName = "player" + player.loginId, player.ranking }));
+            _data.seasons.Add(new Season { id = season.id + 1, name = "Season " + (season.id + 1), start = DateTime.Now.ToString("yyyy-MM-dd") });
+            SeasonEnd = DateTime.Now + _seasonLength;
         }
 
         private object Dictionaries()
@@ -218,7 +242,7 @@ namespace GameServer
             public Named[] languages;
             public Dictionary<string, string[]> localization;
             public Tournament[] tournaments;
-            public Season[] seasons;
+            public List<Season> seasons;
             public int currentSeasonDaysLeft;
             public List<Player> players;
         }

@@ -606,8 +606,9 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				}
 			}
 			LoadSeasonTeamsFinalistsDictionary();
-			// Startup continues the chain once, while a manual reload only raises the reload
-			// event. _seasonLoadNext is cleared before the call, so the chain cannot run twice.
+			// Startup continues the chain once, while a manual reload also reloads the season list
+			// (a new season is not in it yet; its chain goes on to the rankings) and raises the
+			// reload event. _seasonLoadNext is cleared before the call, so the chain cannot run twice.
 			if (_seasonLoadNext)
 			{
 				_seasonLoadNext = false;
@@ -615,6 +616,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			}
 			else
 			{
+				GetAllSeasonInfo();
 				Singleton<EventsHolder>.Instance.ReloadSeasonFinalData();
 			}
 		}
@@ -1375,8 +1377,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		}
 
 		/// <summary>
-		/// Reruns the season chain without continuing to the rankings; GetSeasonFinalDataResponse
-		/// then raises the reload event instead.
+		/// Reruns the season chain; GetSeasonFinalDataResponse then reloads the season list (and
+		/// the rankings after it) and raises the reload event.
 		/// </summary>
 		public void ReloadSeasonFinalData()
 		{
