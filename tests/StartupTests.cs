@@ -235,6 +235,24 @@ public class StartupTests : GameFixture
         Assert.Contains("currentSeasonNameHolder: SEASON 4", GameHost.Screen());
     }
 
+    /// <summary>A country change sent with an expired session is sent again after the re-login.</summary>
+    [Fact]
+    public void CountryChangeAfterTheSessionExpiredIsResentAndClosesTheList()
+    {
+        StartServer();
+        BootToLogin();
+        RestartServer();
+        GameHost.Click("Assets.Content.Scripts.Core.UI.Screens.Login.LoginScreen.OnChangeCountryButtonClicked");
+        Engine.Run(1);
+        GameHost.Click("press Brazil");
+        Engine.Run(2);
+
+        Assert.Equal(1, Calls("Authorization"));
+        Assert.Equal(2, Calls("ChangeCountry"));
+        Assert.False(IsActive("CountrySelectionScreen"));
+        Assert.Equal("Brazil", CountryName);
+    }
+
     [Fact]
     public void StaleDatabaseIsRebuiltKeepingThePlayer()
     {

@@ -1173,8 +1173,10 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				}
 				// Error id 21 re-runs the authorization request with the same identity choice as
 				// Authorization(): Facebook id first, then mobile id, then the stored login id.
-				// Its reply goes to AuthorizationResponse, so a successful re-login continues into
-				// GetPlayerInfo and the whole season and ranking chain again.
+				// A pending AddNewId, ChangeCountry or SetRankings gets the reply in GetSessionId, which
+				// resends it; for any other call the reply goes to AuthorizationResponse, so a
+				// successful re-login continues into GetPlayerInfo and the whole season and ranking
+				// chain again.
 				case 21:
 				{
 					var playerInfo = _sqliteManager.GetTableValue<PlayerInfo>();
@@ -1192,7 +1194,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					{
 						authList.Add(new Authorization(AuthorizationType.Login, playerInfo[0].LoginId));
 					}
-					Action<AuthorizationResponse> callBack = new Action<AuthorizationResponse>(AuthorizationResponse);
+					var resend = _currentReques == ServerProviderCurrentReques.AddNewId || _currentReques == ServerProviderCurrentReques.ChangeCountry || _currentReques == ServerProviderCurrentReques.SetRankings;
+					Action<AuthorizationResponse> callBack = resend ? new Action<AuthorizationResponse>(GetSessionId) : new Action<AuthorizationResponse>(AuthorizationResponse);
 					_requestManager.SendRequest<AuthorizationResponse>(callBack, JsonConvert.SerializeObject(new AuthorizationRequest(CallType.Authorization, authList, false)));
 					break;
 				}
