@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Resources from <dataPath>/Resources. A text file
 // is a TextAsset; "name.json" loaded as a component type is a prefab holding that component with
-// its serialized fields read from the JSON (as JsonUtility.FromJsonOverwrite reads them); other asset kinds are absent (null).
+// its serialized fields read from the JSON (as JsonUtility.FromJsonOverwrite reads them); an image file
+// ("name.png") is a blank Sprite or Texture (the pixels are not read); other asset kinds are absent (null).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,15 +46,17 @@ namespace UnityEngine
         static Object FromFile(string file, Type type)
         {
             bool json = file.EndsWith(".json", StringComparison.OrdinalIgnoreCase);
+            bool image = file.EndsWith(".png", StringComparison.OrdinalIgnoreCase);
             bool prefab = json && (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(Object));
-            if (!prefab && !type.IsAssignableFrom(typeof(TextAsset))) return null;
+            if (image ? type != typeof(Sprite) && !type.IsAssignableFrom(typeof(Texture2D)) : !prefab && !type.IsAssignableFrom(typeof(TextAsset))) return null;
             var key = file + "|" + type.FullName;
             if (cache.TryGetValue(key, out var cached) && cached != null) return cached;
-            string text = File.ReadAllText(file), name = Path.GetFileNameWithoutExtension(file);
+            string text = image ? null : File.ReadAllText(file), name = Path.GetFileNameWithoutExtension(file);
             Object asset;
             using (Engine.AssetScope())
             {
-                if (!prefab) asset = new TextAsset(text) { name = name, isAsset = true };
+                if (image) asset = type == typeof(Sprite) ? new Sprite { name = name, isAsset = true } : new Texture2D { name = name, isAsset = true };
+                else if (!prefab) asset = new TextAsset(text) { name = name, isAsset = true };
                 else
                 {
                     var go = new GameObject(name);
