@@ -23,7 +23,7 @@ public static class GameHost
     {
         [ScreenType.Start] = "Start.StartScreen",
         [ScreenType.LoginScreen] = "Login.LoginScreen",
-        [ScreenType.LoadingScreen] = "LoadingScreen.LoadingScreen",
+        [ScreenType.LoadingScreen] = "Loading.LoadingScreen",
         [ScreenType.CriticalUpdateScreen] = "CriticalUpdate.CriticalUpdateScreen",
         [ScreenType.QuickLoadingScreen] = "QuickLoadingScreen.QuickLoadingScreen",
         [ScreenType.SeasonCompletedScreen] = "SeasonCompletedScreen.SeasonCompletedScreen",
@@ -45,6 +45,16 @@ public static class GameHost
         [ScreenType.Store] = "Store.StoreScreen",
         [ScreenType.MatchBall] = "MatchBall.MatchBallScreen",
         [ScreenType.NeedUpdate] = "NeedUpdate.NeedUpdateScreen",
+    };
+
+    // Screens that start-up shows before the dictionaries are loaded: they get no localised title.
+    static readonly ScreenType[] Untitled = { ScreenType.LoadingScreen, ScreenType.NoInternetScreen, ScreenType.CriticalUpdateScreen };
+
+    // Captions of the tab toggles, by screen, in the order of the screen's tabs.
+    static readonly Dictionary<string, string[]> TabCaptions = new()
+    {
+        ["RatingScreen"] = new[] { "Teams", "Players", "Statistics" },
+        ["HallOfFameScreen"] = new[] { "Teams", "Players" },
     };
 
     // The store's coin packs (product ids of UnityIAP), index for index with Store._coinRewards.
@@ -165,14 +175,27 @@ public static class GameHost
             foreach (var part in ScreenParts.GetValueOrDefault(type, Type.EmptyTypes))
                 Prefab(part.Name, part).transform.SetParent(screen.transform, false);
             // The screen's title, localised by its key.
-            var title = new GameObject("title", typeof(LocalisationController));
-            title.transform.SetParent(screen.transform, false);
-            Set(title.GetComponent<LocalisationController>(), new() { ["_key"] = "title_" + type.ToString().ToLower() });
+            if (!Untitled.Contains(type)) Localised(new GameObject("title"), screen.transform, "title_" + type.ToString().ToLower());
             var id = new ScreenIdentifier();
             Set(id, new() { ["_screenType"] = type, ["_screenRootGameObject"] = screen });
             identifiers.Add(id);
         }
         Set(_ui, new() { ["_screenIdentifiers"] = identifiers });
+        // The start screen's state objects: Continue while a saved cup exists, New game while none does.
+        Localised(root.transform.Find("Start/gameExistsStateObjects0").gameObject, null, "button_continue");
+        Localised(root.transform.Find("Start/gameAbsendStateObjects0").gameObject, null, "button_newgame");
+        // The rating screen's player tables (country, world) are the pages of its players' scroll view.
+        var rating = root.transform.Find("RatingScreen");
+        foreach (var table in new[] { "playerCountryRatingContentHolder", "playerWorldRatingContentHolder" })
+            rating.Find(table).SetParent(rating.Find("playersRatingScrollRect").GetComponent<UnityEngine.UI.ScrollRect>().content, false);
+        // Each tab toggle holds its caption, so "press LABEL" switches it.
+        foreach (var (name, captions) in TabCaptions)
+            for (int i = 0; i < captions.Length; i++)
+            {
+                var label = root.transform.Find($"{name}/toggleLabels{i}");
+                label.SetParent(root.transform.Find($"{name}/contentToggles{i}"), false);
+                label.GetComponent<UnityEngine.UI.Text>().text = captions[i];
+            }
         // The shop buttons' captions, and the restore results hidden until a restore answers.
         foreach (var noAd in root.GetComponentsInChildren<NoAdButton>(true))
             Label(new GameObject("label"), noAd.transform, "Remove ads");
@@ -190,6 +213,12 @@ public static class GameHost
         if (parent != null) go.transform.SetParent(parent, false);
         go.AddComponent<UnityEngine.UI.Text>().text = text;
         return go;
+    }
+
+    static void Localised(GameObject go, Transform parent, string key)
+    {
+        if (parent != null) go.transform.SetParent(parent, false);
+        Set(go.AddComponent<LocalisationController>(), new() { ["_key"] = key });
     }
 
     static void BuildMenu()
@@ -339,7 +368,7 @@ public static class GameHost
     /// <summary>
     /// Runs one typed line: "Type.Method [args]" calls that public method on the active component
     /// of that type (a click); "run seconds" lets time pass; "press LABEL" clicks the button of the
-    /// view that shows LABEL (a row of a list, e.g. a country).
+    /// view that shows LABEL (a row of a list, e.g. a country), or switches on the toggle that shows it.
     /// </summary>
     public static void Click(string line)
     {
@@ -349,7 +378,16 @@ public static class GameHost
         if (parts[0] == "press")
         {
             var label = Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.gameObject.activeInHierarchy && t.text == line.Trim()[6..]);
-            label.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>()[0].onClick.Invoke();
+            var toggle = label.transform.parent.GetComponent<UnityEngine.UI.Toggle>();
+            if (!toggle)
+            {
+                label.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>()[0].onClick.Invoke();
+                return;
+            }
+            // On, then the other toggles beside it off, as a toggle group switches them.
+            toggle.isOn = true;
+            foreach (var other in toggle.transform.parent.Cast<Transform>().Select(t => t.GetComponent<UnityEngine.UI.Toggle>()))
+                if (other && other != toggle) other.isOn = false;
             return;
         }
         var dot = parts[0].LastIndexOf('.');

@@ -84,7 +84,10 @@ public abstract class GameFixture : IDisposable
         GameHost.Boot();
     }
 
-    /// <summary>Boots and runs frames until the server provider's start-up chain is complete.</summary>
+    /// <summary>
+    /// Boots and runs frames until the server provider's start-up chain is complete, then closes the
+    /// season-completed screen that a start into a new season (a first start too) shows over the login.
+    /// </summary>
     protected static void BootToLogin()
     {
         var complete = false;
@@ -92,6 +95,7 @@ public abstract class GameFixture : IDisposable
         EventsHolder.Instance.ServerProviderInitializeCompliteEvent += () => complete = true;
         RunUntil(() => complete);
         Engine.Run(1);
+        if (IsActive("SeasonCompletedScreen")) GameHost.Click("SeasonCompletedScreen.Close");
     }
 
     protected static void RunUntil(Func<bool> condition)

@@ -144,6 +144,7 @@ public class MenuTests : GameFixture
         Click("StartScreen.OnRatingButtonClicked");
         var rating = Shown<Assets.Content.Scripts.Core.UI.Screens.Rating.RatingScreen>();
         Assert.Contains("1 | ARGENTINA | 1500", Screen);
+        Click("press Players");
         Assert.Contains($"1 | {Data.WorldRankings[0].Name} | {Data.WorldRankings[0].Ranking}", Screen);
         var me = Field<ElementInRatingView[]>(rating, "_playerInCountryRatingViews").Single(v => v.NameHolder.text == "player" + Data.PlayerInformation.Name);
         Assert.True(Field<GameObject>(me, "_highlightedBackground").activeSelf);
