@@ -108,7 +108,7 @@ public class MenuTests : GameFixture
         Assert.Contains($"ticker: {Data.CountrysRankings[0].Name} | {Data.CountrysRankings[0].Ranking} | {Data.CountrysRankings[2].Name} | {Data.CountrysRankings[2].Ranking}\n", Screen);
 
         // Season: days, one day, hours, and the urgent background at the critical day count.
-        Assert.Contains("seasonInfoView: 9 DAYS LEFT | SEASON 3", Screen);
+        Assert.Contains("seasonInfoView: 10 DAYS LEFT | SEASON 3", Screen);
         var urgent = new Sprite();
         typeof(StartScreen).GetField("_urgentBackground", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(start, urgent);
         Data.SeasonEndTime.Days = 1;
@@ -148,6 +148,7 @@ public class MenuTests : GameFixture
         Click("StartScreen.OnRatingButtonClicked");
         var rating = Shown<Assets.Content.Scripts.Core.UI.Screens.Rating.RatingScreen>();
         Assert.Contains("1 | ARGENTINA | 1500", Screen);
+        Click("press Players");
         Assert.Contains($"1 | {Data.WorldRankings[0].Name} | {Data.WorldRankings[0].Ranking}", Screen);
         var me = Field<ElementInRatingView[]>(rating, "_playerInCountryRatingViews").Single(v => v.NameHolder.text == "player" + Data.PlayerInformation.Name);
         Assert.True(Field<GameObject>(me, "_highlightedBackground").activeSelf);

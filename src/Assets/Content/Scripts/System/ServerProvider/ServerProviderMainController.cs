@@ -606,8 +606,9 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				}
 			}
 			LoadSeasonTeamsFinalistsDictionary();
-			// Startup continues the chain once, while a manual reload only raises the reload
-			// event. _seasonLoadNext is cleared before the call, so the chain cannot run twice.
+			// Startup continues the chain once, while a manual reload also reloads the season list
+			// (a new season is not in it yet; its chain goes on to the rankings) and raises the
+			// reload event. _seasonLoadNext is cleared before the call, so the chain cannot run twice.
 			if (_seasonLoadNext)
 			{
 				_seasonLoadNext = false;
@@ -615,6 +616,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			}
 			else
 			{
+				GetAllSeasonInfo();
 				Singleton<EventsHolder>.Instance.ReloadSeasonFinalData();
 			}
 		}
@@ -1171,8 +1173,10 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				}
 				// Error id 21 re-runs the authorization request with the same identity choice as
 				// Authorization(): Facebook id first, then mobile id, then the stored login id.
-				// Its reply goes to AuthorizationResponse, so a successful re-login continues into
-				// GetPlayerInfo and the whole season and ranking chain again.
+				// A pending AddNewId, ChangeCountry or SetRankings gets the reply in GetSessionId, which
+				// resends it; for any other call the reply goes to AuthorizationResponse, so a
+				// successful re-login continues into GetPlayerInfo and the whole season and ranking
+				// chain again.
 				case 21:
 				{
 					var playerInfo = _sqliteManager.GetTableValue<PlayerInfo>();
@@ -1190,7 +1194,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					{
 						authList.Add(new Authorization(AuthorizationType.Login, playerInfo[0].LoginId));
 					}
-					Action<AuthorizationResponse> callBack = new Action<AuthorizationResponse>(AuthorizationResponse);
+					var resend = _currentReques == ServerProviderCurrentReques.AddNewId || _currentReques == ServerProviderCurrentReques.ChangeCountry || _currentReques == ServerProviderCurrentReques.SetRankings;
+					Action<AuthorizationResponse> callBack = resend ? new Action<AuthorizationResponse>(GetSessionId) : new Action<AuthorizationResponse>(AuthorizationResponse);
 					_requestManager.SendRequest<AuthorizationResponse>(callBack, JsonConvert.SerializeObject(new AuthorizationRequest(CallType.Authorization, authList, false)));
 					break;
 				}
@@ -1375,8 +1380,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		}
 
 		/// <summary>
-		/// Reruns the season chain without continuing to the rankings; GetSeasonFinalDataResponse
-		/// then raises the reload event instead.
+		/// Reruns the season chain; GetSeasonFinalDataResponse then reloads the season list (and
+		/// the rankings after it) and raises the reload event.
 		/// </summary>
 		public void ReloadSeasonFinalData()
 		{
