@@ -68,6 +68,7 @@ public class StartupTests : GameFixture
     [InlineData("GetSeasonEndTime")]
     [InlineData("GetSeasonFinalData")]
     [InlineData("GetAllSeasonInfo")]
+    [InlineData("GetCountryRankings")]
     public void OfflineRegisteredPlayerStartsFromTheCache(string lastAnsweredCall)
     {
         StartServer();
@@ -99,6 +100,23 @@ public class StartupTests : GameFixture
         Assert.Equal(10, Data.SeasonEndTime.Days);
         Assert.Contains(Data.CountrysRankings, player => player.Name == "player1001");
         Assert.NotEmpty(Data.WorldRankings);
+    }
+
+    /// <summary>Each drop starts the online check, which clears the offline flag once the server answers.</summary>
+    [Fact]
+    public void TheOnlineCheckRunsAgainAtALaterDrop()
+    {
+        StartServer();
+        BootToLogin();
+        for (var drop = 0; drop < 2; drop++)
+        {
+            StopServer();
+            Engine.Run(120);
+            Assert.True(Provider.IsOffline);
+            RestartServer();
+            Engine.Run(20);
+            Assert.False(Provider.IsOffline);
+        }
     }
 
     [Fact]

@@ -896,13 +896,12 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			switch (_currentReques)
 			{
 				// Going offline during AddNewId runs the success path locally: the new ids from
-				// _newId are written to PlayerIdentiytData as if the server had accepted them.
-				// After that, Done is reported a second time.
+				// _newId are written to PlayerIdentiytData as if the server had accepted them, and
+				// Done is reported.
 				case ServerProviderCurrentReques.AddNewId:
 					{
 						_currentReques = ServerProviderCurrentReques.Default;
 						AddNewIdResponse(new BaseResponse());
-						Singleton<EventsHolder>.Instance.AddNewIdResponse(ServerProviderResponseStatus.Done);
 						break;
 					}
 				// An authorization that cannot reach the server is queued in the request pool, and
@@ -974,6 +973,24 @@ namespace Assets.Content.Scripts.System.ServerProvider
 						GetTeamRankings();
 						break;
 					}
+				// Falls back to the cached world rankings file and ends the pass as the reply would.
+				case ServerProviderCurrentReques.GetWorldRankings:
+					{
+						_currentReques = ServerProviderCurrentReques.Default;
+						Singleton<ApplicationController>.Instance.DataBaseHolder.WorldRankings = LoadCachedList<WorldRankings>("WorldRankings");
+						if (_initModule)
+						{
+							Singleton<EventsHolder>.Instance.ServerProviderInitializeComplite();
+							_coroutineTimer = Time.realtimeSinceStartup;
+							StartCoroutine(UploadCoroutine());
+							_initModule = false;
+						}
+						else
+						{
+							Singleton<EventsHolder>.Instance.UpdateServerData(ServerDataUpdateStatus.End);
+						}
+						break;
+					}
 				// Completes initialization on cached team rankings, so the UI can start without a
 				// server. The periodic refresh coroutine is not started on this path.
 				case ServerProviderCurrentReques.GetTeamRankings:
@@ -1030,8 +1047,8 @@ namespace Assets.Content.Scripts.System.ServerProvider
 						break;
 					}
 			}
-			// Only one online-check loop runs at a time. The flag is never cleared, so later
-			// offline events only change _isOffline and rerun the resume logic.
+			// Only one online-check loop runs at a time; it clears the flag when it ends online, so a
+			// later drop starts it again.
 			if (!_isOfflineCoroutineStart)
 			{
 				_isOfflineCoroutineStart = true;
@@ -1062,6 +1079,10 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			if (_isOffline)
 			{
 				StartCoroutine("CheckOnlineCoroutine");
+			}
+			else
+			{
+				_isOfflineCoroutineStart = false;
 			}
 		}
 
