@@ -375,8 +375,12 @@ public class Cup : MonoBehaviour, ICompetition
         var desiredTeam = _allTeams.ToList().Find(v => v.Model.TeamType == teamType);
         
         // The chosen team takes the place of the first listed team whose level is at or below its
-        // own. The list keeps its length, so the group sizes still add up.
+        // own, or of the weakest listed team when it is weaker than all of them. The list keeps its
+        // length, so the group sizes still add up.
         var index = _requiredTeamModels.ToList().FindIndex(v => v.Level <= desiredTeam.Model.Level);
+        if (index < 0){
+            index = _requiredTeamModels.ToList().FindIndex(v => v.Level == _requiredTeamModels.Min(k => k.Level));
+        }
         var temp = _requiredTeamModels.ToList();
         temp.RemoveAt(index);
         temp.Add(desiredTeam.Model);
@@ -734,8 +738,9 @@ public class Cup : MonoBehaviour, ICompetition
 
     private void BalanceArrays(ref TeamModel[] first, ref TeamModel[] second)
     {
-        // The moved team is the first strong-pool team whose level is not above the user's.
-        var teamToChange = second.ToList().Find(v => v.Level <= _userTeamModel.Level);
+        // The moved team is the first strong-pool team whose level is not above the user's, or the
+        // weakest strong-pool team when the user is weaker than all of them.
+        var teamToChange = second.ToList().Find(v => v.Level <= _userTeamModel.Level) ?? second.OrderBy(v => v.Level).First();
         var index = second.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
 
         var temp1 = first.ToList();

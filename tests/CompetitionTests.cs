@@ -51,6 +51,15 @@ public class CompetitionTests : GameFixture
                 Assert.Contains(team, new[] { Cup.Instance.CurrentUserMatch.HomeTeam.TeamType, Cup.Instance.CurrentUserMatch.GuestTeam.TeamType });
             }
         }
+
+        // A server team list without the weakest teams: the picked weaker team takes the weakest
+        // listed team's place, and the weakest strong-pool team fills up the weak pool.
+        var weakest = TeamsDataStorage.GetAllTeams().Where(v => v.Model.Level == 0).Select(v => v.Model.Name).ToList();
+        Data.TeamsList.RemoveAll(v => weakest.Contains(v.Name));
+        Cup.Instance.InitializeCompetition(TournamentsStorage.GetCupFeatures(Tournament.Master));
+        Cup.Instance.SelectUserTeam(TeamInstance.Tunisia);
+        Cup.Instance.StartNewCup();
+        Assert.Single(CupSave.Groups, group => group.Teams.Any(model => model.TeamType == TeamInstance.Tunisia));
     }
 
     [Fact]
