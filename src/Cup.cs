@@ -739,8 +739,10 @@ public class Cup : MonoBehaviour, ICompetition
     private void BalanceArrays(ref TeamModel[] first, ref TeamModel[] second)
     {
         // The moved team is the first strong-pool team whose level is not above the user's, or the
-        // weakest strong-pool team when the user is weaker than all of them.
-        var teamToChange = second.ToList().Find(v => v.Level <= _userTeamModel.Level) ?? second.OrderBy(v => v.Level).First();
+        // weakest strong-pool team when the user is weaker than all of them. The user's own team
+        // is never moved: it stays in the strong pool that teamsStack widened for it.
+        var others = second.Where(v => v != _userTeamModel).ToList();
+        var teamToChange = others.Find(v => v.Level <= _userTeamModel.Level) ?? others.OrderBy(v => v.Level).First();
         var index = second.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
 
         var temp1 = first.ToList();

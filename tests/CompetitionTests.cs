@@ -52,6 +52,17 @@ public class CompetitionTests : GameFixture
             }
         }
 
+        // A cup below the user's level keeps the user's team in the strong pool, so the weak pool
+        // still fills half of its group (moved there, it took a weak team's place in 1 draw of 24).
+        var beginner = TournamentsStorage.GetCupFeatures(Tournament.Beginner);
+        for (var draw = 0; draw < 200; draw++)
+        {
+            Cup.Instance.InitializeCompetition(beginner);
+            Cup.Instance.SelectUserTeam(TeamInstance.Argentina);
+            Cup.Instance.StartNewCup();
+            Assert.Equal(2, Cup.Instance.UserTeamGroup.Teams.Count(model => model.Level == 0));
+        }
+
         // A server team list without the weakest teams: the picked weaker team takes the weakest
         // listed team's place, and the weakest strong-pool team fills up the weak pool.
         var weakest = TeamsDataStorage.GetAllTeams().Where(v => v.Model.Level == 0).Select(v => v.Model.Name).ToList();
