@@ -133,8 +133,9 @@ public class FriendlyMatch : MonoBehaviour, ICompetition
 
     private void SetOpponentTeam()
     {
-        // Drawn independently of the user team, so both sides can be the same team.
-        _opponentTeamModel = _allTeamModels[UnityEngine.Random.Range(0, _allTeamModels.Length)];
+        // Drawn from the other teams, so the user's team never meets itself.
+        var opponentTeamModels = Array.FindAll(_allTeamModels, v => v != _userTeamModel);
+        _opponentTeamModel = opponentTeamModels[UnityEngine.Random.Range(0, opponentTeamModels.Length)];
     }
 
     private void SetMatchDifficultyParameters()

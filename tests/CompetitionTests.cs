@@ -86,6 +86,13 @@ public class CompetitionTests : GameFixture
         Assert.Contains(Current.CurrentUserMatch.HomeTeam.Name, listed);
         Assert.Contains(Current.CurrentUserMatch.GuestTeam.Name, listed);
         Assert.Equal((1.8f, 0.5f), (Current.Features.TeamDifficultyFactor, Current.Features.HalfLevelMaximum));
+
+        // The two sides are never the same team (1 draw in 20 was, before).
+        for (var draw = 0; draw < 200; draw++)
+        {
+            FriendlyMatch.Instance.PrepareFriendlyMatch();
+            Assert.NotSame(Current.CurrentUserMatch.HomeTeam, Current.CurrentUserMatch.GuestTeam);
+        }
     }
 
     [Fact]
