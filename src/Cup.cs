@@ -866,7 +866,7 @@ public class Cup : MonoBehaviour, ICompetition
     private void ClearCup()
     {
         DataManagingUtility<CupData>.ClearData("/Cup_save.binary");
-        PlayerPrefs.SetInt("isStarted", 0);
+        PlayerPrefs.SetInt("isCupStarted", 0);
         DataManagingUtility<CupStatistics>.ClearData("/Cup_save.binary");
         _cupStatistics = new CupStatistics();
         // A cleared cup also drops any pending user result, so it cannot be applied to the next

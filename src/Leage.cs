@@ -515,9 +515,7 @@ public class Leage : MonoBehaviour, ICompetition
     private void ClearLeage()
     {
         DataManagingUtility<LeageData>.ClearData("/Leage_save.binary");
-        // This resets the "isStarted" key, while the resume marker read by LeageMarker is
-        // "isLeageStarted".
-        PlayerPrefs.SetInt("isStarted", 0);
+        PlayerPrefs.SetInt("isLeageStarted", 0);
         DataManagingUtility<LeageStatistics>.ClearData("/Leage_save.binary");
         _leageStatistics = new LeageStatistics();
         SaveCurrentMatchResult(MatchResult.None);

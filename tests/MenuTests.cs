@@ -234,6 +234,7 @@ public class MenuTests : GameFixture
         Click("UIInputHandler.OnChangeTeamButtonClicked");
         Assert.Contains("== Start ==", Screen);
         Assert.False(Game.CupGameSavesExist);
+        Assert.Equal(0, Cup.Instance.CupMarker);
         Click("StartScreen.OnStartButtonClicked");
         Assert.Contains("groupView: ", Screen);
         var groupStage = Shown<GroupStageScreen>();
@@ -328,6 +329,9 @@ public class MenuTests : GameFixture
         Click("UIInputHandler.OnLeageTournamentSelectButtonClicked 2");
         Assert.Contains("== LeageTable ==", Screen);
         Assert.Equal(matches, MatchesCounter.MatchesCount);
+        // Dropped, the league is no longer marked as started.
+        Click("UIInputHandler.OnChangeTeamButtonClicked");
+        Assert.Equal(0, Leage.Instance.LeageMarker);
     }
 
     [Fact]
