@@ -87,9 +87,8 @@ public static class PlayerStatisticsHandler
 
     public static void UpdateAccuracy()
     {
-        // Truncates, e.g. 7 goals from 9 shots gives 77. With zero shots the float division gives
-        // NaN or infinity before the int cast.
-        _playerStatistics.Accuracy = (int) (100 * _playerStatistics.ScoredGoals/(_playerStatistics.Shots*1.0f));
+        // Truncates, e.g. 7 goals from 9 shots gives 77. With zero shots it is 0.
+        _playerStatistics.Accuracy = _playerStatistics.Shots == 0 ? 0 : (int) (100 * _playerStatistics.ScoredGoals/(_playerStatistics.Shots*1.0f));
     }
 
     #region Corresponding Set Methods

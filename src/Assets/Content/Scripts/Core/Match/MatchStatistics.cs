@@ -16,9 +16,9 @@ namespace Assets.Content.Scripts.Core.Match
         public int GuestMisses { get { return GuestShots - GuestGoals; } }
         /// <summary>
         /// Percentage of home shots that scored, truncated toward zero: 3 goals from 7 shots gives
-        /// 300/7 = 42.8, reported as 42.
+        /// 300/7 = 42.8, reported as 42. Before the first shot it is 0.
         /// </summary>
-        public int HomeAccuracy { get { return (int)(100 * HomeGoals / (HomeShots*1f)); } }
-        public int GuestAccuracy { get { return (int)(100 * GuestGoals / (GuestShots * 1f)); } }
+        public int HomeAccuracy { get { return HomeShots == 0 ? 0 : (int)(100 * HomeGoals / (HomeShots*1f)); } }
+        public int GuestAccuracy { get { return GuestShots == 0 ? 0 : (int)(100 * GuestGoals / (GuestShots * 1f)); } }
     }
 }
