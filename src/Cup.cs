@@ -16,7 +16,7 @@ public class Cup : MonoBehaviour, ICompetition
     public static event Action OnUserLose;
     public static event Action OnUserWon;
     public static event Action OnUserTookSecondPlace;
-    public bool IsActive { get; private set; }
+    public bool IsActive { get { return _isActive; } }
 
     public static Cup Instance;
 

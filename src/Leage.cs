@@ -18,7 +18,7 @@ public class Leage : MonoBehaviour, ICompetition
 
     public static Leage Instance;
 
-    public bool IsActive { get; private set; }
+    public bool IsActive { get { return _isActive; } }
 
     public TeamModel UserTeamModel { get; private set; }
     public Match<TeamModel> CurrentUserMatch { get { return _currentUserMatch; } }

@@ -44,9 +44,8 @@ public class Team : MonoBehaviour, IComparable<Team>
     {
         unchecked
         {
-            // This mixes in the base object hash, so two equal teams can still give different
-            // hashes.
-            return (base.GetHashCode()*397) ^ (_model != null ? _model.GetHashCode() : 0);
+            // From the model alone, as Equals compares, so two equal teams give the same hash.
+            return _model != null ? _model.GetHashCode() : 0;
         }
     }
 

@@ -74,7 +74,7 @@ namespace Assets.Content.Scripts.Core.Pawn
         /// </summary>
         private void SignForwardEvents()
         {
-            EventsHolder.Instance.OnShootStarted += ApplyShootState;
+            EventsHolder.Instance.OnShootStarted += ApplyUserShootState;
             MatchLogic.OnAITurn += ApplyShootState;
             MatchLogic.OnNextTurn += SetKickerActiveState;
         }
@@ -85,7 +85,7 @@ namespace Assets.Content.Scripts.Core.Pawn
 
         private void UnSignForwardEvents()
         {
-            EventsHolder.Instance.OnShootStarted -= ApplyShootState;
+            EventsHolder.Instance.OnShootStarted -= ApplyUserShootState;
             MatchLogic.OnAITurn -= ApplyShootState;
             MatchLogic.OnNextTurn -= SetKickerActiveState;
         }
@@ -165,6 +165,12 @@ namespace Assets.Content.Scripts.Core.Pawn
         {
             SetShootPosition();
             DoAIShoot();
+        }
+
+        private void ApplyUserShootState()
+        {
+            SetShootPosition();
+            DoUserShoot();
         }
 
         private void ApplyMoveState(PawnMoveDirection pawnMoveDirection)
