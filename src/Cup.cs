@@ -16,7 +16,7 @@ public class Cup : MonoBehaviour, ICompetition
     public static event Action OnUserLose;
     public static event Action OnUserWon;
     public static event Action OnUserTookSecondPlace;
-    public bool IsActive { get; private set; }
+    public bool IsActive { get { return _isActive; } }
 
     public static Cup Instance;
 
@@ -375,8 +375,12 @@ public class Cup : MonoBehaviour, ICompetition
         var desiredTeam = _allTeams.ToList().Find(v => v.Model.TeamType == teamType);
         
         // The chosen team takes the place of the first listed team whose level is at or below its
-        // own. The list keeps its length, so the group sizes still add up.
+        // own, or of the weakest listed team when it is weaker than all of them. The list keeps its
+        // length, so the group sizes still add up.
         var index = _requiredTeamModels.ToList().FindIndex(v => v.Level <= desiredTeam.Model.Level);
+        if (index < 0){
+            index = _requiredTeamModels.ToList().FindIndex(v => v.Level == _requiredTeamModels.Min(k => k.Level));
+        }
         var temp = _requiredTeamModels.ToList();
         temp.RemoveAt(index);
         temp.Add(desiredTeam.Model);
@@ -734,8 +738,11 @@ public class Cup : MonoBehaviour, ICompetition
 
     private void BalanceArrays(ref TeamModel[] first, ref TeamModel[] second)
     {
-        // The moved team is the first strong-pool team whose level is not above the user's.
-        var teamToChange = second.ToList().Find(v => v.Level <= _userTeamModel.Level);
+        // The moved team is the first strong-pool team whose level is not above the user's, or the
+        // weakest strong-pool team when the user is weaker than all of them. The user's own team
+        // is never moved: it stays in the strong pool that teamsStack widened for it.
+        var others = second.Where(v => v != _userTeamModel).ToList();
+        var teamToChange = others.Find(v => v.Level <= _userTeamModel.Level) ?? others.OrderBy(v => v.Level).First();
         var index = second.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
 
         var temp1 = first.ToList();
@@ -859,7 +866,7 @@ public class Cup : MonoBehaviour, ICompetition
     private void ClearCup()
     {
         DataManagingUtility<CupData>.ClearData("/Cup_save.binary");
-        PlayerPrefs.SetInt("isStarted", 0);
+        PlayerPrefs.SetInt("isCupStarted", 0);
         DataManagingUtility<CupStatistics>.ClearData("/Cup_save.binary");
         _cupStatistics = new CupStatistics();
         // A cleared cup also drops any pending user result, so it cannot be applied to the next

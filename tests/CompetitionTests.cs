@@ -51,6 +51,26 @@ public class CompetitionTests : GameFixture
                 Assert.Contains(team, new[] { Cup.Instance.CurrentUserMatch.HomeTeam.TeamType, Cup.Instance.CurrentUserMatch.GuestTeam.TeamType });
             }
         }
+
+        // A cup below the user's level keeps the user's team in the strong pool, so the weak pool
+        // still fills half of its group (moved there, it took a weak team's place in 1 draw of 24).
+        var beginner = TournamentsStorage.GetCupFeatures(Tournament.Beginner);
+        for (var draw = 0; draw < 200; draw++)
+        {
+            Cup.Instance.InitializeCompetition(beginner);
+            Cup.Instance.SelectUserTeam(TeamInstance.Argentina);
+            Cup.Instance.StartNewCup();
+            Assert.Equal(2, Cup.Instance.UserTeamGroup.Teams.Count(model => model.Level == 0));
+        }
+
+        // A server team list without the weakest teams: the picked weaker team takes the weakest
+        // listed team's place, and the weakest strong-pool team fills up the weak pool.
+        var weakest = TeamsDataStorage.GetAllTeams().Where(v => v.Model.Level == 0).Select(v => v.Model.Name).ToList();
+        Data.TeamsList.RemoveAll(v => weakest.Contains(v.Name));
+        Cup.Instance.InitializeCompetition(TournamentsStorage.GetCupFeatures(Tournament.Master));
+        Cup.Instance.SelectUserTeam(TeamInstance.Tunisia);
+        Cup.Instance.StartNewCup();
+        Assert.Single(CupSave.Groups, group => group.Teams.Any(model => model.TeamType == TeamInstance.Tunisia));
     }
 
     [Fact]
@@ -66,6 +86,13 @@ public class CompetitionTests : GameFixture
         Assert.Contains(Current.CurrentUserMatch.HomeTeam.Name, listed);
         Assert.Contains(Current.CurrentUserMatch.GuestTeam.Name, listed);
         Assert.Equal((1.8f, 0.5f), (Current.Features.TeamDifficultyFactor, Current.Features.HalfLevelMaximum));
+
+        // The two sides are never the same team (1 draw in 20 was, before).
+        for (var draw = 0; draw < 200; draw++)
+        {
+            FriendlyMatch.Instance.PrepareFriendlyMatch();
+            Assert.NotSame(Current.CurrentUserMatch.HomeTeam, Current.CurrentUserMatch.GuestTeam);
+        }
     }
 
     [Fact]
