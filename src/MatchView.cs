@@ -177,13 +177,12 @@ public class MatchView : MonoBehaviour, IHighlightable
 
     private void ProccessBackground()
     {
-        // This reads activeSelf with no null check, so both backgrounds must be assigned or a
-        // reset will throw.
-        if (_homeTeamHighlightedBackground.activeSelf)
+        // Null checks let rows without a highlight background still be reset.
+        if (_homeTeamHighlightedBackground && _homeTeamHighlightedBackground.activeSelf)
         {
             _homeTeamHighlightedBackground.SetActive(false);
         }
-        if (_guestTeamHighlightedBackground.activeSelf)
+        if (_guestTeamHighlightedBackground && _guestTeamHighlightedBackground.activeSelf)
         {
             _guestTeamHighlightedBackground.SetActive(false);
         }

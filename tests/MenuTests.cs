@@ -158,7 +158,15 @@ public class MenuTests : GameFixture
         Assert.Contains("personalStatisticsView:", Screen);
         Click("RatingScreen.Close");
 
+        // Eleven seasons, ten of them finished: the first panel takes four, each further one three.
+        for (var id = 4; id <= 11; id++)
+        {
+            Data.AllSeasonsInfo.Add(new Assets.Content.Scripts.System.ServerProvider.SQLite.AllSeasonsInfo(id, id, "Season " + id, "2030-01-01", "2030-02-01"));
+            Data.SeasonPlayersFinalists[id - 1] = Data.SeasonPlayersFinalists[2];
+            Data.SeasonTeamsFinalists[id - 1] = Data.SeasonTeamsFinalists[2];
+        }
         Click("StartScreen.OnHallOfFameButtonClicked");
+        Assert.Contains("SEASON 11 | 01-01 | 02-01", Screen);
         Assert.Contains("SEASON 2 | 04-01 | 06-30", Screen);
         var teams = Data.SeasonTeamsFinalists[2].OrderBy(v => v.position).First();
         Assert.Contains($"1 | {ApplicationController.Instance.ContentProvider.GetTeamName(teams.teamId).ToUpper()} | {teams.ranking}", Screen);

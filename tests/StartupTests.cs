@@ -1,10 +1,14 @@
+using System.Reflection;
 using Assets.Content.Scripts.Core.UI.Common;
+using Assets.Content.Scripts.Core.UI.Screens.QuickLoadingScreen;
 using Assets.Content.Scripts.System;
 using Assets.Content.Scripts.System.ServerProvider;
 using Newtonsoft.Json.Linq;
 using SQLite;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Issue 3: start-up, server sync and the offline cache, booted as the example boots the game,
@@ -142,6 +146,13 @@ public class StartupTests : GameFixture
         Post("{\"call\":\"SetRankings\",\"sessionId\":\"" + session + "\",\"data\":[{\"teamId\":32,\"ranking\":900}]}");
         var overlayDuringRefresh = new List<bool>();
         EventsHolder.Instance.UpdateServerDataEvent += status => overlayDuringRefresh.Add(IsActive("QuickLoadingScreen"));
+        // The spinner moves a whole step each tick: 0.1 + 0.2 at the first, as it shows.
+        var spinner = typeof(QuickLoadingScreen).GetField("_circleBarIcon", BindingFlags.Instance | BindingFlags.NonPublic);
+        var fillWhenShown = 0f;
+        EventsHolder.Instance.UpdateServerDataEvent += status =>
+        {
+            if (status == ServerDataUpdateStatus.Start) fillWhenShown = ((Image)spinner.GetValue(Object.FindObjectOfType<QuickLoadingScreen>())).fillAmount;
+        };
 
         Engine.Run(118);
         Assert.Equal(1, Calls("GetTeamRankings"));
@@ -149,6 +160,7 @@ public class StartupTests : GameFixture
 
         Assert.Equal(2, Calls("GetTeamRankings"));
         Assert.Equal(new[] { true, true }, overlayDuringRefresh);
+        Assert.Equal(0.3f, fillWhenShown, 3);
         Assert.False(IsActive("QuickLoadingScreen"));
         Assert.True(IsActive("LoginScreen"));
         Assert.Equal(1935, Data.TeamsList.First(team => team.TeamId == 32).Ranking);

@@ -71,16 +71,15 @@ namespace Assets.Content.Scripts.Core.UI.Screens.CountrySelection
 
         private void HandleRequestResponse(ServerProviderResponseStatus responseStatus)
         {
-            // On error the flag stays set, so further selections are ignored while this screen is
-            // open.
+            // Cleared on error too, so the player can pick a country again.
+            _requestIsSent = false;
+
             if (responseStatus == ServerProviderResponseStatus.Error)
             {
                 Debug.LogError(string.Format("[{0}][CheckErrors]ERROR: cannot change country!", GetType().Name));
 
                 return;
             }
-
-            _requestIsSent = false;
 
             Close();
         }

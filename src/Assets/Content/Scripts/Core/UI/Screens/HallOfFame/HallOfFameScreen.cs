@@ -88,11 +88,12 @@ namespace Assets.Content.Scripts.Core.UI.Screens.HallOfFame
                 // loop will index past the list.
                 _allSeasonsInfos.Reverse();
 
-                // Example with 4 views per panel: 4 seasons give 1 panel, 9 seasons give 9/4+1 = 3
-                // panels.
+                // Example with 4 views per panel: 4 seasons give 1 panel, 9 seasons give
+                // (9-2)/3+1 = 3 panels (the first panel holds 4 views, each further one 3, as
+                // placed below).
                 _panelsCount = (_activeSeasonsDelta <= _seasonInfoViewsInPanelCount)
                     ? 1
-                    : (_activeSeasonsDelta/_seasonInfoViewsInPanelCount) + 1;
+                    : ((_activeSeasonsDelta - 2)/(_seasonInfoViewsInPanelCount - 1)) + 1;
 
                 InitializeSeasonInfoPanelsArray(_panelsCount);
                 InitializeSeasonInfoViewsArray(_activeSeasonsDelta);

@@ -118,10 +118,9 @@ namespace Assets.Content.Scripts.Core.UI.Screens.QuickLoading
 
             while (true)
             {
-                // The step is scaled by the last frame's time, not by the delay. At 60 fps each
-                // tick adds about 0.2 × 0.0167 ≈ 0.0033, so filling from 0.1 to 1 takes about 270
-                // ticks, roughly 27 s. At 1 it wraps to 0.
-                _circleBarIcon.fillAmount = _circleBarIcon.fillAmount < 1.0f ? _circleBarIcon.fillAmount + _fillingStep * Time.deltaTime : 0.0f;
+                // Each tick adds _fillingStep; with the defaults 0.2 and 0.1 s one loop takes about
+                // half a second. At 1 it wraps to 0.
+                _circleBarIcon.fillAmount = _circleBarIcon.fillAmount < 1.0f ? _circleBarIcon.fillAmount + _fillingStep : 0.0f;
                 yield return new WaitForSeconds(_fillingDelay);
             }
         }

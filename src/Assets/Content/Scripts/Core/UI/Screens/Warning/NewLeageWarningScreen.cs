@@ -27,6 +27,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Warning
             _cup = global::Cup.Instance;
             UpdateCurrentStageInfo();
             UpdateCurrentMatchView();
+            UpdateRatingBar();
         }
 
         private void UpdateCurrentMatchView()
