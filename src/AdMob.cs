@@ -115,18 +115,25 @@ public class AdMob : MonoBehaviour
         string adUnitId = "ADMOB_REWARDED_VIDEO_AD_UNIT_ID";
 
         _rewardBasedVideoAd = RewardBasedVideoAd.Instance;
-        _rewardBasedVideoAd.OnAdClosed -= OnSuccess;
-        _rewardBasedVideoAd.OnAdClosed += OnSuccess;
+        _rewardBasedVideoAd.OnAdRewarded -= OnSuccess;
+        _rewardBasedVideoAd.OnAdRewarded += OnSuccess;
+        _rewardBasedVideoAd.OnAdClosed -= OnRewardBasedVideoClosed;
+        _rewardBasedVideoAd.OnAdClosed += OnRewardBasedVideoClosed;
 
         AdRequest request = new AdRequest.Builder().Build();
 
         _rewardBasedVideoAd.LoadAd(request, adUnitId);
     }
 
+    private void OnRewardBasedVideoClosed(object sender, EventArgs e)
+    {
+        // A shown video is used up, watched to the end or not; the next one is requested for a later
+        // restart.
+        RequestRewardBasedVideo();
+    }
+
     private void OnSuccess(object sender, EventArgs e)
     {
-        // A shown video is used up; the next one is requested for a later restart.
-        RequestRewardBasedVideo();
         GameManager.Instance.RestartMatch(WatchAdReason.MatchRestart);
     }
 

@@ -128,7 +128,7 @@ public class StoreTests : GameFixture
 
     /// <summary>
     /// Unity's rewarded ad and AdMob's video, each more than once, reload the match and drop the
-    /// result the match stored.
+    /// result the match stored; a video closed before it finishes does not, and the next one does.
     /// </summary>
     [Fact]
     public void RewardedAdRestartsTheMatch()
@@ -145,8 +145,14 @@ public class StoreTests : GameFixture
         Assert.Equal(MatchResult.None, (MatchResult)PlayerPrefs.GetInt(CupParameters.LastMatchResultSaveKey));
         Click("AdMob.ShowRewardBasedVideo");
         Click("AdMob.ShowRewardBasedVideo");
-
         Assert.Equal(4, matchLoads);
+
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance.SkipNextForTest();
+        Click("AdMob.ShowRewardBasedVideo");
+        Assert.Equal(4, matchLoads);
+        Click("AdMob.ShowRewardBasedVideo");
+
+        Assert.Equal(5, matchLoads);
         Assert.Equal(0, Coins);
     }
 

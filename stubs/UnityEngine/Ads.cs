@@ -1,6 +1,7 @@
 // Stand-in for the ad services (Unity Ads: UnityEngine.Advertisements; Google AdMob:
 // GoogleMobileAds.Api): an ad loads at once and is shown and closed at once; a rewarded ad
-// finishes, so the code behind it runs.
+// finishes, so the code behind it runs. Only RewardBasedVideoAd.SkipNextForTest (not AdMob API)
+// closes a video before it finishes.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -65,12 +66,19 @@ namespace GoogleMobileAds.Api
         public void Destroy() => loaded = false;
     }
 
+    public class Reward : EventArgs { }
+
     public class RewardBasedVideoAd
     {
         static RewardBasedVideoAd instance;
-        bool loaded;
+        bool loaded, skipNext;
         public static RewardBasedVideoAd Instance => instance ?? (instance = new RewardBasedVideoAd());
         public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        /// <summary>Stand-in only, for tests: the next video shown is closed before it finishes,
+        /// so it gives no reward. Engine.Reset clears it.</summary>
+        public void SkipNextForTest() => skipNext = true;
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
@@ -82,6 +90,8 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             Debug.Log("RewardBasedVideoAd.Show");
+            if (!skipNext) OnAdRewarded?.Invoke(this, new Reward());
+            skipNext = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
         internal static void Reset() => instance = null;
