@@ -25,7 +25,9 @@ public class UISoundHandler : MonoBehaviour
     private void SignForEvents()
     {
         // Subscribed in Awake so that the initial state loaded in StateButton.Start also reaches
-        // the audio.
+        // the audio. Once for the run, not once per menu load; it stays for the match scene, where
+        // the options screen's sound button also works.
+        StateButton.OnButtonStateChanged -= ChangeSoundState;
         StateButton.OnButtonStateChanged += ChangeSoundState;
     }
 
