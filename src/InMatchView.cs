@@ -84,7 +84,8 @@ public class InMatchView
     }
 
     /// <summary>
-    /// shotInfos is indexed by turn, and true means the shot went in.
+    /// shotInfos holds one entry per slot of the row (turn modulo TurnsPerMatch), and true means the
+    /// shot went in.
     /// </summary>
     public void SetUserStatistics(bool[] shotInfos, int turn)
     {
