@@ -42,11 +42,8 @@ public class Team : MonoBehaviour, IComparable<Team>
 
     public override int GetHashCode()
     {
-        unchecked
-        {
-            // From the model alone, as Equals compares, so two equal teams give the same hash.
-            return _model != null ? _model.GetHashCode() : 0;
-        }
+        // From the model alone, as Equals compares, so two equal teams give the same hash.
+        return _model != null ? _model.GetHashCode() : 0;
     }
 
     /// <summary>
