@@ -19,8 +19,6 @@ public class UnityAds : MonoBehaviour
     void Start()
     {
         Advertisement.Initialize(Advertisement.gameId, false);
-
-        bool bbb = Advertisement.isInitialized;
     }
 
     public static void WatchAd(WatchAdReason reason)
@@ -36,9 +34,6 @@ public class UnityAds : MonoBehaviour
 
     private static void ShowRewarded(WatchAdReason reason, System.Action<WatchAdReason> onSuccess, System.Action onFail = null)
     {
-        bool yeah = Advertisement.isInitialized;
-        bool yeay = Advertisement.IsReady(RewardedId);
-
         if (Advertisement.isInitialized && Advertisement.IsReady(RewardedId))
         {
             var options = new ShowOptions { resultCallback = result =>
