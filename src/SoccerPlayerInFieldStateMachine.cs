@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SoccerPlayerInFieldStateMachine : StateMachineBehaviour
 {
-    private int _movedleAnimationTypeValue;
+    private int _moveIdleAnimationTypeValue;
     private string _moveIdleAnimationTypeName = "MoveStateAnimationType";
 
     #region StateMachineBehaviour
@@ -30,15 +30,15 @@ public class SoccerPlayerInFieldStateMachine : StateMachineBehaviour
     private void UpdateAnimation(Animator animator)
     {
         UpdateAnimationTypeValue();
-        animator.SetInteger(_moveIdleAnimationTypeName, _movedleAnimationTypeValue);
-        Debug.Log("UpdatingAnimation to " + _movedleAnimationTypeValue);
+        animator.SetInteger(_moveIdleAnimationTypeName, _moveIdleAnimationTypeValue);
+        Debug.Log("UpdatingAnimation to " + _moveIdleAnimationTypeValue);
 
     }
 
     private void UpdateAnimationTypeValue()
     {
         // Int range excludes 2, so only variants 0 and 1 are chosen.
-        _movedleAnimationTypeValue = Random.Range(0, 2); 
+        _moveIdleAnimationTypeValue = Random.Range(0, 2); 
     }
 
     #endregion
