@@ -16,15 +16,15 @@ namespace JsonDotNet.Extras.CustomConverters
         {
             // This overload uses a default serializer, not the one passed in, so this converter is
             // not re-entered.
-            var theQuaternion = JToken.FromObject(value);
+            var token = JToken.FromObject(value);
 
-            if (theQuaternion.Type != JTokenType.Object)
+            if (token.Type != JTokenType.Object)
             {
-                theQuaternion.WriteTo(writer);
+                token.WriteTo(writer);
             }
             else
             {
-                var theObject = (JObject) theQuaternion;
+                var theObject = (JObject) token;
                 // Keeps the object's property order, e.g. ["x","y","z"]. Only Keys is added and no
                 // property is removed.
                 IList<string> propertyNames = theObject.Properties().Select(p => p.Name).Where(p => p == "x" || p == "y" || p == "z").ToList();

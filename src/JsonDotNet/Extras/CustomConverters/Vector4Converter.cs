@@ -16,15 +16,15 @@ namespace JsonDotNet.Extras.CustomConverters
         {
             // This overload uses a default serializer, not the one passed in, so this converter is
             // not re-entered.
-            var theQuaternion = JToken.FromObject(value);
+            var token = JToken.FromObject(value);
 
-            if (theQuaternion.Type != JTokenType.Object)
+            if (token.Type != JTokenType.Object)
             {
-                theQuaternion.WriteTo(writer);
+                token.WriteTo(writer);
             }
             else
             {
-                var theObject = (JObject) theQuaternion;
+                var theObject = (JObject) token;
                 // Order follows the object's properties, not this filter, so w need not come
                 // first. Only Keys is added.
                 IList<string> propertyNames = theObject.Properties().Select(p => p.Name).Where(p => p == "w" || p == "x" || p == "y" || p == "z").ToList();
