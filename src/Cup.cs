@@ -700,24 +700,24 @@ public class Cup : MonoBehaviour, ICompetition
         var index = 0;
         // The upper bound of the strong band is at least the user's level, so a user team above
         // MaxTeamLevel still lands in the strong pool.
-        var teamsStack =
+        var strongMaxLevel =
             _cupFeatures.MaxTeamLevel < _userTeamModel.Level ? _userTeamModel.Level : _cupFeatures.MaxTeamLevel;
         
         // Teams are split into a weak band (0 to MaxTeamLevel/2) and a strong band (the rest).
-        // With MaxTeamLevel 3 that is levels 0–1 and levels 2 up to teamsStack. Both pools are
+        // With MaxTeamLevel 3 that is levels 0–1 and levels 2 up to strongMaxLevel. Both pools are
         // shuffled, so the draw differs each cup.
-        var firstGroupTeams    = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(0, _cupFeatures.MaxTeamLevel / 2));
-        var secondGroupTeams   = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(_cupFeatures.MaxTeamLevel / 2 + 1, teamsStack));
+        var weakPoolTeams   = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(0, _cupFeatures.MaxTeamLevel / 2));
+        var strongPoolTeams = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(_cupFeatures.MaxTeamLevel / 2 + 1, strongMaxLevel));
 
         
         // This runs only once, so at most one team moves from the strong pool to the weak one.
-        if (firstGroupTeams.Length < secondGroupTeams.Length){
-            BalanceArrays(ref firstGroupTeams, ref secondGroupTeams);
+        if (weakPoolTeams.Length < strongPoolTeams.Length){
+            BalanceArrays(ref weakPoolTeams, ref strongPoolTeams);
         }
 
         // The user's team leads its pool, so a cup with fewer places than teams still draws it.
-        firstGroupTeams = firstGroupTeams.OrderBy(v => v != _userTeamModel).ToArray();
-        secondGroupTeams = secondGroupTeams.OrderBy(v => v != _userTeamModel).ToArray();
+        weakPoolTeams = weakPoolTeams.OrderBy(v => v != _userTeamModel).ToArray();
+        strongPoolTeams = strongPoolTeams.OrderBy(v => v != _userTeamModel).ToArray();
 
         for (int x = 0; x < _cupFeatures.GroupsCount; x++){
             var teamsInGroup = new TeamModel[_cupFeatures.TeamsInGroupCount];
@@ -727,8 +727,8 @@ public class Cup : MonoBehaviour, ICompetition
             // and 3,2 are strong. Because index is shared across groups, each pool must hold at
             // least GroupsCount * TeamsInGroupCount / 2 teams, or the indexing runs past the end.
             for (int y = 0; y < _cupFeatures.TeamsInGroupCount / 2; y++){
-                teamsInGroup[y] = firstGroupTeams[index];
-                teamsInGroup[_cupFeatures.TeamsInGroupCount - 1 - y] = secondGroupTeams[index];
+                teamsInGroup[y] = weakPoolTeams[index];
+                teamsInGroup[_cupFeatures.TeamsInGroupCount - 1 - y] = strongPoolTeams[index];
                 index++;
             }
             
@@ -736,23 +736,23 @@ public class Cup : MonoBehaviour, ICompetition
         }
     }
 
-    private void BalanceArrays(ref TeamModel[] first, ref TeamModel[] second)
+    private void BalanceArrays(ref TeamModel[] weakPool, ref TeamModel[] strongPool)
     {
         // The moved team is the first strong-pool team whose level is not above the user's, or the
         // weakest strong-pool team when the user is weaker than all of them. The user's own team
-        // is never moved: it stays in the strong pool that teamsStack widened for it.
-        var others = second.Where(v => v != _userTeamModel).ToList();
+        // is never moved: it stays in the strong pool that strongMaxLevel widened for it.
+        var others = strongPool.Where(v => v != _userTeamModel).ToList();
         var teamToChange = others.Find(v => v.Level <= _userTeamModel.Level) ?? others.OrderBy(v => v.Level).First();
-        var index = second.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
+        var index = strongPool.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
 
-        var temp1 = first.ToList();
-        var temp2 = second.ToList();
+        var weakPoolList = weakPool.ToList();
+        var strongPoolList = strongPool.ToList();
 
-        temp1.Add(teamToChange);
-        first = temp1.ToArray();
+        weakPoolList.Add(teamToChange);
+        weakPool = weakPoolList.ToArray();
         
-        temp2.RemoveAt(index);
-        second = temp2.ToArray();
+        strongPoolList.RemoveAt(index);
+        strongPool = strongPoolList.ToArray();
     }
 
     private TeamModel[] GetTeamsByLevelRange(int startIndex, int endIndex)
