@@ -381,11 +381,11 @@ public class Cup : MonoBehaviour, ICompetition
         if (index < 0){
             index = _requiredTeamModels.ToList().FindIndex(v => v.Level == _requiredTeamModels.Min(k => k.Level));
         }
-        var temp = _requiredTeamModels.ToList();
-        temp.RemoveAt(index);
-        temp.Add(desiredTeam.Model);
+        var modifiedRequiredTeamModels = _requiredTeamModels.ToList();
+        modifiedRequiredTeamModels.RemoveAt(index);
+        modifiedRequiredTeamModels.Add(desiredTeam.Model);
 
-        _requiredTeamModels = temp.ToArray();
+        _requiredTeamModels = modifiedRequiredTeamModels.ToArray();
     }
 
     private Team[] GetFilteredTeams(string[] requiredTeamNames)
@@ -495,13 +495,11 @@ public class Cup : MonoBehaviour, ICompetition
     {
         // These are the user's group matches still without a result. An empty array means the
         // user's group stage is done.
-        var unplayedMatches = _userTeamGroup.Matches
+        return _userTeamGroup.Matches
             .ToList()
             .FindAll(v => (v.Result == MatchResult.None && v.HomeTeam == _userTeamModel) ||
                           (v.Result == MatchResult.None && v.GuestTeam == _userTeamModel))
             .ToArray();
-
-        return unplayedMatches;
     }
 
     private void SimulateUserMatch(MatchResult matchResult, int homeScore, int guestScore)
@@ -550,7 +548,7 @@ public class Cup : MonoBehaviour, ICompetition
 
     private bool IsUserGroup(Group<TeamModel> group)
     {
-        return @group == _userTeamGroup;
+        return group == _userTeamGroup;
     }
 
     private bool IsUserMatch(Match<TeamModel> match)
@@ -560,14 +558,14 @@ public class Cup : MonoBehaviour, ICompetition
 
     private void SimulateCurrentPlayOffStageMatches(bool includeUserTeamMatch)
     {
-        var currentPlayOffResults = _playOffStages[_currentPlayOffStage].Matches;
+        var currentPlayOffMatches = _playOffStages[_currentPlayOffStage].Matches;
 
-        for (int x = 0; x < currentPlayOffResults.Length; x++){
-            if (!includeUserTeamMatch && IsUserMatch(currentPlayOffResults[x])){
+        for (int x = 0; x < currentPlayOffMatches.Length; x++){
+            if (!includeUserTeamMatch && IsUserMatch(currentPlayOffMatches[x])){
                 continue;
             }
 
-            currentPlayOffResults[x].SimulateMatch(true);
+            currentPlayOffMatches[x].SimulateMatch(true);
         }
     }
 
@@ -755,15 +753,15 @@ public class Cup : MonoBehaviour, ICompetition
         strongPool = strongPoolList.ToArray();
     }
 
-    private TeamModel[] GetTeamsByLevelRange(int startIndex, int endIndex)
+    private TeamModel[] GetTeamsByLevelRange(int minLevel, int maxLevel)
     {
-        var temp = new List<TeamModel>();
+        var teams = new List<TeamModel>();
 
-        for (int x = startIndex; x < (endIndex + 1); x++){
-            temp.AddRange(GetTeamsByLevel(x));
+        for (int x = minLevel; x < (maxLevel + 1); x++){
+            teams.AddRange(GetTeamsByLevel(x));
         }
 
-        return temp.ToArray();
+        return teams.ToArray();
     }
 
     private TeamModel[] GetTeamsByLevel(int level)
