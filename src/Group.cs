@@ -64,16 +64,14 @@ public class Group<T> where T : TeamModel
     /// </summary>
     public Group<T> GetSortedInstance()
     {
-        var sortedGroup = this;
-        sortedGroup.Sort();
-        return sortedGroup;
+        Sort();
+        return this;
     }
 
     private long GetNumberOfMatchesInGroup(int teamsInGroup)
     {
         // n choose 2, e.g. 4 teams give 24 / 2 / 2 = 6 matches.
-        var numberOfMatches = MathUtility.Factorial(teamsInGroup)
-                              / MathUtility.Factorial(teamsInGroup - 2) / MathUtility.Factorial(2);
-        return numberOfMatches;
+        return MathUtility.Factorial(teamsInGroup)
+               / MathUtility.Factorial(teamsInGroup - 2) / MathUtility.Factorial(2);
     }
 }
