@@ -30,14 +30,14 @@ public class Team : MonoBehaviour, IComparable<Team>
             return false;
         }
 
-        var x = o as Team;
+        var other = o as Team;
 
-        if (x == null)
+        if (other == null)
         {
             return false;
         }
         // Two teams are equal when they share the same model instance.
-        return (object)_model == (object)x.Model;
+        return _model == other.Model;
     }
 
     public override int GetHashCode()
