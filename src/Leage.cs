@@ -384,25 +384,25 @@ public class Leage : MonoBehaviour, ICompetition
         restLeageTeamsMathes = new System.Random().Shuffle(restLeageTeamsMathes);
 
         _restLeageTeamsMathes = new Match<TeamModel>[_userTeamMatches.Length - 1][];
-        var copyNumberOfTeams = _restLeageTeamsMathes.Length;
+        var matchesInTour = _restLeageTeamsMathes.Length;
         for (int i = 0; i < _restLeageTeamsMathes.Length; i++)
         {
-            _restLeageTeamsMathes[i] = new Match<TeamModel>[copyNumberOfTeams];
-            copyNumberOfTeams -= 1;
+            _restLeageTeamsMathes[i] = new Match<TeamModel>[matchesInTour];
+            matchesInTour -= 1;
         }
 
         // modifier is the running offset into the flat shuffled list, so each match is used
         // exactly once.
         var modifier = 0;
 
-        copyNumberOfTeams = _restLeageTeamsMathes.Length;
+        matchesInTour = _restLeageTeamsMathes.Length;
         for (int i = 0; i < _restLeageTeamsMathes.Length; i++)
         {
-            for (int j = 0; j < copyNumberOfTeams; j++)
+            for (int j = 0; j < matchesInTour; j++)
                 _restLeageTeamsMathes[i][j] = restLeageTeamsMathes[j + modifier];
 
-            modifier += copyNumberOfTeams;
-            copyNumberOfTeams -= 1;
+            modifier += matchesInTour;
+            matchesInTour -= 1;
         }
     }
 
