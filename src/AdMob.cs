@@ -32,7 +32,7 @@ public class AdMob : MonoBehaviour
         IsActive = !noAds.HasReceipt && GetAdsActivityState();
     }
 
-    private void DeprecateSoundWhenShowingAd()
+    private void MuteSoundWhileAdShows()
     {
         bool currentSoundState = AudioManager.share.IsBGMusicOn;
 
@@ -87,7 +87,7 @@ public class AdMob : MonoBehaviour
         {
             if (++gameOverCounter % gameOversToShow == 0 && _interstitial.IsLoaded())
             {
-                DeprecateSoundWhenShowingAd();
+                MuteSoundWhileAdShows();
                 _interstitial.Show();
                 Debug.Log("Showing ad...");
             }
