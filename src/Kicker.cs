@@ -92,7 +92,7 @@ public class Kicker : MonoBehaviour
         if (!gameObject.activeSelf)
         {
             return;
-        };
+        }
         RunAfter.runAfter(gameObject, PlayAnimation, _kickAnimationDelay);
     }
 

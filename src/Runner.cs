@@ -61,7 +61,6 @@ public class Runner : MonoBehaviour
         {
             return;
         }
-        ;
         RunAfter.runAfter(gameObject, PlayAnimation, _runAnimationDelay);
     }
 
