@@ -381,11 +381,11 @@ public class Cup : MonoBehaviour, ICompetition
         if (index < 0){
             index = _requiredTeamModels.ToList().FindIndex(v => v.Level == _requiredTeamModels.Min(k => k.Level));
         }
-        var temp = _requiredTeamModels.ToList();
-        temp.RemoveAt(index);
-        temp.Add(desiredTeam.Model);
+        var modifiedRequiredTeamModels = _requiredTeamModels.ToList();
+        modifiedRequiredTeamModels.RemoveAt(index);
+        modifiedRequiredTeamModels.Add(desiredTeam.Model);
 
-        _requiredTeamModels = temp.ToArray();
+        _requiredTeamModels = modifiedRequiredTeamModels.ToArray();
     }
 
     private Team[] GetFilteredTeams(string[] requiredTeamNames)
@@ -495,13 +495,11 @@ public class Cup : MonoBehaviour, ICompetition
     {
         // These are the user's group matches still without a result. An empty array means the
         // user's group stage is done.
-        var unplayedMatches = _userTeamGroup.Matches
+        return _userTeamGroup.Matches
             .ToList()
             .FindAll(v => (v.Result == MatchResult.None && v.HomeTeam == _userTeamModel) ||
                           (v.Result == MatchResult.None && v.GuestTeam == _userTeamModel))
             .ToArray();
-
-        return unplayedMatches;
     }
 
     private void SimulateUserMatch(MatchResult matchResult, int homeScore, int guestScore)
@@ -550,7 +548,7 @@ public class Cup : MonoBehaviour, ICompetition
 
     private bool IsUserGroup(Group<TeamModel> group)
     {
-        return @group == _userTeamGroup;
+        return group == _userTeamGroup;
     }
 
     private bool IsUserMatch(Match<TeamModel> match)
@@ -560,14 +558,14 @@ public class Cup : MonoBehaviour, ICompetition
 
     private void SimulateCurrentPlayOffStageMatches(bool includeUserTeamMatch)
     {
-        var currentPlayOffResults = _playOffStages[_currentPlayOffStage].Matches;
+        var currentPlayOffMatches = _playOffStages[_currentPlayOffStage].Matches;
 
-        for (int x = 0; x < currentPlayOffResults.Length; x++){
-            if (!includeUserTeamMatch && IsUserMatch(currentPlayOffResults[x])){
+        for (int x = 0; x < currentPlayOffMatches.Length; x++){
+            if (!includeUserTeamMatch && IsUserMatch(currentPlayOffMatches[x])){
                 continue;
             }
 
-            currentPlayOffResults[x].SimulateMatch(true);
+            currentPlayOffMatches[x].SimulateMatch(true);
         }
     }
 
@@ -700,24 +698,24 @@ public class Cup : MonoBehaviour, ICompetition
         var index = 0;
         // The upper bound of the strong band is at least the user's level, so a user team above
         // MaxTeamLevel still lands in the strong pool.
-        var teamsStack =
+        var strongMaxLevel =
             _cupFeatures.MaxTeamLevel < _userTeamModel.Level ? _userTeamModel.Level : _cupFeatures.MaxTeamLevel;
         
         // Teams are split into a weak band (0 to MaxTeamLevel/2) and a strong band (the rest).
-        // With MaxTeamLevel 3 that is levels 0–1 and levels 2 up to teamsStack. Both pools are
+        // With MaxTeamLevel 3 that is levels 0–1 and levels 2 up to strongMaxLevel. Both pools are
         // shuffled, so the draw differs each cup.
-        var firstGroupTeams    = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(0, _cupFeatures.MaxTeamLevel / 2));
-        var secondGroupTeams   = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(_cupFeatures.MaxTeamLevel / 2 + 1, teamsStack));
+        var weakPoolTeams   = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(0, _cupFeatures.MaxTeamLevel / 2));
+        var strongPoolTeams = RandomExtensions.Shuffle<TeamModel>(new System.Random(), GetTeamsByLevelRange(_cupFeatures.MaxTeamLevel / 2 + 1, strongMaxLevel));
 
         
         // This runs only once, so at most one team moves from the strong pool to the weak one.
-        if (firstGroupTeams.Length < secondGroupTeams.Length){
-            BalanceArrays(ref firstGroupTeams, ref secondGroupTeams);
+        if (weakPoolTeams.Length < strongPoolTeams.Length){
+            BalanceArrays(ref weakPoolTeams, ref strongPoolTeams);
         }
 
         // The user's team leads its pool, so a cup with fewer places than teams still draws it.
-        firstGroupTeams = firstGroupTeams.OrderBy(v => v != _userTeamModel).ToArray();
-        secondGroupTeams = secondGroupTeams.OrderBy(v => v != _userTeamModel).ToArray();
+        weakPoolTeams = weakPoolTeams.OrderBy(v => v != _userTeamModel).ToArray();
+        strongPoolTeams = strongPoolTeams.OrderBy(v => v != _userTeamModel).ToArray();
 
         for (int x = 0; x < _cupFeatures.GroupsCount; x++){
             var teamsInGroup = new TeamModel[_cupFeatures.TeamsInGroupCount];
@@ -727,8 +725,8 @@ public class Cup : MonoBehaviour, ICompetition
             // and 3,2 are strong. Because index is shared across groups, each pool must hold at
             // least GroupsCount * TeamsInGroupCount / 2 teams, or the indexing runs past the end.
             for (int y = 0; y < _cupFeatures.TeamsInGroupCount / 2; y++){
-                teamsInGroup[y] = firstGroupTeams[index];
-                teamsInGroup[_cupFeatures.TeamsInGroupCount - 1 - y] = secondGroupTeams[index];
+                teamsInGroup[y] = weakPoolTeams[index];
+                teamsInGroup[_cupFeatures.TeamsInGroupCount - 1 - y] = strongPoolTeams[index];
                 index++;
             }
             
@@ -736,34 +734,34 @@ public class Cup : MonoBehaviour, ICompetition
         }
     }
 
-    private void BalanceArrays(ref TeamModel[] first, ref TeamModel[] second)
+    private void BalanceArrays(ref TeamModel[] weakPool, ref TeamModel[] strongPool)
     {
         // The moved team is the first strong-pool team whose level is not above the user's, or the
         // weakest strong-pool team when the user is weaker than all of them. The user's own team
-        // is never moved: it stays in the strong pool that teamsStack widened for it.
-        var others = second.Where(v => v != _userTeamModel).ToList();
+        // is never moved: it stays in the strong pool that strongMaxLevel widened for it.
+        var others = strongPool.Where(v => v != _userTeamModel).ToList();
         var teamToChange = others.Find(v => v.Level <= _userTeamModel.Level) ?? others.OrderBy(v => v.Level).First();
-        var index = second.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
+        var index = strongPool.ToList().FindIndex(v => v.TeamType == teamToChange.TeamType);
 
-        var temp1 = first.ToList();
-        var temp2 = second.ToList();
+        var weakPoolList = weakPool.ToList();
+        var strongPoolList = strongPool.ToList();
 
-        temp1.Add(teamToChange);
-        first = temp1.ToArray();
+        weakPoolList.Add(teamToChange);
+        weakPool = weakPoolList.ToArray();
         
-        temp2.RemoveAt(index);
-        second = temp2.ToArray();
+        strongPoolList.RemoveAt(index);
+        strongPool = strongPoolList.ToArray();
     }
 
-    private TeamModel[] GetTeamsByLevelRange(int startIndex, int endIndex)
+    private TeamModel[] GetTeamsByLevelRange(int minLevel, int maxLevel)
     {
-        var temp = new List<TeamModel>();
+        var teams = new List<TeamModel>();
 
-        for (int x = startIndex; x < (endIndex + 1); x++){
-            temp.AddRange(GetTeamsByLevel(x));
+        for (int x = minLevel; x < (maxLevel + 1); x++){
+            teams.AddRange(GetTeamsByLevel(x));
         }
 
-        return temp.ToArray();
+        return teams.ToArray();
     }
 
     private TeamModel[] GetTeamsByLevel(int level)
