@@ -112,7 +112,7 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Start
             UnSignTickerEvent();
             SignTickerEvent();
             _playersInfoTickerIndex = 0;
-            UIInputHandler.Instance.OnCupTournamentSelectButtonClicked(7);
+            UIInputHandler.Instance.OnCupTournamentSelectButtonClicked((int)Tournament.WorldCup);
 
             // The saved team must be loaded before the player model and team view read it.
             LoadCurrentTeamNumberInfo();
