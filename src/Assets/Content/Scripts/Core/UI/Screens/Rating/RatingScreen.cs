@@ -307,8 +307,8 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Rating
             // in the rankings as "player" plus that number, e.g. "42" becomes "player42".
             String name = String.Format("player{0}", ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name);
             int result = 0;
-            bool isName = Int32.TryParse(ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name, out result);
-            if (!isName)
+            bool isNumber = Int32.TryParse(ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name, out result);
+            if (!isNumber)
             {
                 name = ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name;
             }
@@ -351,8 +351,8 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Rating
             var totalElements = _playersRatingViewRule.TotalElementsNumber;
             String name = String.Format("player{0}", ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name);
             int result = 0;
-            bool isName = Int32.TryParse(ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name, out result);
-            if (!isName)
+            bool isNumber = Int32.TryParse(ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name, out result);
+            if (!isNumber)
             {
                 name = ApplicationController.Instance.DataBaseHolder.PlayerInformation.Name;
             }

@@ -122,16 +122,16 @@ namespace Assets.Content.Scripts.Core.UI.Screens.SeasonCompletedScreen
 
             // Players arrive as an array, so they are copied to a list before sorting; the stored
             // array keeps its order.
-            List<SeasonPlayersFinalistsData> teamsCopy = seasonFinalists.ToList();
-            teamsCopy.Sort((c1, c2) => { return c1.position - c2.position; });
+            List<SeasonPlayersFinalistsData> playersCopy = seasonFinalists.ToList();
+            playersCopy.Sort((c1, c2) => { return c1.position - c2.position; });
 
 
             for (int i = 0; i < seasonInfoView.ElementInRatingViews.Length; i++)
             {
-                seasonInfoView.ElementInRatingViews[i].IconHolder.sprite = Singleton<ApplicationController>.Instance.ContentProvider.GetCountryFlag(teamsCopy[i].countryId);
-                seasonInfoView.ElementInRatingViews[i].NameHolder.text = teamsCopy[i].playerName.ToUpper();
-                seasonInfoView.ElementInRatingViews[i].PointsHolder.text = teamsCopy[i].ranking.ToString();
-                seasonInfoView.ElementInRatingViews[i].PositionHolder.text = teamsCopy[i].position.ToString();
+                seasonInfoView.ElementInRatingViews[i].IconHolder.sprite = Singleton<ApplicationController>.Instance.ContentProvider.GetCountryFlag(playersCopy[i].countryId);
+                seasonInfoView.ElementInRatingViews[i].NameHolder.text = playersCopy[i].playerName.ToUpper();
+                seasonInfoView.ElementInRatingViews[i].PointsHolder.text = playersCopy[i].ranking.ToString();
+                seasonInfoView.ElementInRatingViews[i].PositionHolder.text = playersCopy[i].position.ToString();
             }
         }
 

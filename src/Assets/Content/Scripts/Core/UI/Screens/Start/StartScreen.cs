@@ -445,17 +445,17 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Start
                 ticketDataCount = _playersInfo.Count; 
             }
 
-            TickerContent[] teamInfos = new TickerContent[ticketDataCount];
+            TickerContent[] tickerContents = new TickerContent[ticketDataCount];
 
             for (int i = 0; i < ticketDataCount; i++)
             {
-                teamInfos[i] = ConvertPlayerInfoToTickerContent(_playersInfo[i]);
+                tickerContents[i] = ConvertPlayerInfoToTickerContent(_playersInfo[i]);
                 // The index moves past every entry shown here, so step updates continue with the
                 // next unseen country.
                 _playersInfoTickerIndex++;
             }
 
-            _ticker.UpdateContentInfo(teamInfos);
+            _ticker.UpdateContentInfo(tickerContents);
             _ticker.Initialize();
         }
 
