@@ -549,10 +549,10 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Rating
             InitializeMatchViews(matchModels);
         }
 
-        private void InitializeMatchesTable(Int32 numberOfTeams)
+        private void InitializeMatchesTable(Int32 numberOfMatches)
         {
-            InitializeMatchViewsArray(numberOfTeams);
-            InstantiateMatchViews(numberOfTeams);
+            InitializeMatchViewsArray(numberOfMatches);
+            InstantiateMatchViews(numberOfMatches);
 
             _matchesViewsAreInitialized = true;
         }

@@ -175,10 +175,10 @@ namespace Assets.Content.Scripts.Core.UI.Screens.Cup.GroupStage
         /// Instantiates match views which is in array with corresponding amount.
         /// Setups initialization bool variable(_matchesViewsAreInitialized) to true.
         /// </summary>
-        private void InitializeMatchesTable(int numberOfTeams)
+        private void InitializeMatchesTable(int numberOfMatches)
         {
-            InitializeMatchViewsArray(numberOfTeams);
-            InstantiateMatchViews(numberOfTeams);
+            InitializeMatchViewsArray(numberOfMatches);
+            InstantiateMatchViews(numberOfMatches);
             _matchesViewsAreInitialized = true;
         }
 
