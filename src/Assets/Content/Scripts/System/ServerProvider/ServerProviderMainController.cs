@@ -130,8 +130,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.CheckVersion;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.DataBase, 1));
-			Action<AllVersionResponse> callBack = new Action<AllVersionResponse>(CheckVersionResponce);
-            _requestManager.SendRequest<AllVersionResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
+			_requestManager.SendRequest<AllVersionResponse>(CheckVersionResponce, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
 		}
 
 
@@ -240,8 +239,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadDataBase;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.DataBase, 2));
-			Action<DictionaryResponse> callBack = new Action<DictionaryResponse>(LoadDataBaseResponse);
-            _requestManager.SendRequest<DictionaryResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.GetDictionaries)));
+			_requestManager.SendRequest<DictionaryResponse>(LoadDataBaseResponse, JsonConvert.SerializeObject(new BaseRequest(CallType.GetDictionaries)));
 		}
 
 		/// <summary>
@@ -329,8 +327,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadContent;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.CheckContent, 0));
-			Action<AllHashResponse> callBack = new Action<AllHashResponse>(LoadContentResponse);
-			_requestManager.SendRequest<AllHashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.All)));
+			_requestManager.SendRequest<AllHashResponse>(LoadContentResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.All)));
 		}
 
 		/// <summary>
@@ -368,8 +365,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadArtHash;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.Arts, 1));
-			Action<HashResponse> callBack = new Action<HashResponse>(LoadArtHashResponse);
-            _requestManager.SendRequest<HashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Art)));
+			_requestManager.SendRequest<HashResponse>(LoadArtHashResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Art)));
 		}
 
 		/// <summary>
@@ -388,8 +384,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadSoundHash;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.Sounds, 1));
-			Action<HashResponse> callBack = new Action<HashResponse>(LoadSoundHashResponse);
-            _requestManager.SendRequest<HashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Sound)));
+			_requestManager.SendRequest<HashResponse>(LoadSoundHashResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Sound)));
 		}
 
 		/// <summary>
@@ -408,8 +403,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadConfigsHash;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.Configs, 1));
-			Action<HashResponse> callBack = new Action<HashResponse>(LoadConfigsHashResponse);
-            _requestManager.SendRequest<HashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Configs)));
+			_requestManager.SendRequest<HashResponse>(LoadConfigsHashResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Configs)));
 		}
 
 		/// <summary>
@@ -427,8 +421,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		private void Registration()
 		{
 			_currentReques = ServerProviderCurrentReques.Registration;
-			Action<RegistrationResponse> callBack = new Action<RegistrationResponse>(RegistrationResponse);
-            _requestManager.SendRequest<RegistrationResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.Registration)));
+			_requestManager.SendRequest<RegistrationResponse>(RegistrationResponse, JsonConvert.SerializeObject(new BaseRequest(CallType.Registration)));
 		}
 
 		/// <summary>
@@ -477,8 +470,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			{
 				authList.Add(new Authorization(AuthorizationType.Login, playerInfo[0].LoginId));
 			}
-			Action<AuthorizationResponse> callBack = new Action<AuthorizationResponse>(AuthorizationResponse);
-			_requestManager.SendRequest<AuthorizationResponse>(callBack, JsonConvert.SerializeObject(new AuthorizationRequest(CallType.Authorization, authList, false)));
+			_requestManager.SendRequest<AuthorizationResponse>(AuthorizationResponse, JsonConvert.SerializeObject(new AuthorizationRequest(CallType.Authorization, authList, false)));
 		}
 
 		/// <summary>
@@ -545,8 +537,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetSeasonEndTime]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetSeasonEndTime;
-			Action<SeasonEndTimeResponse> callBack = new Action<SeasonEndTimeResponse>(GetSeasonEndTimeResponse);
-			_requestManager.SendRequest<SeasonEndTimeResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonEndTime, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<SeasonEndTimeResponse>(GetSeasonEndTimeResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonEndTime, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 
 		}
 
@@ -579,8 +570,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetSeasonFinalData]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetSeasonFinalData;
-			Action<SeasonFinalDataResponse> callBack = new Action<SeasonFinalDataResponse>(GetSeasonFinalDataResponse);
-			_requestManager.SendRequest<SeasonFinalDataResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonFinalData, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<SeasonFinalDataResponse>(GetSeasonFinalDataResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonFinalData, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -645,8 +635,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetAllSeasonInfo]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetAllSeasonInfo;
-			Action<AllSeasonsInfoResponse> callBack = new Action<AllSeasonsInfoResponse>(GetAllSeasonInfoResponse);
-			_requestManager.SendRequest<AllSeasonsInfoResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetAllSeasonInfo, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<AllSeasonsInfoResponse>(GetAllSeasonInfoResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetAllSeasonInfo, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -673,8 +662,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetTeamRankings]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetTeamRankings;
-			Action<TeamRankingResponse> callBack = new Action<TeamRankingResponse>(GetTeamRankingsResponse);
-			_requestManager.SendRequest<TeamRankingResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetTeamRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<TeamRankingResponse>(GetTeamRankingsResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetTeamRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -713,8 +701,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				Singleton<EventsHolder>.Instance.UpdateServerData(ServerDataUpdateStatus.Start);
 			}
 			_currentReques = ServerProviderCurrentReques.GetCountryRankings;
-			Action<CountryRankingResponse> callBack = new Action<CountryRankingResponse>(GetCountryRankingsResponse);
-			_requestManager.SendRequest<CountryRankingResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetCountryRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<CountryRankingResponse>(GetCountryRankingsResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetCountryRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -744,8 +731,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetWorldRankings]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetWorldRankings;
-			Action<WorldRankingsResponse> callBack = new Action<WorldRankingsResponse>(GetWorldRankingsResponse);
-			_requestManager.SendRequest<WorldRankingsResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetWorldRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<WorldRankingsResponse>(GetWorldRankingsResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetWorldRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -1091,8 +1077,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		/// </summary>
 		private void CheckOnline()
 		{
-			Action<BaseResponse> callBack = new Action<BaseResponse>(CheckOnlineResponce);
-			_requestManager.SendRequest<BaseResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
+			_requestManager.SendRequest<BaseResponse>(CheckOnlineResponce, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
 		}
 
 		/// <summary>
@@ -1296,8 +1281,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			}
 			if (!string.IsNullOrEmpty(facebookId) || !string.IsNullOrEmpty(mobileId))
 			{
-				Action<BaseResponse> callBack = new Action<BaseResponse>(AddNewIdResponse);
-				_requestManager.SendRequest<BaseResponse>(callBack, JsonConvert.SerializeObject(addIdRequest));
+				_requestManager.SendRequest<BaseResponse>(AddNewIdResponse, JsonConvert.SerializeObject(addIdRequest));
 			}
 		}
 
@@ -1333,8 +1317,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.ChangeCountry;
 			_newCountryId = countryId;
-			Action<BaseResponse> callBack = new Action<BaseResponse>(ChangeCountryResponse);
-			_requestManager.SendRequest<BaseResponse>(callBack, JsonConvert.SerializeObject(new ChangeCountryRequest(CallType.ChangeCountry, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, countryId)));
+			_requestManager.SendRequest<BaseResponse>(ChangeCountryResponse, JsonConvert.SerializeObject(new ChangeCountryRequest(CallType.ChangeCountry, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, countryId)));
 		}
 
 		/// <summary>
@@ -1360,8 +1343,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.SetRankings;
 			_newTeamRanking = teamRanking;
-			Action<SetRankingResponse> callBack = new Action<SetRankingResponse>(SetRankingsResponse);
-			_requestManager.SendRequest<SetRankingResponse>(callBack, JsonConvert.SerializeObject(new SetRangingRequest(CallType.SetRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, teamRanking)));
+			_requestManager.SendRequest<SetRankingResponse>(SetRankingsResponse, JsonConvert.SerializeObject(new SetRangingRequest(CallType.SetRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, teamRanking)));
 		}
 
 		/// <summary>
