@@ -258,23 +258,19 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			var tournamentsList = new TournamentsList[data.tournamentsList.Length];
 			for (int i = 0; i < data.countrysList.Length; i++)
 			{
-				var countrysItem = new CountrysList(i + 1, data.countrysList[i].name, data.countrysList[i].description, data.countrysList[i].id);
-				countrysList[i] = countrysItem;
+				countrysList[i] = new CountrysList(i + 1, data.countrysList[i].name, data.countrysList[i].description, data.countrysList[i].id);
 			}
 			for (int i = 0; i < data.continentsList.Length; i++)
 			{
-				var continentsItem = new ContinentsList(i + 1, data.continentsList[i].name, data.continentsList[i].description, data.continentsList[i].id);
-				continentsList[i] = continentsItem;
+				continentsList[i] = new ContinentsList(i + 1, data.continentsList[i].name, data.continentsList[i].description, data.continentsList[i].id);
 			}
 			for (int i = 0; i < data.continents.Length; i++)
 			{
-				var continentsItem = new SQLite.Continents(i + 1, data.continents[i].countryId, data.continents[i].continentId);
-				continents[i] = continentsItem;
+				continents[i] = new SQLite.Continents(i + 1, data.continents[i].countryId, data.continents[i].continentId);
 			}
 			for (int i = 0; i < data.teamsList.Length; i++)
 			{
-				var teamsItem = new TeamsRankings(i + 1, data.teamsList[i].name, data.teamsList[i].ranking, data.teamsList[i].id, data.teamsList[i].shortName, data.teamsList[i].difficulty);
-				teamsList[i] = teamsItem;
+				teamsList[i] = new TeamsRankings(i + 1, data.teamsList[i].name, data.teamsList[i].ranking, data.teamsList[i].id, data.teamsList[i].shortName, data.teamsList[i].difficulty);
 			}
 			for (int i = 0; i < data.languagesList.Length; i++)
 			{
@@ -301,13 +297,11 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			}
 			for (int i = 0; i < data.tournaments.Length; i++)
 			{
-				var tournamentsItem = new Tournaments(i + 1, data.tournaments[i].tournamentsId, data.tournaments[i].name);
-				tournaments[i] = tournamentsItem;
+				tournaments[i] = new Tournaments(i + 1, data.tournaments[i].tournamentsId, data.tournaments[i].name);
 			}
 			for (int i = 0; i < data.tournamentsList.Length; i++)
 			{
-				var tournamentsListItem = new TournamentsList(i + 1, data.tournamentsList[i].tournamentsId, data.tournamentsList[i].teamId);
-				tournamentsList[i] = tournamentsListItem;
+				tournamentsList[i] = new TournamentsList(i + 1, data.tournamentsList[i].tournamentsId, data.tournamentsList[i].teamId);
 			}
 			// The version row is written only after all dictionary tables are stored, so an
 			// interrupted download leaves the old version and is retried on the next start.
@@ -591,8 +585,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				Singleton<ApplicationController>.Instance.DataBaseHolder.SeasonPlayersFinalists.Add(data.data[i].seasonId, data.data[i].players);
 				for (int j = 0; j < data.data[i].teams.Length; j++)
 				{
-					var item = new SeasonTeamsFinalists(i, data.data[i].seasonId, data.data[i].teams[j].teamId, data.data[i].teams[j].position, data.data[i].teams[j].ranking);
-					_sqliteManager.SetSeasonTeamsFinalists(item);
+					_sqliteManager.SetSeasonTeamsFinalists(new SeasonTeamsFinalists(i, data.data[i].seasonId, data.data[i].teams[j].teamId, data.data[i].teams[j].position, data.data[i].teams[j].ranking));
 				}
 			}
 			LoadSeasonTeamsFinalistsDictionary();
