@@ -141,24 +141,24 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		private void CheckVersionResponce(AllVersionResponse data)
 		{
 			Debug.Log(string.Format("[{0}][CheckVersionResponce]Enter method", GetType()));
-			var isLowVersion = false;
-			var isUpdateNeded = false;
+			var isBuildSupported = false;
+			var isDataBaseCurrent = false;
 			var dataInfo = _sqliteManager.GetTableValue<DataInfo>();
 			if (data.critical)
 			{
 				if (data.build != Singleton<ApplicationController>.Instance.BuildVersion)
 				{
-					isLowVersion = false;
+					isBuildSupported = false;
 					Singleton<EventsHolder>.Instance.ShowCriticalPanel();
 				}
 				else
 				{
-					isLowVersion = true;
+					isBuildSupported = true;
 				}
 			}
 			else
 			{
-				isLowVersion = true;
+				isBuildSupported = true;
 			}
 			// A stale database file is destroyed and rebuilt before version comparison. Blanking
 			// BaseVersion in the in-memory copy makes the comparison below always differ, which
@@ -169,7 +169,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				ReimportDataBase();
 				dataInfo[0] = new DataInfo(dataInfo[0].Id, string.Empty, dataInfo[0].DataVersion);
 			}
-			if (isLowVersion)
+			if (isBuildSupported)
 			{
 				_versions = new DataInfo(1, data.db, data.cont);
 				if (dataInfo.Count > 0)
@@ -182,13 +182,13 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					else
 					{
 						LoadDictionary();
-						isUpdateNeded = true;
+						isDataBaseCurrent = true;
 					}
-					// Both branches of the comparison above can set isUpdateNeded. When the base
+					// Both branches of the comparison above can set isDataBaseCurrent. When the base
 					// version differs, login is started later by LoadDataBaseResponse instead.
 					if (dataInfo[0].BaseVersion.Equals(data.db) && dataInfo[0].DataVersion.Equals(data.cont))
 					{
-						isUpdateNeded = true;
+						isDataBaseCurrent = true;
 					}
 				}
 				else
@@ -198,7 +198,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					LoadContent();
 				}
 			}
-			if (isUpdateNeded)
+			if (isDataBaseCurrent)
 			{
 				CheckFirstStart();
 			}
