@@ -179,73 +179,73 @@ namespace Assets.Content.Scripts.System
         private bool CheckErrors()
         {
             // Set to true on any missing manager; true is the failure result.
-            bool canInitializeServiceProvide = false;
+            bool isManagerMissing = false;
             if (_fileManager == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _fileManager is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_dataBaseHolder == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _dataBaseHolder is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_levelLoader == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _levelLoader is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_uiController == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _uiController is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_serverProvider == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _serverProvider is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
 
-            return canInitializeServiceProvide;
+            return isManagerMissing;
         }
         /// <summary>
         /// Same rule for the game-logic managers. The log lines keep the CheckErrors tag.
         /// </summary>
         private bool CheckGameLogickInitializeErrors()
         {
-            bool canInitializeServiceProvide = false;
+            bool isManagerMissing = false;
             if (_contentProvider == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _contentProvider is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_adMob == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _adMob is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_googleAnalyticsV4 == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _googleAnalyticsV4 is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_unityIap == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _unityIap is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_playGamesConnector == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _playGamesConnector is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
             if (_seasonTimer == null)
             {
                 Debug.LogError($"[{GetType().Name}][CheckErrors]ERROR: _seasonTimer is empty!");
-                canInitializeServiceProvide = true;
+                isManagerMissing = true;
             }
 
-            return canInitializeServiceProvide;
+            return isManagerMissing;
         }
     }
 }
