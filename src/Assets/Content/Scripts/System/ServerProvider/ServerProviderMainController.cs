@@ -1260,7 +1260,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		public void AddNewId(string facebookId, string mobileId)
 		{
 			_currentReques = ServerProviderCurrentReques.AddNewId;
-			var addIdRequest = new AddIdResponse(CallType.AddId, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId);
+			var addIdRequest = new AddIdRequest(CallType.AddId, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId);
 			_newId = new List<Authorization>();
 			if (!string.IsNullOrEmpty(facebookId))
 			{

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 namespace Assets.Content.Scripts.System.ServerProvider.ServerRequest
 {
     /// <summary>
-    /// Session response that carries a list of Authorization entries. The list is empty after
+    /// Session request that carries a list of Authorization entries. The list is empty after
     /// construction unless one is passed in.
     /// </summary>
-    public class AddIdResponse : SessionRequest
+    public class AddIdRequest : SessionRequest
     {
         public List<Authorization> data;
-        public AddIdResponse() : base()
+        public AddIdRequest() : base()
         {
             data = new List<Authorization>();
         }
 
-        public AddIdResponse(CallType call, string sessionId) : base(call, sessionId)
+        public AddIdRequest(CallType call, string sessionId) : base(call, sessionId)
         {
             data = new List<Authorization>();
         }
@@ -22,7 +22,7 @@ namespace Assets.Content.Scripts.System.ServerProvider.ServerRequest
         /// <summary>
         /// Keeps the given list itself and does not copy it, so null is stored as it is.
         /// </summary>
-        public AddIdResponse(CallType call, string sessionId, List<Authorization> data) : base(call, sessionId)
+        public AddIdRequest(CallType call, string sessionId, List<Authorization> data) : base(call, sessionId)
         {
             this.data = data;
         }
