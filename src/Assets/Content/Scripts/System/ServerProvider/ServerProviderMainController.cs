@@ -130,8 +130,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.CheckVersion;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.DataBase, 1));
-			Action<AllVersionResponse> callBack = new Action<AllVersionResponse>(CheckVersionResponce);
-            _requestManager.SendRequest<AllVersionResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
+			_requestManager.SendRequest<AllVersionResponse>(CheckVersionResponce, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
 		}
 
 
@@ -142,24 +141,24 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		private void CheckVersionResponce(AllVersionResponse data)
 		{
 			Debug.Log(string.Format("[{0}][CheckVersionResponce]Enter method", GetType()));
-			var isLowVersion = false;
-			var isUpdateNeded = false;
+			var isBuildSupported = false;
+			var isDataBaseCurrent = false;
 			var dataInfo = _sqliteManager.GetTableValue<DataInfo>();
 			if (data.critical)
 			{
 				if (data.build != Singleton<ApplicationController>.Instance.BuildVersion)
 				{
-					isLowVersion = false;
+					isBuildSupported = false;
 					Singleton<EventsHolder>.Instance.ShowCriticalPanel();
 				}
 				else
 				{
-					isLowVersion = true;
+					isBuildSupported = true;
 				}
 			}
 			else
 			{
-				isLowVersion = true;
+				isBuildSupported = true;
 			}
 			// A stale database file is destroyed and rebuilt before version comparison. Blanking
 			// BaseVersion in the in-memory copy makes the comparison below always differ, which
@@ -170,7 +169,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				ReimportDataBase();
 				dataInfo[0] = new DataInfo(dataInfo[0].Id, string.Empty, dataInfo[0].DataVersion);
 			}
-			if (isLowVersion)
+			if (isBuildSupported)
 			{
 				_versions = new DataInfo(1, data.db, data.cont);
 				if (dataInfo.Count > 0)
@@ -183,13 +182,13 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					else
 					{
 						LoadDictionary();
-						isUpdateNeded = true;
+						isDataBaseCurrent = true;
 					}
-					// Both branches of the comparison above can set isUpdateNeded. When the base
+					// Both branches of the comparison above can set isDataBaseCurrent. When the base
 					// version differs, login is started later by LoadDataBaseResponse instead.
 					if (dataInfo[0].BaseVersion.Equals(data.db) && dataInfo[0].DataVersion.Equals(data.cont))
 					{
-						isUpdateNeded = true;
+						isDataBaseCurrent = true;
 					}
 				}
 				else
@@ -199,7 +198,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 					LoadContent();
 				}
 			}
-			if (isUpdateNeded)
+			if (isDataBaseCurrent)
 			{
 				CheckFirstStart();
 			}
@@ -240,8 +239,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadDataBase;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.DataBase, 2));
-			Action<DictionaryResponse> callBack = new Action<DictionaryResponse>(LoadDataBaseResponse);
-            _requestManager.SendRequest<DictionaryResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.GetDictionaries)));
+			_requestManager.SendRequest<DictionaryResponse>(LoadDataBaseResponse, JsonConvert.SerializeObject(new BaseRequest(CallType.GetDictionaries)));
 		}
 
 		/// <summary>
@@ -260,23 +258,19 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			var tournamentsList = new TournamentsList[data.tournamentsList.Length];
 			for (int i = 0; i < data.countrysList.Length; i++)
 			{
-				var countrysItem = new CountrysList(i + 1, data.countrysList[i].name, data.countrysList[i].description, data.countrysList[i].id);
-				countrysList[i] = countrysItem;
+				countrysList[i] = new CountrysList(i + 1, data.countrysList[i].name, data.countrysList[i].description, data.countrysList[i].id);
 			}
 			for (int i = 0; i < data.continentsList.Length; i++)
 			{
-				var continentsItem = new ContinentsList(i + 1, data.continentsList[i].name, data.continentsList[i].description, data.continentsList[i].id);
-				continentsList[i] = continentsItem;
+				continentsList[i] = new ContinentsList(i + 1, data.continentsList[i].name, data.continentsList[i].description, data.continentsList[i].id);
 			}
 			for (int i = 0; i < data.continents.Length; i++)
 			{
-				var continentsItem = new SQLite.Continents(i + 1, data.continents[i].countryId, data.continents[i].continentId);
-				continents[i] = continentsItem;
+				continents[i] = new SQLite.Continents(i + 1, data.continents[i].countryId, data.continents[i].continentId);
 			}
 			for (int i = 0; i < data.teamsList.Length; i++)
 			{
-				var teamsItem = new TeamsRankings(i + 1, data.teamsList[i].name, data.teamsList[i].ranking, data.teamsList[i].id, data.teamsList[i].shortName, data.teamsList[i].difficulty);
-				teamsList[i] = teamsItem;
+				teamsList[i] = new TeamsRankings(i + 1, data.teamsList[i].name, data.teamsList[i].ranking, data.teamsList[i].id, data.teamsList[i].shortName, data.teamsList[i].difficulty);
 			}
 			for (int i = 0; i < data.languagesList.Length; i++)
 			{
@@ -303,13 +297,11 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			}
 			for (int i = 0; i < data.tournaments.Length; i++)
 			{
-				var tournamentsItem = new Tournaments(i + 1, data.tournaments[i].tournamentsId, data.tournaments[i].name);
-				tournaments[i] = tournamentsItem;
+				tournaments[i] = new Tournaments(i + 1, data.tournaments[i].tournamentsId, data.tournaments[i].name);
 			}
 			for (int i = 0; i < data.tournamentsList.Length; i++)
 			{
-				var tournamentsListItem = new TournamentsList(i + 1, data.tournamentsList[i].tournamentsId, data.tournamentsList[i].teamId);
-				tournamentsList[i] = tournamentsListItem;
+				tournamentsList[i] = new TournamentsList(i + 1, data.tournamentsList[i].tournamentsId, data.tournamentsList[i].teamId);
 			}
 			// The version row is written only after all dictionary tables are stored, so an
 			// interrupted download leaves the old version and is retried on the next start.
@@ -329,8 +321,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadContent;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.CheckContent, 0));
-			Action<AllHashResponse> callBack = new Action<AllHashResponse>(LoadContentResponse);
-			_requestManager.SendRequest<AllHashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.All)));
+			_requestManager.SendRequest<AllHashResponse>(LoadContentResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.All)));
 		}
 
 		/// <summary>
@@ -368,8 +359,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadArtHash;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.Arts, 1));
-			Action<HashResponse> callBack = new Action<HashResponse>(LoadArtHashResponse);
-            _requestManager.SendRequest<HashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Art)));
+			_requestManager.SendRequest<HashResponse>(LoadArtHashResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Art)));
 		}
 
 		/// <summary>
@@ -388,8 +378,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadSoundHash;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.Sounds, 1));
-			Action<HashResponse> callBack = new Action<HashResponse>(LoadSoundHashResponse);
-            _requestManager.SendRequest<HashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Sound)));
+			_requestManager.SendRequest<HashResponse>(LoadSoundHashResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Sound)));
 		}
 
 		/// <summary>
@@ -408,8 +397,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.LoadConfigsHash;
 			Singleton<EventsHolder>.Instance.ServerDownloadStatus(new DownloadStatus(ServerProvideDownloadIndicator.Configs, 1));
-			Action<HashResponse> callBack = new Action<HashResponse>(LoadConfigsHashResponse);
-            _requestManager.SendRequest<HashResponse>(callBack, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Configs)));
+			_requestManager.SendRequest<HashResponse>(LoadConfigsHashResponse, JsonConvert.SerializeObject(new HashRequest(CallType.Hash, HeshType.Configs)));
 		}
 
 		/// <summary>
@@ -427,8 +415,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		private void Registration()
 		{
 			_currentReques = ServerProviderCurrentReques.Registration;
-			Action<RegistrationResponse> callBack = new Action<RegistrationResponse>(RegistrationResponse);
-            _requestManager.SendRequest<RegistrationResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.Registration)));
+			_requestManager.SendRequest<RegistrationResponse>(RegistrationResponse, JsonConvert.SerializeObject(new BaseRequest(CallType.Registration)));
 		}
 
 		/// <summary>
@@ -477,8 +464,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			{
 				authList.Add(new Authorization(AuthorizationType.Login, playerInfo[0].LoginId));
 			}
-			Action<AuthorizationResponse> callBack = new Action<AuthorizationResponse>(AuthorizationResponse);
-			_requestManager.SendRequest<AuthorizationResponse>(callBack, JsonConvert.SerializeObject(new AuthorizationRequest(CallType.Authorization, authList, false)));
+			_requestManager.SendRequest<AuthorizationResponse>(AuthorizationResponse, JsonConvert.SerializeObject(new AuthorizationRequest(CallType.Authorization, authList, false)));
 		}
 
 		/// <summary>
@@ -545,8 +531,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetSeasonEndTime]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetSeasonEndTime;
-			Action<SeasonEndTimeResponse> callBack = new Action<SeasonEndTimeResponse>(GetSeasonEndTimeResponse);
-			_requestManager.SendRequest<SeasonEndTimeResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonEndTime, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<SeasonEndTimeResponse>(GetSeasonEndTimeResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonEndTime, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 
 		}
 
@@ -579,8 +564,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetSeasonFinalData]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetSeasonFinalData;
-			Action<SeasonFinalDataResponse> callBack = new Action<SeasonFinalDataResponse>(GetSeasonFinalDataResponse);
-			_requestManager.SendRequest<SeasonFinalDataResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonFinalData, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<SeasonFinalDataResponse>(GetSeasonFinalDataResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetSeasonFinalData, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -601,8 +585,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				Singleton<ApplicationController>.Instance.DataBaseHolder.SeasonPlayersFinalists.Add(data.data[i].seasonId, data.data[i].players);
 				for (int j = 0; j < data.data[i].teams.Length; j++)
 				{
-					var item = new SeasonTeamsFinalists(i, data.data[i].seasonId, data.data[i].teams[j].teamId, data.data[i].teams[j].position, data.data[i].teams[j].ranking);
-					_sqliteManager.SetSeasonTeamsFinalists(item);
+					_sqliteManager.SetSeasonTeamsFinalists(new SeasonTeamsFinalists(i, data.data[i].seasonId, data.data[i].teams[j].teamId, data.data[i].teams[j].position, data.data[i].teams[j].ranking));
 				}
 			}
 			LoadSeasonTeamsFinalistsDictionary();
@@ -645,8 +628,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetAllSeasonInfo]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetAllSeasonInfo;
-			Action<AllSeasonsInfoResponse> callBack = new Action<AllSeasonsInfoResponse>(GetAllSeasonInfoResponse);
-			_requestManager.SendRequest<AllSeasonsInfoResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetAllSeasonInfo, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<AllSeasonsInfoResponse>(GetAllSeasonInfoResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetAllSeasonInfo, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -673,8 +655,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetTeamRankings]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetTeamRankings;
-			Action<TeamRankingResponse> callBack = new Action<TeamRankingResponse>(GetTeamRankingsResponse);
-			_requestManager.SendRequest<TeamRankingResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetTeamRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<TeamRankingResponse>(GetTeamRankingsResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetTeamRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -713,8 +694,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 				Singleton<EventsHolder>.Instance.UpdateServerData(ServerDataUpdateStatus.Start);
 			}
 			_currentReques = ServerProviderCurrentReques.GetCountryRankings;
-			Action<CountryRankingResponse> callBack = new Action<CountryRankingResponse>(GetCountryRankingsResponse);
-			_requestManager.SendRequest<CountryRankingResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetCountryRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<CountryRankingResponse>(GetCountryRankingsResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetCountryRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -744,8 +724,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			Debug.Log(string.Format("[{0}][GetWorldRankings]Enter Method", GetType().Name));
 			_currentReques = ServerProviderCurrentReques.GetWorldRankings;
-			Action<WorldRankingsResponse> callBack = new Action<WorldRankingsResponse>(GetWorldRankingsResponse);
-			_requestManager.SendRequest<WorldRankingsResponse>(callBack, JsonConvert.SerializeObject(new SessionRequest(CallType.GetWorldRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
+			_requestManager.SendRequest<WorldRankingsResponse>(GetWorldRankingsResponse, JsonConvert.SerializeObject(new SessionRequest(CallType.GetWorldRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId)));
 		}
 
 		/// <summary>
@@ -1091,8 +1070,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		/// </summary>
 		private void CheckOnline()
 		{
-			Action<BaseResponse> callBack = new Action<BaseResponse>(CheckOnlineResponce);
-			_requestManager.SendRequest<BaseResponse>(callBack, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
+			_requestManager.SendRequest<BaseResponse>(CheckOnlineResponce, JsonConvert.SerializeObject(new BaseRequest(CallType.Version)));
 		}
 
 		/// <summary>
@@ -1282,7 +1260,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		public void AddNewId(string facebookId, string mobileId)
 		{
 			_currentReques = ServerProviderCurrentReques.AddNewId;
-			var addIdRequest = new AddIdResponse(CallType.AddId, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId);
+			var addIdRequest = new AddIdRequest(CallType.AddId, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId);
 			_newId = new List<Authorization>();
 			if (!string.IsNullOrEmpty(facebookId))
 			{
@@ -1296,8 +1274,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 			}
 			if (!string.IsNullOrEmpty(facebookId) || !string.IsNullOrEmpty(mobileId))
 			{
-				Action<BaseResponse> callBack = new Action<BaseResponse>(AddNewIdResponse);
-				_requestManager.SendRequest<BaseResponse>(callBack, JsonConvert.SerializeObject(addIdRequest));
+				_requestManager.SendRequest<BaseResponse>(AddNewIdResponse, JsonConvert.SerializeObject(addIdRequest));
 			}
 		}
 
@@ -1333,8 +1310,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.ChangeCountry;
 			_newCountryId = countryId;
-			Action<BaseResponse> callBack = new Action<BaseResponse>(ChangeCountryResponse);
-			_requestManager.SendRequest<BaseResponse>(callBack, JsonConvert.SerializeObject(new ChangeCountryRequest(CallType.ChangeCountry, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, countryId)));
+			_requestManager.SendRequest<BaseResponse>(ChangeCountryResponse, JsonConvert.SerializeObject(new ChangeCountryRequest(CallType.ChangeCountry, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, countryId)));
 		}
 
 		/// <summary>
@@ -1360,8 +1336,7 @@ namespace Assets.Content.Scripts.System.ServerProvider
 		{
 			_currentReques = ServerProviderCurrentReques.SetRankings;
 			_newTeamRanking = teamRanking;
-			Action<SetRankingResponse> callBack = new Action<SetRankingResponse>(SetRankingsResponse);
-			_requestManager.SendRequest<SetRankingResponse>(callBack, JsonConvert.SerializeObject(new SetRangingRequest(CallType.SetRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, teamRanking)));
+			_requestManager.SendRequest<SetRankingResponse>(SetRankingsResponse, JsonConvert.SerializeObject(new SetRangingRequest(CallType.SetRankings, Singleton<ApplicationController>.Instance.DataBaseHolder.SessionId, teamRanking)));
 		}
 
 		/// <summary>
